@@ -1,0 +1,20 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace Brasavia.Mobile.App.Business.Common.Service.Category
+{
+    public class FakeCategoryService : ICategoryService
+    {
+        public Task<IEnumerable<CategoryModel>> GetMainCategoriesAsync(string languageCode, int marketId, CancellationToken cancellationToken)
+        {
+            throw new NotImplementedException();
+        }
+
+        public Task<CategoryModel> GetCategoryAsync(int categoryId, string languageCode, int marketId, CancellationToken cancellationToken)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using Brasavia.Mobile.App.Common.Security.Permissions;
+
+namespace Brasavia.Mobile.App.Business.Common.Service.WishList
+{
+	/// <summary>
+	/// Article and quantity held in the locally cached list.
+	/// </summary>
+	public class WishListItemModel
+	{
+		public string ArticleId { get; set; }
+		public int Quantity { get; set; }
+	}
+}

@@ -1,0 +1,43 @@
+using Xamarin.Forms;
+
+namespace Brasavia.Mobile.App.Common.Animations.Helpers
+{
+    /// <summary>
+    /// Maps each EasingType value to the Xamarin.Forms Easing of the same name.
+    /// </summary>
+    public static class EasingHelper
+    {
+        public static Easing GetEasing(EasingType type)
+        {
+            switch (type)
+            {
+                case EasingType.BounceIn:
+                    return Easing.BounceIn;
+                case EasingType.BounceOut:
+                    return Easing.BounceOut;
+                case EasingType.CubicIn:
+                    return Easing.CubicIn;
+                case EasingType.CubicInOut:
+                    return Easing.CubicInOut;
+                case EasingType.CubicOut:
+                    return Easing.CubicOut;
+                case EasingType.Linear:
+                    return Easing.Linear;
+                case EasingType.SinIn:
+                    return Easing.SinIn;
+                case EasingType.SinInOut:
+                    return Easing.SinInOut;
+                case EasingType.SinOut:
+                    return Easing.SinOut;
+                case EasingType.SpringIn:
+                    return Easing.SpringIn;
+                case EasingType.SpringOut:
+                    return Easing.SpringOut;
+                // Any EasingType not listed above yields null, and callers receive that null
+                // unchanged.
+                default:
+                    return null;
+            }
+        }
+    }
+}

@@ -1,0 +1,75 @@
+using Brasavia.Mobile.App.Common.Helpers;
+using Brasavia.Mobile.App.Common.Service.User;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Brasavia.Mobile.App.Common.Controls.Login
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class LoginToEnableControl : ContentView
+    {
+        #region Bindable Properties
+
+        /// <summary>
+        /// Changing the description also updates the accessibility hint through DescriptionChanged.
+        /// </summary>
+        public static BindableProperty DescriptionProperty =
+            BindableProperty.Create(nameof(Description), typeof(string), typeof(LoginToEnableControl), null, propertyChanged: DescriptionChanged);
+
+        #endregion
+
+        #region Properties
+
+        /// <summary>
+        /// Wrapper over the bindable property so bindings and code stay in step.
+        /// </summary>
+        public string Description
+        {
+            get { return (string)GetValue(DescriptionProperty); }
+            set { SetValue(DescriptionProperty, value); }
+        }
+
+        #endregion
+
+        #region Constructor
+
+        public LoginToEnableControl()
+        {
+            InitializeComponent();
+        }
+
+
+        #endregion
+
+        #region Events
+
+        /// <summary>
+        /// Any tap on the control sends the user to the login tab.
+        /// </summary>
+        private void TapGesture_Tapped(object sender, System.EventArgs e)
+        {
+            NavigationHelper.NavigateToLoginTab();
+        }
+
+        #endregion
+
+        #region Private Function
+
+        /// <summary>
+        /// Copies the text into the screen-reader hint so assistive tech reads the same prompt.
+        /// </summary>
+        private static void DescriptionChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            var loginToEnableControl = bindable as LoginToEnableControl;
+            // Guards against the callback being wired to another bindable type.
+            if(loginToEnableControl == null)
+                return;
+
+            // A non-string or null value clears the hint.
+            loginToEnableControl.ControlSemantics.HintText = newValue as string;
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Brasavia.Mobile.App.Common.Exceptions
+{
+    public class MissingResourceException : Exception
+    {
+        public MissingResourceException(string message) : base(message)
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Brasavia.Mobile.App.Common.Exceptions
+{
+    public class UnknownIdentityProviderException : Exception
+    {
+        public UnknownIdentityProviderException(string message) : base(message)
+        {
+        }
+    }
+}

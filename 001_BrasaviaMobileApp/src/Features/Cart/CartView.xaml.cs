@@ -1,0 +1,15 @@
+using Brasavia.Mobile.App.Common;
+using Xamarin.Forms.Xaml;
+
+namespace Brasavia.Mobile.App.Features.Cart
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class CartView : BaseContentPage<CartViewModel>
+    {
+        public CartView()
+        {
+            // Builds the compiled XAML layout; named elements stay null until it runs.
+            InitializeComponent();
+        }
+    }
+}

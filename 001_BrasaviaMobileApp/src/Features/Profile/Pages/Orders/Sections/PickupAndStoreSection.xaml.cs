@@ -1,0 +1,15 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Brasavia.Mobile.App.Features.Profile.Pages.Orders.Sections
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class PickupAndStoreSection : ContentView 
+    {
+        public PickupAndStoreSection()
+        {
+            // Builds the child views declared in XAML; without it the section stays empty.
+            InitializeComponent();
+        }
+    }
+}
