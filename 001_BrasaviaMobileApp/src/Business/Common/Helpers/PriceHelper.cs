@@ -13,16 +13,16 @@ namespace Brasavia.Mobile.App.Business.Common.Helpers
             if (!nullablePrice.HasValue)
                 return (string.Empty, string.Empty);
 
-            decimal truncateDecimalPrice = Math.Floor(nullablePrice.Value);
-            if (nullablePrice.Value == truncateDecimalPrice)
+            // Rounded to the hundredths first, so 9.999 carries into the whole part: ("10", "").
+            decimal price = Math.Round(nullablePrice.Value, 2);
+            decimal truncateDecimalPrice = Math.Floor(price);
+            if (price == truncateDecimalPrice)
             {
                 return (((int)truncateDecimalPrice).ToString(), string.Empty);
             }
             else
             {
-                // The cents are rounded, so 9.999 gives ("9", "100") rather than carrying into the
-                // whole part.
-                int decimalPrice = (int)Math.Round((nullablePrice.Value - truncateDecimalPrice) * 100, 0);
+                int decimalPrice = (int)((price - truncateDecimalPrice) * 100);
                 return (((int)truncateDecimalPrice).ToString(), decimalPrice.ToString());
             }
         }
