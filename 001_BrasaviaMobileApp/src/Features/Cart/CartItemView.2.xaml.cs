@@ -12,6 +12,8 @@ namespace Brasavia.Mobile.App.Features.Cart
 {
     public partial class CartItemView : Grid
     {
+        private CartItemView MainInstance;
+
         /// <summary>
         /// Resources must be filled before any GetStaticResource call below, or the converter and
         /// "Zero" lookups fall through to application resources.

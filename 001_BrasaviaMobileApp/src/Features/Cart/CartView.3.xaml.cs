@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Brasavia.Mobile.App.Features.Cart {
 
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class CartView : global::Brasavia.Mobile.App.Common.BaseContentPage<CartViewModel>{
 
 		private DataTemplate CreateItemTemplate() {

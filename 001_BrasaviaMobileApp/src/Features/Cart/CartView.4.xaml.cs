@@ -11,14 +11,8 @@ using Xamarin.Forms.Xaml;
 
 namespace Brasavia.Mobile.App.Features.Cart
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CartView : BaseContentPage<CartViewModel>
     {
-        public CartView()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds the view for one cart limitation item; bindings resolve against that item, which
         /// must expose Text, ReadMore and ReadMoreUrl.

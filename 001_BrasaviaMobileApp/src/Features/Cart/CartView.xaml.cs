@@ -1,4 +1,5 @@
 using Brasavia.Mobile.App.Common;
+using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace Brasavia.Mobile.App.Features.Cart
@@ -10,6 +11,9 @@ namespace Brasavia.Mobile.App.Features.Cart
         {
             // Builds the compiled XAML layout; named elements stay null until it runs.
             InitializeComponent();
+            // The rows and limitations are built in code (CartView.3 and CartView.4).
+            ItemsList.ItemTemplate = CreateItemTemplate();
+            BindableLayout.SetItemTemplate(LimitationsLayout, CreateCartLimitationTemplate());
         }
     }
 }

@@ -5,14 +5,8 @@ using Xamarin.Forms.Xaml;
 
 namespace Brasavia.Mobile.App.Features.Checkout
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CheckoutView : BaseContentPage<CheckoutViewModel>
     {
-        public CheckoutView()
-        {
-            this.InitializeComponent();
-        }
-
         private DataTemplate CreateYourOrderTemplate()
         {
             // The factory runs once per templated item, so each item gets its own new label and

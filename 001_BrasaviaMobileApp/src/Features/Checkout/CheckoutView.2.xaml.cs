@@ -8,12 +8,10 @@ using Brasavia.Mobile.App.Common.Converters;
 using Brasavia.Mobile.App.Features.AppShell;
 using Brasavia.Mobile.App.Features.Checkout.Item;
 using Brasavia.Mobile.App.Features.Product.Item;
-using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
-using ListView = Brasavia.Mobile.App.Common.Controls.List.ListView;
 
 namespace Brasavia.Mobile.App.Features.Checkout
 {
@@ -108,6 +106,30 @@ namespace Brasavia.Mobile.App.Features.Checkout
             navigationBar.SetValue(FakeNavigationBar.BodyContentProperty, body);
 
             Content = navigationBar;
+        }
+
+        // The templates that InitializeComponent names, built by the other parts of the class.
+        private object CreateArticleItem() => CreateArticleItemView();
+
+        private object CreateArticleItemWithServices() => CreateArticleTemplate().CreateContent();
+
+        private object CreateIosArticleItem() => CreateIosCell(CreateArticleItemView());
+
+        private object CreateIosArticleItemWithServices() => CreateIosCell((View)CreateArticleTemplate().CreateContent());
+
+        private object CreateHeader() => CreateYourOrderTemplate().CreateContent();
+
+        private object CreateFooter() => LoadDataTemplate();
+
+        private object CreateViolationView() => CreateViolatingArticleTemplate().CreateContent();
+
+        private DataTemplate CreateViolationTemplate() => CreateViolatingArticleTemplate();
+
+        private static ViewCell CreateIosCell(View view)
+        {
+            var cell = new CustomViewCell { HideSelection = true, View = view };
+            cell.On<iOS>().SetDefaultBackgroundColor((Color)Application.Current.Resources["PrimaryColor"]);
+            return cell;
         }
     }
 }

@@ -5,7 +5,6 @@ namespace Brasavia.Mobile.App.Features.Checkout
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
 
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CheckoutView : Common.BaseContentPage<CheckoutViewModel>
     {
 		private View CreateArticleItemView()

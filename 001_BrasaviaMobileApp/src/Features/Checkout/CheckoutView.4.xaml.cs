@@ -9,7 +9,6 @@ namespace Brasavia.Mobile.App.Features.Checkout
     /// <summary>
     /// Корзина товаров
     /// </summary>
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CheckoutView : BaseContentPage<CheckoutViewModel>
     {
         /// <summary>

@@ -1,9 +1,6 @@
-using Akavache;
 using Brasavia.Mobile.App.Common;
-using Brasavia.Mobile.App.Common.Analytics;
 using Brasavia.Mobile.App.Common.Controls;
 using Brasavia.Mobile.App.Common.Controls.Login;
-using Brasavia.Mobile.App.Common.Repository;
 using Brasavia.Mobile.App.Common.Service.Localization;
 using Brasavia.Mobile.App.Features.AppShell;
 using Brasavia.Mobile.App.Features.Checkout.Item;
@@ -13,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Brasavia.Mobile.App.Features.Checkout
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CheckoutView : BaseContentPage<CheckoutViewModel>
     {
         private DataTemplate CreateArticleTemplate()

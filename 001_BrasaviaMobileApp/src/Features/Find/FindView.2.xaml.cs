@@ -17,13 +17,9 @@ namespace Brasavia.Mobile.App.Features.Find
             InitializeComponent();
         }
 
-        /// <summary>
-        /// Reads application-level resources; the indexer throws when the key is missing.
-        /// </summary>
-        private static object FindResource(string key)
-        {
-            return Application.Current.Resources[key];
-        }
+        private BoxView ColorBox;
+
+        private object LoadLevel1DataTemplate() => CreateCategoryCell();
 
         /// <summary>
         /// Builds the page in code. The level templates must exist before the selector that picks

@@ -6,18 +6,8 @@ using Xamarin.Forms.Xaml;
 
 namespace Brasavia.Mobile.App.Features.Find
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FindView : BaseContentPage<FindViewModel>
     {
-        public FindView()
-        {
-            InitializeComponent();
-
-            // The template is a factory, so each row gets its own cell and views rather than
-            // sharing one instance.
-            CategoryListView.ItemTemplate = new DataTemplate(LoadDataTemplate);
-        }
-
         /// <summary>
         /// Looks in the page's resources first, then falls back to the application's. The
         /// application indexer throws if the key is missing there too.
@@ -30,7 +20,7 @@ namespace Brasavia.Mobile.App.Features.Find
             return Application.Current.Resources[key];
         }
 
-        object LoadDataTemplate()
+        object LoadLevel2DataTemplate()
         {
             var cell = new CustomViewCell();
             cell.HideSelection = true;

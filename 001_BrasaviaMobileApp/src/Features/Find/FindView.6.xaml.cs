@@ -6,19 +6,14 @@ using Xamarin.Forms.Xaml;
 
 namespace Brasavia.Mobile.App.Features.Find
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FindView : BaseContentPage<FindViewModel>
     {
-        public FindView()
-        {
-            InitializeComponent();
+        private static object LoadLevel3DataTemplate() => LoadDataTemplate("32");
 
-            // The template is built in code, so every row of Categories gets its own Grid from
-            // LoadDataTemplate rather than a shared view.
-            Categories.ItemTemplate = new DataTemplate(LoadDataTemplate);
-        }
+        // The row of FindView.xaml, indented one step further.
+        private static object LoadLevel4DataTemplate() => LoadDataTemplate("48");
 
-        private static object LoadDataTemplate()
+        private static object LoadDataTemplate(string indent)
         {
             // Column widths 32, *, 1 and 64 give a left margin, a title that takes the rest, a
             // 1-unit divider and a 64-unit arrow area; row 0 is the 64-high content and row 1 the
@@ -27,7 +22,7 @@ namespace Brasavia.Mobile.App.Features.Find
             {
                 ColumnDefinitions =
                 {
-                    new ColumnDefinition {Width = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("32")},
+                    new ColumnDefinition {Width = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString(indent)},
                     new ColumnDefinition {Width = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("*")},
                     new ColumnDefinition {Width = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("1")},
                     new ColumnDefinition {Width = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("64")}

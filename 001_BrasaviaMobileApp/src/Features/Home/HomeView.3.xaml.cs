@@ -2,14 +2,12 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Threading.Tasks;
-using Brasavia.Mobile.App.Business.Client;
 using Brasavia.Mobile.App.Business.Common.Service.AppContent;
 using Brasavia.Mobile.App.Business.Startup.AppAreas;
 using Brasavia.Mobile.App.Business.Startup.AppAreas.Message;
 using Brasavia.Mobile.App.Business.Startup.Market;
 using Brasavia.Mobile.App.Common;
 using Brasavia.Mobile.App.Common.Commands;
-using Brasavia.Mobile.App.Common.Controls.ControlModels;
 using Brasavia.Mobile.App.Common.Controls.Navigation;
 using Brasavia.Mobile.App.Common.Extensions;
 using Brasavia.Mobile.App.Common.Service.Cache;
@@ -26,7 +24,6 @@ namespace Brasavia.Mobile.App.Features.Home
 {
 
     [ExcludeFromCodeCoverage]
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomeView : BaseContentPage<HomeViewModel>
     {
 

@@ -1,9 +1,6 @@
 using Brasavia.Mobile.App.Common;
-using Brasavia.Mobile.App.Common.Controls.Grid;
 using Brasavia.Mobile.App.Common.Controls.Image;
-using Brasavia.Mobile.App.Common.Controls.Scan;
 using Brasavia.Mobile.App.Common.Controls.Svg;
-using Brasavia.Mobile.App.Common.Dev;
 using Brasavia.Mobile.App.Features.Search;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -13,5 +10,11 @@ namespace Brasavia.Mobile.App.Features.Home
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomeView : BaseContentPage<HomeViewModel>
     {
+        public HomeView()
+        {
+            InitializeComponent();
+            // Each app area is shown as the tile of HomeView.2.
+            BindableLayout.SetItemTemplate(BricksInstance, new DataTemplate(CreateAppAreaTile));
+        }
     }
 }

@@ -10,7 +10,7 @@ using Xamarin.Forms.Xaml;
 
 namespace Brasavia.Mobile.App.Features.Profile
 {
-    [XamlCompilation(options: XamlCompilationOptions.Compile)]
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CreateAccountView : BaseContentPage<CreateAccountViewModel>
     {
         public CreateAccountView()

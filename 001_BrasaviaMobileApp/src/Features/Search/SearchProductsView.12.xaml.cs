@@ -9,14 +9,8 @@ using Label = Xamarin.Forms.Label;
 
 namespace Brasavia.Mobile.App.Features.Search
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class SearchProductsView : BaseContentPage<SearchProductsViewModel>
 	{
-		public SearchProductsView()
-		{
-			InitializeComponent();
-		}
-
 		private DataTemplate CreateRecentSearchTemplate()
 		{
 			// The factory runs once per rendered item, so each button gets its own Clicked handler
@@ -50,19 +44,6 @@ namespace Brasavia.Mobile.App.Features.Search
 			// key; the indexer throws if the key is absent there too, and the cast throws if the
 			// stored value is not a T.
 			return (T)Application.Current.Resources[key];
-		}
-
-		private void Button_OnClicked(object sender, EventArgs e)
-		{
-			var button = sender as Button;
-			var viewModel = button?.BindingContext as RecentSearchViewModel;
-			var searchText = viewModel?.Text;
-
-			if (searchText != null)
-			{
-				// Only a non-null text reruns a search; the previous value is passed as null.
-				ViewModel.OnSearchChanged(null, searchText);
-			}
 		}
 	}
 }

@@ -12,6 +12,8 @@ namespace Brasavia.Mobile.App.Features.Search
     {
         private sealed partial class dm
         {
+            internal object[] parentValues;
+
             internal object LoadDataTemplate()
             {
                 var cell = new CustomViewCell();

@@ -4,8 +4,6 @@ using System.Threading.Tasks;
 using Brasavia.Mobile.App.Common;
 using Brasavia.Mobile.App.Common.Controls.Search.Message;
 using GalaSoft.MvvmLight.Messaging;
-using Rg.Plugins.Popup.Contracts;
-using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 
 namespace Brasavia.Mobile.App.Features.Search
@@ -26,6 +24,18 @@ namespace Brasavia.Mobile.App.Features.Search
         public SearchProductsView()
         {
             InitializeComponent();
+
+            // Rows and recent-search buttons are built by the other parts of the class.
+            var itemTemplate = new SearchResultItemTemplateSelector
+            {
+                ProductTemplate = new DataTemplate(LoadProductItemTemplate),
+                CategoryTemplate = new DataTemplate(() => ((ViewCell)CreateCategoryResultCell()).View),
+                HeaderTemplate = (DataTemplate)Resources["HeaderTemplate"]
+            };
+            TypeaheadCollectionViewInstance.ItemTemplate = itemTemplate;
+            SearchCollectionViewInstance.ItemTemplate = itemTemplate;
+            BindableLayout.SetItemTemplate(RecentSearchesLayout, CreateRecentSearchTemplate());
+            BindableLayout.SetItemTemplate(SuggestionsLayout, CreateRecentSearchTemplate());
         }
 
         protected override void OnAppearing()

@@ -1,9 +1,7 @@
 using System;
 using Brasavia.Mobile.App.Business.Common.Service.Store;
 using Brasavia.Mobile.App.Common;
-using Brasavia.Mobile.App.Common.Service.Navigation;
 using GalaSoft.MvvmLight.Messaging;
-using Rg.Plugins.Popup.Extensions;
 using Xamarin.CommunityToolkit.Markup;
 using Xamarin.Forms;
 

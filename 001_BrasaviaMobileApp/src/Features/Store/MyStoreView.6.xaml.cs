@@ -9,6 +9,8 @@ namespace Brasavia.Mobile.App.Features.Store
     {
         private sealed partial class StoreImageTemplate
         {
+            internal object[] parentValues;
+
             /// <summary>
             /// Builds the visual for one store image: a white-backed image bound one-way to the
             /// item's Path, wrapped in a content view.

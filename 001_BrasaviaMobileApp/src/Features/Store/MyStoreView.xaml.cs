@@ -2,7 +2,6 @@ using Brasavia.Mobile.App.Common;
 using Brasavia.Mobile.App.Common.Controls.Map;
 using Brasavia.Mobile.App.Features.AppShell;
 using Brasavia.Mobile.App.Features.Search;
-using Brasavia.Mobile.App.Helpers;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -26,6 +25,11 @@ namespace Brasavia.Mobile.App.Features.Store
             // A page width of 400 gives 276, so 316.
             var storeVideoHeight = decimal.ToInt32((decimal)((AppSizesHelper.PageWidth - 2 * 16) * .75));
             StoreImagesControl.HeightRequest = storeVideoHeight + 40;
+
+            // The rows are built by the other parts of the class.
+            BindableLayout.SetItemTemplate(OpeningHoursLayout, new DataTemplate(LoadDataTemplate));
+            CafeImagesControl.ItemTemplate = CreateImagePairTemplate();
+            StoreImagesControl.ItemTemplate = new DataTemplate(new StoreImageTemplate { parentValues = new object[] { this } }.LoadDataTemplate);
         }
     }
 }

@@ -177,5 +177,68 @@ namespace Brasavia.Mobile.App.Features.Car.Find
 
 			Content = navigationBar;
 		}
+
+		private CarPartsFindView @this;
+
+		private object CreateHeaderCell() => CreateListHeaderTemplate().CreateContent();
+
+		private object CreateCategoryCell() => LoadDataTemplate().CreateContent();
+
+		private object CreateButtonCell() => new zu { parentValues = new object[] { this } }.LoadDataTemplate();
+
+		// The row of CarPartsFindView.xaml: image, name and service text of a service category.
+		private object CreateTopServiceCategoryCell() => CreateCategoryRow(true);
+
+		// The row of CarPartsFindView.2.xaml: image and name of a top category.
+		private object CreateTopCategoryCell() => CreateCategoryRow(false);
+
+		private object CreateCategoryRow(bool service)
+		{
+			var grid = new Grid
+			{
+				BackgroundColor = GetResource<Color>("PrimaryColor"),
+				ColumnSpacing = 16d,
+				HeightRequest = service ? 100d : 97d,
+				Padding = new Thickness(0d, 16d, 0d, 0d),
+				RowSpacing = service ? 6d : 15d
+			};
+			grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+			grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+			grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+			grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
+			if (service)
+			{
+				grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
+			}
+			grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(service ? 16d : 1d) });
+			var rows = grid.RowDefinitions.Count - 1;
+
+			var image = new CustomImage { Margin = new Thickness(16d, 0d, 0d, 0d), Style = GetResource<Style>("CircleImageStyle") };
+			image.SetBinding(CustomImage.SourceProperty, "Image");
+			image.Effects.Add(new Brasavia.Mobile.App.Common.Effects.RoundEffect());
+			grid.Children.Add(image, 0, 1, 0, rows);
+
+			var name = new Label { TextColor = GetResource<Color>("PrimaryTextColor") };
+			name.SetBinding(Label.TextProperty, "Name", BindingMode.OneTime);
+			if (service)
+			{
+				name.LineHeight = 1.5;
+				name.Style = GetResource<Style>("MediumSizeAndBoldLabelStyle");
+				name.VerticalTextAlignment = TextAlignment.End;
+				var serviceText = new Label { LineHeight = 1.5, Style = GetResource<Style>("NormalMediumSizeLabelStyle"), TextColor = GetResource<Color>("PrimaryTextColor"), VerticalTextAlignment = TextAlignment.Start };
+				serviceText.SetBinding(Label.TextProperty, "ServiceText", BindingMode.OneTime);
+				grid.Children.Add(serviceText, 1, 1);
+			}
+			else
+			{
+				name.Style = GetResource<Style>("LorderenTopCategoryLabelStyle");
+				name.VerticalOptions = LayoutOptions.FillAndExpand;
+				name.VerticalTextAlignment = TextAlignment.Center;
+			}
+			grid.Children.Add(name, 1, 0);
+			grid.Children.Add(new CustomSvgImage { Margin = new Thickness(0d, 0d, 16d, 0d), Style = GetResource<Style>("GoToButtonStyle") }, 2, 3, 0, rows);
+			grid.Children.Add(new BorderControl { Margin = new Thickness(0d, service ? 15d : 0d, 0d, 0d) }, 0, 3, rows, rows + 1);
+			return new CustomViewCell { HideSelection = true, View = grid };
+		}
 	}
 }

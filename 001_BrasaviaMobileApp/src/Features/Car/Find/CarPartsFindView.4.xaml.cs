@@ -8,14 +8,8 @@ using Xamarin.Forms.Xaml;
 
 namespace Brasavia.Mobile.App.Features.Car.Find
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CarPartsFindView : LorderenBaseContentPage<CarPartsFindViewModel>
     {
-        public CarPartsFindView()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreateListHeaderTemplate()
         {
             // The factory runs once for each header it builds, so every view and span is created

@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Brasavia.Mobile.App.Features.Car.Find
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CarPartsFindView : LorderenBaseContentPage<CarPartsFindViewModel>
     {
         private DataTemplate LoadDataTemplate()
@@ -39,7 +38,7 @@ namespace Brasavia.Mobile.App.Features.Car.Find
                 var label = new Label
                 {
                     Margin = new Thickness(16, 0, 0, 0),
-                    Style = (Style)Application.Current.Resources["LorderenTopCategoryLabelStyle"],
+                    Style = (Style)Resources["LorderenTopCategoryLabelStyle"],
                     VerticalOptions = LayoutOptions.FillAndExpand,
                     VerticalTextAlignment = TextAlignment.Center,
                     TextColor = (Color)Application.Current.Resources["PrimaryTextColor"],

@@ -7,6 +7,8 @@ namespace Brasavia.Mobile.App.Features.Car.Find {
     {
         private sealed partial class zu
         {
+            internal object[] parentValues;
+
             internal object LoadDataTemplate()
             {
                 var cell = new CustomViewCell();

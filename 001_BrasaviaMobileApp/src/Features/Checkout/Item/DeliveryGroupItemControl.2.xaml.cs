@@ -1,5 +1,3 @@
-using Brasavia.Mobile.App.Analytics;
-using Brasavia.Mobile.App.Analytics.ValueChains;
 using Brasavia.Mobile.App.Common;
 using Brasavia.Mobile.App.Common.Commands;
 using Brasavia.Mobile.App.Common.Controls.Navigation;

@@ -15,6 +15,8 @@ namespace Brasavia.Mobile.App.Features.Checkout.Popup
 {
     public partial class ValidationErrorPopup : BasePopupPage<ValidationErrorPopupViewModel>
     {
+        private ValidationErrorPopup @this;
+
         /// <summary>
         /// Initializes the component.
         /// </summary>
@@ -40,14 +42,10 @@ namespace Brasavia.Mobile.App.Features.Checkout.Popup
             Resources.Add("True", true);
             Resources.Add("False", false);
 
-            var articleItemTemplateLoader = new ArticleItemTemplateLoader { root = this };
-            var articleItemTemplate = new DataTemplate(articleItemTemplateLoader.LoadDataTemplate);
-            articleItemTemplateLoader.parentValues = new object[] { articleItemTemplate, this };
+            var articleItemTemplate = ArticleItemTemplate;
             Resources.Add("CheckoutOverviewArticleItemDataTemplate", articleItemTemplate);
 
-            var iosArticleItemTemplateLoader = new IosArticleItemTemplateLoader { root = this };
-            var iosArticleItemTemplate = new DataTemplate(iosArticleItemTemplateLoader.LoadDataTemplate);
-            iosArticleItemTemplateLoader.parentValues = new object[] { iosArticleItemTemplate, this };
+            var iosArticleItemTemplate = ArticleCellTemplate;
             Resources.Add("iOSCheckoutOverviewArticleItemDataTemplate", iosArticleItemTemplate);
 
             Animation = new MoveAnimation

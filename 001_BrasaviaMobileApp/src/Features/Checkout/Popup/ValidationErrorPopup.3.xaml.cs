@@ -6,42 +6,12 @@ namespace Brasavia.Mobile.App.Features.Checkout.Popup
     using Common.Service.Localization;
     using Item;
     using Xamarin.CommunityToolkit.Markup;
-    using Xamarin.CommunityToolkit.UI.Views;
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
     using IosCell = Xamarin.Forms.PlatformConfiguration.iOSSpecific.Cell;
 
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ValidationErrorPopup : BasePopupPage<ValidationErrorPopupViewModel>
     {
-        #region ContinueButton
-        /// <summary>
-        /// The default value is null although the property is typed bool, so reading it before any
-        /// value is set yields null rather than false.
-        /// </summary>
-        public static readonly BindableProperty HasContinueButtonProperty = BindableProperty.Create(nameof(HasContinueButton), typeof(bool), typeof(ValidationErrorPopup), null);
-        #endregion
-
-        #region GoBackToCartButton
-        public static readonly BindableProperty HasGoBackToCartButtonProperty = BindableProperty.Create(nameof(HasGoBackToCartButton), typeof(bool), typeof(ValidationErrorPopup), null);
-        #endregion
-
-        #region ChangeDeliveryOptionButton
-        public static readonly BindableProperty HasChangeDeliveryOptionButtonProperty = BindableProperty.Create(nameof(HasChangeDeliveryOptionButton), typeof(bool), typeof(ValidationErrorPopup), null);
-        #endregion
-
-        #region ChangeOrderLinesButton
-        public static readonly BindableProperty HasChangeOrderLinesButtonProperty = BindableProperty.Create(nameof(HasChangeOrderLinesButton), typeof(bool), typeof(ValidationErrorPopup), null);
-        #endregion
-
-        #region CancelButton
-        public static readonly BindableProperty HasCancelButtonProperty = BindableProperty.Create(nameof(HasCancelButton), typeof(bool), typeof(ValidationErrorPopup), null);
-        #endregion
-
-        #region ContinueButtonText
-        public static readonly BindableProperty ContinueButtonTextProperty = BindableProperty.Create(nameof(ContinueButtonText), typeof(string), typeof(ValidationErrorPopup), AppResources.Checkout_Continue);
-        #endregion
-
         #region Templates
         /// <summary>
         /// Each read of this property builds a new DataTemplate, so callers that compare templates

@@ -12,6 +12,11 @@ namespace Brasavia.Mobile.App.Features.Product.Item
 
     public partial class ArticleItemControlV2 : ContentView
     {
+        private CustomImage ImageInstance;
+        private SpecificationsView SpecificationsViewInstance;
+        private ModelCompatibilitiesView ModelCompatibilitiesViewInstance;
+        private ChemicalInformationView ChemicalInformationViewInstance;
+
         /// <summary>
         /// Casts without checking, so a missing key or a resource of another type throws while the
         /// view is being built.

@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Brasavia.Mobile.App.Features.Profile.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CreateStoreboxAccountView : BaseContentPage<CreateStoreboxAccountViewModel>
     {
         /// <summary>

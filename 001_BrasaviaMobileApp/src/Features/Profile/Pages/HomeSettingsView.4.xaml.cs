@@ -1,5 +1,4 @@
 using Brasavia.Mobile.App.Common;
-using Brasavia.Mobile.App.Common.Browsers;
 using Brasavia.Mobile.App.Common.Controls;
 using Brasavia.Mobile.App.Common.Controls.List;
 using Brasavia.Mobile.App.Common.Controls.OrderableList;
@@ -7,7 +6,6 @@ using Brasavia.Mobile.App.Common.Service.Localization;
 using Brasavia.Mobile.App.Features.AppShell;
 using GalaSoft.MvvmLight.Helpers;
 using GalaSoft.MvvmLight.Ioc;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;

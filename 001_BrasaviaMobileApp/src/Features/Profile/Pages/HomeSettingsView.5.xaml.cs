@@ -1,9 +1,7 @@
 using Brasavia.Mobile.App.Business.Startup.AppAreas;
 using Brasavia.Mobile.App.Common;
 using Brasavia.Mobile.App.Common.Controls;
-using Brasavia.Mobile.App.Common.Controls.Assets;
 using Brasavia.Mobile.App.Common.Controls.List;
-using Brasavia.Mobile.App.Common.Service.DataReloader;
 using Brasavia.Mobile.App.Common.Service.Localization;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

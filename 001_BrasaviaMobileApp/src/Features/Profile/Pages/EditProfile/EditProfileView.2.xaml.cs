@@ -14,15 +14,6 @@ namespace Brasavia.Mobile.App.Features.Profile.Pages.EditProfile
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EditProfileView : BaseContentPage<EditProfileViewModel>
     {
-        #region Constructors
-
-        public EditProfileView(EditProfileViewModel viewModel) : base(viewModel)
-        {
-            InitializeComponent();
-        }
-
-        #endregion
-
         #region Layout
 
         private void InitializeComponent()
@@ -114,7 +105,7 @@ namespace Brasavia.Mobile.App.Features.Profile.Pages.EditProfile
             listView.Header = new ContentView { Content = headerStack };
 
             // Payment card items
-            var cardTemplateLoader = new CardTemplateLoader { root = this };
+            var cardTemplateLoader = new PaymentCardItemTemplate { root = this };
             var cardTemplate = new DataTemplate(cardTemplateLoader.LoadDataTemplate);
             cardTemplateLoader.parentValues = new object[] { cardTemplate, listView, grid, bodyView, navigationBar, this };
             listView.ItemTemplate = cardTemplate;

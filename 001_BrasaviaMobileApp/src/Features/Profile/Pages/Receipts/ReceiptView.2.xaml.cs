@@ -3,13 +3,11 @@ using Brasavia.Mobile.App.Business.Common.Service.Customer;
 using Brasavia.Mobile.App.Common;
 using Brasavia.Mobile.App.Common.Service.Localization;
 using Brasavia.Mobile.App.Features.Profile.Pages.Receipts;
-using Brasavia.Mobile.App.Features.Profile.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace Brasavia.Mobile.App.Features.Profile.Pages.Receipts
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ReceiptView : BaseContentPage<ReceiptViewModel>
     {
         private DataTemplate CreateWarrantyTemplate()

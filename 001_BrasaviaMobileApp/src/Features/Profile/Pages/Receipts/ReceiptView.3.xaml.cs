@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Brasavia.Mobile.App.Features.Profile.Pages.Receipts
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class ReceiptView : BaseContentPage<ReceiptViewModel>
 	{
 		/// <summary>

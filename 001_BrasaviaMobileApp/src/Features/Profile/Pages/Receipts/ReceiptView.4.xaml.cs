@@ -11,6 +11,8 @@ namespace Brasavia.Mobile.App.Features.Profile.Pages.Receipts
     {
         private sealed partial class je
         {
+            internal object[] parentValues;
+
             internal object LoadDataTemplate()
             {
                 var receiptCell = new CustomViewCell();

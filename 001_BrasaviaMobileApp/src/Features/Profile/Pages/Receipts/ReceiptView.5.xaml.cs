@@ -22,7 +22,6 @@ namespace Brasavia.Mobile.App.Features.Profile.Pages.Receipts
     /// View.
     /// </summary>
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Features\\Profile\\Pages\\Receipts\\ReceiptView.xaml")]
     public partial class ReceiptView : BaseContentPage<ReceiptViewModel>
     {
         /// <summary>
@@ -31,6 +30,11 @@ namespace Brasavia.Mobile.App.Features.Profile.Pages.Receipts
         public ReceiptView()
         {
             this.InitializeComponent();
+
+            // The line cell (ReceiptView.4) finds its warranty and document templates here.
+            this.Resources.Add("WarrantyDataTemplate", this.CreateWarrantyTemplate());
+            this.Resources.Add("DocumentDataTemplate", CreateDocumentTemplate());
+            this.LinesList.ItemTemplate = new DataTemplate(new je { parentValues = new object[] { this } }.LoadDataTemplate);
         }
 
         /// <summary>

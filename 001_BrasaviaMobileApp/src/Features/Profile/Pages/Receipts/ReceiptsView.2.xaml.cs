@@ -1,4 +1,3 @@
-using Brasavia.Mobile.App.Common.Utils;
 using Brasavia.Mobile.App.Common;
 using Brasavia.Mobile.App.Common.Controls;
 using Xamarin.Forms;
@@ -6,14 +5,8 @@ using Xamarin.Forms.Xaml;
 
 namespace Brasavia.Mobile.App.Features.Profile.Pages.Receipts
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class ReceiptsView : BaseContentPage<ReceiptsViewModel>
 	{
-		public ReceiptsView()
-		{
-			InitializeComponent();
-		}
-
 		/// <summary>
 		/// Each read of this property builds a new DataTemplate, so every header row gets its own
 		/// SubHeaderSection and CustomViewCell.

@@ -11,9 +11,7 @@ namespace Brasavia.Mobile.App.Features.Profile.Pages.Receipts
     using Brasavia.Mobile.App.Common.Service.Localization;
     using Brasavia.Mobile.App.Features.AppShell;
     using Brasavia.Mobile.App.Features.Profile.Controls.PaymentsDetails;
-    using Brasavia.Mobile.App.Features.Profile.Controls.UserProfile;
 
-    [XamlFilePath("Features\\Profile\\Pages\\Receipts\\ReceiptsView.xaml")]
     public partial class ReceiptsView : BaseContentPage<ReceiptsViewModel>
     {
         private DataTemplate CreatePaymentCardTemplate()

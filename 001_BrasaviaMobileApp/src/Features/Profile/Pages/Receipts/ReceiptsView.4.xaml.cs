@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Brasavia.Mobile.App.Features.Profile.Pages.Receipts
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ReceiptsView : BaseContentPage<ReceiptsViewModel>
     {
         /// <summary>

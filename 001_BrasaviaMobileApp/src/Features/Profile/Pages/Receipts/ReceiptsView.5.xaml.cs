@@ -1,13 +1,9 @@
 using Brasavia.Mobile.App.Common;
 using Brasavia.Mobile.App.Features.AppShell;
-using Brasavia.Mobile.App.Features.Profile.Pages.Settings;
 using Brasavia.Mobile.App.Common.Controls;
-using Brasavia.Mobile.App.Common.Controls.CustomNavigationBar;
 using Brasavia.Mobile.App.Common.Controls.Panels;
 using Brasavia.Mobile.App.Common.Controls.List;
 using Brasavia.Mobile.App.Common.Controls.Navigation;
-using Brasavia.Mobile.App.Features.Pincode;
-using Brasavia.Mobile.App.Common.Service.Navigation;
 using Xamarin.Forms.Xaml.Diagnostics;
 
 using Xamarin.Forms;
@@ -15,7 +11,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Brasavia.Mobile.App.Features.Profile.Pages.Receipts
 {
-    [XamlFilePath("Features\\Profile\\Pages\\Receipts\\ReceiptsView.xaml")]
     public partial class ReceiptsView : BaseContentPage<ReceiptsViewModel>
     {
         /// <summary>

@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Brasavia.Mobile.App.Features.Profile.Pages.Receipts
 {
-    [XamlFilePath("Features\\Profile\\Pages\\Receipts\\ReceiptsView.xaml")]
     public partial class ReceiptsView : BaseContentPage<ReceiptsViewModel>
     {
         private sealed partial class ReceiptCellTemplate

@@ -4,6 +4,7 @@ using Brasavia.Mobile.App.Common.Controls;
 using Brasavia.Mobile.App.Common.Controls.Login;
 using Brasavia.Mobile.App.Common.Controls.Navigation;
 using Brasavia.Mobile.App.Common.Converters;
+using Brasavia.Mobile.App.Common.Service.Localization;
 using Brasavia.Mobile.App.Features.AppShell;
 using Brasavia.Mobile.App.Features.CameraDocument;
 using System.Collections.Generic;
@@ -164,6 +165,57 @@ namespace Brasavia.Mobile.App.Features.Profile.Pages.Receipts
             navigationBar.SetValue(FakeNavigationBar.BodyContentProperty, new ContentView { Content = rootGrid });
 
             Content = navigationBar;
+        }
+
+        private ReceiptsView MainInstance;
+
+        // The rows that InitializeComponent names, built by the other parts of the class.
+        private object LoadSectionHeaderTemplate() => SectionHeaderTemplate.CreateContent();
+
+        private object LoadPaymentDetailsItemTemplate() => CreatePaymentCardTemplate().CreateContent();
+
+        private object LoadPaymentDetailsFooterTemplate() => CreateAddPaymentCardTemplate().CreateContent();
+
+        private object LoadReceiptHeaderTemplate() => CreateGroupHeaderTemplate().CreateContent();
+
+        private object LoadReceiptGroupWithYearTemplate() => CreateYearHeaderTemplate().CreateContent();
+
+        private object LoadReceiptGroupWithoutYearTemplate() => CreateMonthHeaderTemplate().CreateContent();
+
+        private object LoadReceiptItemTemplate() => new ReceiptCellTemplate().LoadDataTemplate();
+
+        private object LoadNoReceiptsTemplate() => new ReceiptsListItemTemplate();
+
+        /// <summary>
+        /// Cell that shows the translated empty-state header and explanation text, in margins of 16
+        /// horizontally and 24 vertically.
+        /// </summary>
+        private class ReceiptsListItemTemplate : CustomViewCell
+        {
+            public ReceiptsListItemTemplate()
+            {
+                SetValue(CustomViewCell.HideSelectionProperty, true);
+                var stackLayout = new StackLayout
+                {
+                    Margin = new Thickness(16, 24, 16, 24),
+                    HorizontalOptions = LayoutOptions.FillAndExpand,
+                    Spacing = 13
+                };
+                var titleLabel = new Label
+                {
+                    LineBreakMode = LineBreakMode.NoWrap,
+                    Style = (Style) Application.Current.Resources["NormalMediumSizeAndBoldLabelStyle"],
+                    Text = Localizer.GetString("ReceiptView_EmpyHeader")
+                };
+                stackLayout.Children.Add(titleLabel);
+
+                var descriptionLabel = new Label
+                    { LineHeight = 1.5, Style = (Style) Application.Current.Resources["NormalMediumSizeLabelStyle"] };
+                descriptionLabel.Text = Localizer.GetString("ReceiptView_EmpyText");
+                descriptionLabel.TextColor = (Color) Application.Current.Resources["BrasaviaGreyDarkColor"];
+                stackLayout.Children.Add(descriptionLabel);
+                View = stackLayout;
+            }
         }
 
         #endregion
