@@ -9,7 +9,6 @@ using Brasavia.Mobile.App.Business.Common.Service.Find;
 using Brasavia.Mobile.App.Business.Common.Service.Image;
 using Brasavia.Mobile.App.Business.Common.Service.Product;
 using Brasavia.Mobile.App.Business.Common.Service.Lorderen;
-using Brasavia.Mobile.App.Business.Common.Service.Search;
 using Brasavia.Mobile.App.Business.Common.Service.Stock;
 using Brasavia.Mobile.App.Business.Common.Service.Store;
 using Brasavia.Mobile.App.Business.Common.Service.WishList;
@@ -54,8 +53,8 @@ namespace Brasavia.Mobile.App.Business.Common.Extensions
                 IsSingleArticle = product.IsSingleArticle,
                 FirstArticleChild = articleId,
                 FirstArticleChildFormatted = GetFormattedArticleId(articleId),
-                Badges = BadgeHelper.CreateBadgeModels(product, languageCode, storeId: marketId,
-                                    energyDeclarationImagePath: product.IsSingleArticle
+                Badges = BadgeHelper.CreateBadgeModels(product, languageCode, marketId: marketId,
+                                    energyDeclarationImageUrl: product.IsSingleArticle
                                     ? productImageService.GetEnergyDeclarationImageUrl(product.Articles?.FirstOrDefault()?.ArticleId, marketId, "large")
                                     : null),
                 AllStoresStockInfo = new List<ProductStockModel>
@@ -130,8 +129,8 @@ namespace Brasavia.Mobile.App.Business.Common.Extensions
                 Price = product.BestPrice,
                 IsPriceReduced = product.IsPriceReduced,
                 Properties = product.Properties,
-                Badges = BadgeHelper.CreateBadgeModels(product, languageCode, storeId: marketId,
-                    energyDeclarationImagePath: product.IsSingleArticle ? productImageService.GetEnergyDeclarationImageUrl(product.Articles.FirstOrDefault()?.ArticleId, marketId, "large") : null),
+                Badges = BadgeHelper.CreateBadgeModels(product, languageCode, marketId: marketId,
+                    energyDeclarationImageUrl: product.IsSingleArticle ? productImageService.GetEnergyDeclarationImageUrl(product.Articles.FirstOrDefault()?.ArticleId, marketId, "large") : null),
                 AllStoresStockInfo = new List<ProductStockModel>(),
                 WebsiteUrl = GetProductWebsiteUrl(product.ProductId, marketId, languageCode),
                 RecommendedArticles = recommendedArticles,
@@ -172,8 +171,8 @@ namespace Brasavia.Mobile.App.Business.Common.Extensions
                 PreviousPrice = product.PreviousBestPrice,
                 IsPriceReduced = product.IsPriceReduced,
                 Properties = product.Properties,
-                Badges = BadgeHelper.CreateBadgeModels(product, languageCode, storeId: marketId,
-                    energyDeclarationImagePath: product.IsSingleArticle ? productImageService.GetEnergyDeclarationImageUrl(product.FirstChild, marketId, "large") : null),
+                Badges = BadgeHelper.CreateBadgeModels(product, languageCode, marketId: marketId,
+                    energyDeclarationImageUrl: product.IsSingleArticle ? productImageService.GetEnergyDeclarationImageUrl(product.FirstChild, marketId, "large") : null),
                 AllStoresStockInfo = productStock,
                 WebsiteUrl = GetProductWebsiteUrl(product.ProductId, marketId, languageCode),
                 ArticleCount = product.ArticleCount,
@@ -293,8 +292,8 @@ namespace Brasavia.Mobile.App.Business.Common.Extensions
                 IsSingleArticle = product.IsSingleArticle,
                 FirstArticleChild = product.Articles?.FirstOrDefault(),
                 FirstArticleChildFormatted = GetFormattedArticleId(product.Articles?.FirstOrDefault()),
-                Badges = BadgeHelper.CreateBadgeModels(product, languageCode, storeId: marketId,
-                                    energyDeclarationImagePath: product.IsSingleArticle
+                Badges = BadgeHelper.CreateBadgeModels(product, languageCode, marketId: marketId,
+                                    energyDeclarationImageUrl: product.IsSingleArticle
                                     ? productImageService.GetEnergyDeclarationImageUrl(product.Articles?.FirstOrDefault(), marketId, "large")
                                     : null),
                 AllStoresStockInfo = new List<ProductStockModel>
@@ -356,7 +355,7 @@ namespace Brasavia.Mobile.App.Business.Common.Extensions
                 IsSingleArticle = product.IsSingleArticle,
                 FirstArticleChild = product.Articles?.FirstOrDefault(),
                 FirstArticleChildFormatted = GetFormattedArticleId(product.Articles?.FirstOrDefault()),
-                Badges = BadgeHelper.CreateBadgeModels(product, languageCode, storeId: marketId),
+                Badges = BadgeHelper.CreateBadgeModels(product, languageCode, marketId: marketId),
                 AllStoresStockInfo = new List<ProductStockModel>
                 {
                     new ProductStockModel
@@ -496,7 +495,7 @@ namespace Brasavia.Mobile.App.Business.Common.Extensions
                 MainImageLargeUrl = productImageService.GetArticleImageUrl(article.ArticleId, marketId, "large"),
                 MainImageXLargeUrl = productImageService.GetArticleImageUrl(article.ArticleId, marketId, "xlarge"),
                 Price = article.Price,
-                Badges = BadgeHelper.CreateBadgeModels(article, languageCode, storeId: marketId, energyDeclarationImagePath: productImageService.GetEnergyDeclarationImageUrl(article.ArticleId, marketId, "large")),
+                Badges = BadgeHelper.CreateBadgeModels(article, languageCode, marketId: marketId, energyDeclarationImageUrl: productImageService.GetEnergyDeclarationImageUrl(article.ArticleId, marketId, "large")),
                 ChemicalClassification = ChemicalClassificationHelper.CreateChemicalClassificationModel(article),
                 Description = article.Description,
                 Discounts = article.Discounts
@@ -1126,13 +1125,13 @@ namespace Brasavia.Mobile.App.Business.Common.Extensions
         /// Chooses the market's website by market id. Any id outside 1 to 4 falls back to the same
         /// site as market 1, so a link is always produced.
         /// </summary>
-        private static string GetBaseWebsiteUrl(int marketId) => marketId switch
+        private static string GetBaseWebsiteUrl(int marketId) => BrasaviaApiHelper.GetHostUrl("www", marketId switch
         {
             1 => "https://www.brasavia.se",
             2 => "https://www.brasavia.no",
             3 => "https://www.brasavia.fi",
             4 => "https://www.brasavia.dk",
             _ => "https://www.brasavia.se",
-        };
+        });
     }
 }

@@ -88,9 +88,9 @@ namespace Brasavia.Mobile.App.Business.Common.Extensions
         /// A null SelectedServices becomes an empty list, so the DTO never carries null there. A
         /// non-null list stays a lazy query, enumerated only when read.
         /// </summary>
-        public static OrderLineDto ToDto(this OrderLineModel model)
+        public static Service.Checkout.OrderLineDto ToDto(this Service.Checkout.OrderLineModel model)
         {
-            return new OrderLineDto
+            return new Service.Checkout.OrderLineDto
             {
                 ArticleId = model.ArticleId,
                 Quantity = model.Quantity,

@@ -127,13 +127,27 @@ namespace Brasavia.Mobile.App.Business.Common.Helpers
 		}
 
 		/// <summary>
+		/// A host written in the code (web checkout, website, track order ...): with BRASAVIA_API_URL
+		/// set it becomes {BRASAVIA_API_URL}/{key}, otherwise url stays.
+		/// </summary>
+		public static string GetHostUrl(string key, string url)
+		{
+			return DeveloperTool.ApiUrl != null ? DeveloperTool.ApiUrl + "/" + key : url;
+		}
+
+		/// <summary>
+		/// With BRASAVIA_API_URL set every key becomes a path under that address.
 		/// In staging mode the host takes the staging-specific name when one is given, otherwise
 		/// str, under "staging-". An empty or whitespace stagingStr, as for lorderen2, also falls back
 		/// to str. Live hosts always use https and ignore stagingStr.
 		/// </summary>
 		static string GetUrl(string str, string stagingStr = null, bool forceInsecureHttp = false)
 		{
-			if (DeveloperTool.StagingMode)
+			if (DeveloperTool.ApiUrl != null)
+			{
+				return DeveloperTool.ApiUrl + "/" + str;
+			}
+			else if (DeveloperTool.StagingMode)
 			{
 				return (forceInsecureHttp ? "http" : "https") + "://staging-" + (!String.IsNullOrWhiteSpace(stagingStr) ? stagingStr : str) + ".retailer.example";
 			}

@@ -1,4 +1,5 @@
 using System.Threading.Tasks;
+using Flurl;
 using Flurl.Http;
 using Newtonsoft.Json;
 
@@ -20,7 +21,7 @@ namespace Brasavia.Mobile.App.Business.Common.Helpers
         {
             // Flurl throws on a non-success status, so a rejected code surfaces as an exception
             // rather than a null token.
-            TokenResponse response = await "https://www.googleapis.com/oauth2/v4/token".PostUrlEncodedAsync(new
+            TokenResponse response = await BrasaviaApiHelper.GetHostUrl("googleapis", "https://www.googleapis.com").AppendPathSegment("oauth2/v4/token").PostUrlEncodedAsync(new
             {
                 code = serverAuthCode,
                 client_id = clientId,

@@ -18,7 +18,7 @@ namespace Brasavia.Mobile.App.Business.Common.Helpers
         /// </summary>
         public static bool IsLocalStore(int storeId) => !(storeId % 100).Equals(0);
 
-        public static bool IsVirtualStore(int storeId) => !IsLocalStore(storeId);
+        public static bool IsVirtualStore(this int storeId) => !IsLocalStore(storeId);
 
         public static bool IsWebShop(int storeId) => storeId == 399;
 

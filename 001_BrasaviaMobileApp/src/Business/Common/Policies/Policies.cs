@@ -7,6 +7,7 @@ using Polly.Retry;
 using Polly.Timeout;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Threading;

@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using Brasavia.Mobile.App.Common.PageModel;
 using Xamarin.Forms;
 
 namespace Brasavia.Mobile.App.Common.Service.ActionSheet

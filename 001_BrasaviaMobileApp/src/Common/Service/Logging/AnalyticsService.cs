@@ -2,7 +2,6 @@ using Brasavia.Mobile.App.Features.Login;
 using SkiaSharp;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using Brasavia.Mobile.App.Common.ExtendedTimer;
 
 namespace Brasavia.Mobile.App.Common.Service.Logging
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using Brasavia.Mobile.App.Features.Map;
 using Xamarin.Forms;
 
 namespace Brasavia.Mobile.App.Common.Service.Map

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Brasavia.Mobile.App.Business.Common.Helpers;
 using Brasavia.Mobile.App.Business.Common.Service.Customer;
 using Brasavia.Mobile.App.Business.Common.Service.Identity;
-using Brasavia.Mobile.App.Common.Service.Environment;
 using Brasavia.Mobile.App.Common.Service.Logging;
 using GalaSoft.MvvmLight.Messaging;
 using Newtonsoft.Json;

@@ -37,7 +37,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.AppContent
             _appContentApiBaseUrl = BrasaviaApiHelper.MOBILEAPPCONTENT_API_BASE_URL;
         }
 
-        public async Task<AppContentModel> GetAppContentDataAsync(int marketId, string languageId, CancellationToken cancellationToken)
+        public async Task<AppContentModel> GetAppContentDataAsync(int marketId, string languageId, CancellationToken cancellationToken = default)
         {
             try
             {

@@ -11,7 +11,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.AppContent
     /// </summary>
     public interface IAppContentService
     {
-        Task<AppContentModel> GetAppContentDataAsync(int marketId, string languageId, CancellationToken cancellationToken);
+        Task<AppContentModel> GetAppContentDataAsync(int marketId, string languageId, CancellationToken cancellationToken = default);
         Task<AppLimitationModel> GetAppLimitationAsync(string url, int marketId, string languageId, CancellationToken cancellationToken);
 
         /// <summary>

@@ -9,6 +9,7 @@ using Brasavia.Mobile.App.Business.Common.Service.WishList;
 using Brasavia.Mobile.App.Common.Service.Cache.User;
 using Brasavia.Mobile.App.Common.Service.Logging;
 using Brasavia.Mobile.App.Common.Service.Settings;
+using Flurl;
 using Flurl.Http;
 using Brasavia.Mobile.App.Common.Messages;
 
@@ -62,7 +63,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Cart
         /// This is the sum of quantities, not the number of lines. For example, lines with
         /// quantities 3 and 1 report 4.
         /// </summary>
-        public async Task<int> GetCartItemsCountAsync(CancellationToken cancellationToken)
+        public async Task<int> GetCartItemsCountAsync(CancellationToken cancellationToken = default)
         {
             try
             {

@@ -17,7 +17,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Cart
         /// <summary>
         /// Gets the number of items in the cart
         /// </summary>
-        Task<int> GetCartItemsCountAsync(CancellationToken cancellationToken);
+        Task<int> GetCartItemsCountAsync(CancellationToken cancellationToken = default);
 
         /// <summary>
         /// Adds the specified item and quantity to the cart.
@@ -29,7 +29,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Cart
         /// Adds items to the cart
         /// If the item already exists it adds <paramref name="items.Item2"/> to the existing quantity.
         /// </summary>
-        Task AddItemsAsync(IEnumerable<(string articleId, int quantity)> items, CancellationToken cancellationToken);
+        Task AddItemsAsync(IEnumerable<(string id, int quantity)> items, CancellationToken cancellationToken);
 
         /// <summary>
         /// Adds the specified item and quantity to the cart.
@@ -41,7 +41,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Cart
         /// Adds the specified item and quantity to the cart.
         /// If the item already exists it sets the quantity to <paramref name="items.quantity"/>.
         /// </summary>
-        Task AddOrUpdateItemsAsync(IEnumerable<(string articleId, int quantity)> items, CancellationToken cancellationToken);
+        Task AddOrUpdateItemsAsync(IEnumerable<(string id, int quantity)> items, CancellationToken cancellationToken);
 
         /// <summary>
         /// Removes the specified item from the cart.

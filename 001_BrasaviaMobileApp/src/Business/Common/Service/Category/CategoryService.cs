@@ -34,7 +34,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Category
             _categoriesApiBaseUrl = BrasaviaApiHelper.CATEGORIES_API_BASE_URL;
         }
 
-        public async Task<IEnumerable<CategoryModel>> GetMainCategoriesAsync(string languageCode, int marketId, CancellationToken cancellationToken)
+        public async Task<IEnumerable<CategoryModel>> GetMainCategoriesAsync(string languageCode, int marketId, CancellationToken cancellationToken = default)
         {
             try
             {
@@ -55,7 +55,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Category
             }
         }
 
-        public async Task<CategoryModel> GetCategoryAsync(int categoryId, string languageCode, int marketId, CancellationToken cancellationToken)
+        public async Task<CategoryModel> GetCategoryAsync(int categoryId, string languageCode, int marketId, CancellationToken cancellationToken = default)
         {
             // Called outside the try, so load failures are logged inside LoadCategoryTreeAsync,
             // not twice.

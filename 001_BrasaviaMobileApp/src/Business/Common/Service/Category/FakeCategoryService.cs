@@ -7,12 +7,12 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Category
 {
     public class FakeCategoryService : ICategoryService
     {
-        public Task<IEnumerable<CategoryModel>> GetMainCategoriesAsync(string languageCode, int marketId, CancellationToken cancellationToken)
+        public Task<IEnumerable<CategoryModel>> GetMainCategoriesAsync(string languageCode, int marketId, CancellationToken cancellationToken = default)
         {
             throw new NotImplementedException();
         }
 
-        public Task<CategoryModel> GetCategoryAsync(int categoryId, string languageCode, int marketId, CancellationToken cancellationToken)
+        public Task<CategoryModel> GetCategoryAsync(int categoryId, string languageCode, int marketId, CancellationToken cancellationToken = default)
         {
             throw new NotImplementedException();
         }

@@ -9,7 +9,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Category
     /// </summary>
     public interface ICategoryService
     {
-        Task<IEnumerable<CategoryModel>> GetMainCategoriesAsync(string languageCode, int marketId, CancellationToken cancellationToken);
-        Task<CategoryModel> GetCategoryAsync(int categoryId, string languageCode, int marketId,  CancellationToken cancellationToken);
+        Task<IEnumerable<CategoryModel>> GetMainCategoriesAsync(string languageCode, int marketId, CancellationToken cancellationToken = default);
+        Task<CategoryModel> GetCategoryAsync(int categoryId, string languageCode, int marketId,  CancellationToken cancellationToken = default);
     }
 }

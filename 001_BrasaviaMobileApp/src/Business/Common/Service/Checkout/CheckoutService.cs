@@ -18,7 +18,6 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
-using Brasavia.Mobile.App.Common.Helpers;
 using Brasavia.Mobile.App.Business.Common.Helpers;
 using Brasavia.Mobile.App.Business.Common.Service.Customer;
 
@@ -375,14 +374,14 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Checkout
         /// <summary>
         /// Market ids 1–4 map to the four country hosts. Any other id throws.
         /// </summary>
-        private string GetMarketWebBaseUrl(int marketId) => marketId switch
+        private string GetMarketWebBaseUrl(int marketId) => BrasaviaApiHelper.GetHostUrl("webcheckout", marketId switch
         {
             1 => _checkoutSwedenBaseUrl,
             2 => _checkoutNorwayBaseUrl,
             3 => _checkoutFinlandBaseUrl,
             4 => _checkoutDenmarkBaseUrl,
             _ => throw new Exception($"Unknown market id {marketId}"),
-        };
+        });
 
         /// <summary>
         /// Same id mapping as GetMarketWebBaseUrl.

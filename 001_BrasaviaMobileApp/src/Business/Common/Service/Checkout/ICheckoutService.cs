@@ -25,7 +25,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Checkout
         /// checkout.
         /// </summary>
         Task GoToWebCheckoutAsync(
-            IEnumerable<(string articleId, int quantity, IEnumerable<string> serviceIds)> items,
+            IEnumerable<(string ArticleId, int Quantity, IEnumerable<string> SelectedServices)> items,
             int marketId, string languageCode, int storeId, string storeName,
             CancellationToken cancellationToken);
     }

@@ -11,6 +11,14 @@ public class StoreboxValidationId
 }
 
 /// <summary>
+/// Pending validation ids of a Storebox link, plus the one-time password id chosen for the check.
+/// </summary>
+public class Verification : StoreboxValidationId
+{
+    public string OneTimePasswordId { get; set; }
+}
+
+/// <summary>
 /// Wraps the user id returned for a customer so it can be read from a JSON object rather than a
 /// bare string.
 /// </summary>

@@ -70,7 +70,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Customer
             _settingsService = settings;
 
             _customerApiBaseUrl = BrasaviaApiHelper.MY_API_BASE_URL;
-            _webSwedenBaseUrl = "https://www.webshop.example";
+            _webSwedenBaseUrl = BrasaviaApiHelper.GetHostUrl("webshop", "https://www.webshop.example");
         }
 
         #endregion
@@ -79,7 +79,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Customer
         /// Signed-in users post through the authenticated client, so the alert can be tied to the
         /// account. Anonymous users post the same body without authentication.
         /// </summary>
-        public async Task NotifyEmptyStockAsync(string email, string articleId, int storeId, string languageCode, int minQuantity, CancellationToken cancellationToken)
+        public async Task NotifyEmptyStockAsync(string email, string articleId, int storeId, string languageCode, int minQuantity, CancellationToken cancellationToken = default)
         {
             try
             {
@@ -145,7 +145,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Customer
             }
         }
 
-        public async Task<BrasaviaCustomerModel> GetBrasaviaCustomerByUsernameAsync(CancellationToken cancellationToken)
+        public async Task<BrasaviaCustomerModel> GetBrasaviaCustomerByUsernameAsync(CancellationToken cancellationToken = default)
         {
             try
             {
@@ -175,7 +175,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Customer
             }
         }
 
-        public async Task<BrasaviaCustomerModel> LinkRelatedCustomerAsync(CancellationToken cancellationToken)
+        public async Task<BrasaviaCustomerModel> LinkRelatedCustomerAsync(CancellationToken cancellationToken = default)
         {
             try
             {
@@ -407,7 +407,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Customer
             }
         }
 
-        public async Task<LinkReceiptResult> LinkReceiptToCustomerAsync(string receiptId, decimal totalPrice, CancellationToken cancellationToken)
+        public async Task<LinkReceiptResult> LinkReceiptToCustomerAsync(string receiptId, decimal totalPrice, CancellationToken cancellationToken = default)
         {
             try
             {
@@ -497,7 +497,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Customer
             }
         }
 
-        public async Task<string> GetAddCardFrameUrlAsync(string storeboxUserId, int marketId, string languageCode, CancellationToken cancellationToken)
+        public async Task<string> GetAddCardFrameUrlAsync(string storeboxUserId, int marketId, string languageCode, CancellationToken cancellationToken = default)
         {
             try
             {
@@ -514,7 +514,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Customer
                 var result = await _customerApiBaseUrl
                     .AppendPathSegments("v1/storebox/users", storeboxUserId, "cards/addframeurl")
                     .SetQueryParams(new { marketId, callback = AddCardCallbackUrl, cssUrl, languageJsonUrl },
-                                    NullValueHandling.Remove)
+                                    Flurl.NullValueHandling.Remove)
                     .WithClient(BrasaviaAuthClient)
                     .GetJsonAsync<StoreboxAddCardFrameUrl>(cancellationToken)
                     .ConfigureAwait(false);
@@ -528,7 +528,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Customer
             }
         }
 
-        public async Task<bool> IsSubscribedToNewsletterAsync(int marketId, CancellationToken cancellationToken)
+        public async Task<bool> IsSubscribedToNewsletterAsync(int marketId, CancellationToken cancellationToken = default)
         {
             try
             {
@@ -550,7 +550,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Customer
             }
         }
 
-        public async Task SubscribeToNewsletterAsync(int marketId, CancellationToken cancellationToken)
+        public async Task SubscribeToNewsletterAsync(int marketId, CancellationToken cancellationToken = default)
         {
             try
             {
@@ -567,7 +567,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Customer
             }
         }
 
-        public async Task UnsubscribeFromNewsletterAsync(int marketId, CancellationToken cancellationToken)
+        public async Task UnsubscribeFromNewsletterAsync(int marketId, CancellationToken cancellationToken = default)
         {
             try
             {
@@ -584,7 +584,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Customer
             }
         }
 
-        public async Task<IEnumerable<InterestTypeDto>> GetAllInterestTypesAsync(string languageCode, CancellationToken cancellationToken)
+        public async Task<IEnumerable<InterestTypeDto>> GetAllInterestTypesAsync(string languageCode, CancellationToken cancellationToken = default)
         {
             try
             {
@@ -609,7 +609,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Customer
             }
         }
 
-        public async Task<IEnumerable<int>> GetInterestsAsync(CancellationToken cancellationToken)
+        public async Task<IEnumerable<int>> GetInterestsAsync(CancellationToken cancellationToken = default)
         {
             try
             {
@@ -628,7 +628,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Customer
             }
         }
 
-        public async Task UpdateInterestsAsync(IEnumerable<int> interestIds, CancellationToken cancellationToken)
+        public async Task UpdateInterestsAsync(IEnumerable<int> interestIds, CancellationToken cancellationToken = default)
         {
             try
             {
@@ -645,7 +645,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Customer
             }
         }
 
-        public async Task<IEnumerable<OrderModel>> GetOrdersAsync(int marketId, CancellationToken cancellationToken)
+        public async Task<IEnumerable<OrderModel>> GetOrdersAsync(int marketId, CancellationToken cancellationToken = default)
         {
             try
             {
@@ -702,7 +702,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Customer
 
             var marketWebsite = MarketLanguageService.GetShortWebsiteForMarket(marketId);
 
-            var url = $"https://trackorder.{marketWebsite}"
+            var url = BrasaviaApiHelper.GetHostUrl("trackorder", $"https://trackorder.{marketWebsite}")
                 .AppendPathSegments(marketId, languageCode, trackingToken);
 
             await Browser.OpenAsync(url, new BrowserLaunchOptions

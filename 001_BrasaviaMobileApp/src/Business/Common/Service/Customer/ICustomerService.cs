@@ -30,7 +30,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Customer
         /// Asks for an email once the article is back in stock at the store. The minimum quantity
         /// is sent along with the request.
         /// </summary>
-        Task NotifyEmptyStockAsync(string email, string articleId, int storeId, string languageCode, int minQuantity, CancellationToken cancellationToken);
+        Task NotifyEmptyStockAsync(string email, string articleId, int storeId, string languageCode, int minQuantity, CancellationToken cancellationToken = default);
 
         /// <summary>
         /// Fetches customer info from the Backend API
@@ -40,13 +40,13 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Customer
         /// <summary>
         /// Fetches customer info from the Backend API based on current identity login info
         /// </summary>
-        Task<BrasaviaCustomerModel> GetBrasaviaCustomerByUsernameAsync(CancellationToken cancellationToken);
+        Task<BrasaviaCustomerModel> GetBrasaviaCustomerByUsernameAsync(CancellationToken cancellationToken = default);
 
         /// <summary>
         /// If no customer info has been stored yet calls backend api and register the customer with the backend api
         /// </summary>
         /// <returns>Null if the backend api call fails</returns>
-        Task<BrasaviaCustomerModel> LinkRelatedCustomerAsync(CancellationToken cancellationToken);
+        Task<BrasaviaCustomerModel> LinkRelatedCustomerAsync(CancellationToken cancellationToken = default);
 
         /// <summary>
         /// Creates a customer in our Backend API and stores the customer info locally
@@ -91,7 +91,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Customer
         /// <summary>
         /// Link a purchase receipt to a customer
         /// </summary>
-        Task<LinkReceiptResult> LinkReceiptToCustomerAsync(string receiptId, decimal totalPrice, CancellationToken cancellationToken);
+        Task<LinkReceiptResult> LinkReceiptToCustomerAsync(string receiptId, decimal totalPrice, CancellationToken cancellationToken = default);
 
         /// <summary>
         /// Returns the saved payment cards
@@ -106,42 +106,42 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Customer
         /// <summary>
         /// Gets the URL for the iFrame-shield used for adding a card.
         /// </summary>
-        Task<string> GetAddCardFrameUrlAsync(string storeboxUserId, int marketId, string languageCode, CancellationToken cancellationToken);
+        Task<string> GetAddCardFrameUrlAsync(string storeboxUserId, int marketId, string languageCode, CancellationToken cancellationToken = default);
 
         /// <summary>
         /// Determine if a user is subscribing for the newsletter
         /// </summary>
-        Task<bool> IsSubscribedToNewsletterAsync(int marketId, CancellationToken cancellationToken);
+        Task<bool> IsSubscribedToNewsletterAsync(int marketId, CancellationToken cancellationToken = default);
 
         /// <summary>
         /// Subscribe a user to the newsletter
         /// </summary>
-        Task SubscribeToNewsletterAsync(int marketId, CancellationToken cancellationToken);
+        Task SubscribeToNewsletterAsync(int marketId, CancellationToken cancellationToken = default);
 
         /// <summary>
         /// Unsubscribe a user from the newsletter
         /// </summary>
-        Task UnsubscribeFromNewsletterAsync(int marketId, CancellationToken cancellationToken);
+        Task UnsubscribeFromNewsletterAsync(int marketId, CancellationToken cancellationToken = default);
 
         /// <summary>
         /// Gets a list of possible interests with translations
         /// </summary>
-        Task<IEnumerable<InterestTypeDto>> GetAllInterestTypesAsync(string languageCode, CancellationToken cancellationToken);
+        Task<IEnumerable<InterestTypeDto>> GetAllInterestTypesAsync(string languageCode, CancellationToken cancellationToken = default);
 
         /// <summary>
         /// Gets the customer's interests
         /// </summary>
-        Task<IEnumerable<int>> GetInterestsAsync(CancellationToken cancellationToken);
+        Task<IEnumerable<int>> GetInterestsAsync(CancellationToken cancellationToken = default);
 
         /// <summary>
         /// Sets the user's interests
         /// </summary>
-        Task UpdateInterestsAsync(IEnumerable<int> interestIds, CancellationToken cancellationToken);
+        Task UpdateInterestsAsync(IEnumerable<int> interestIds, CancellationToken cancellationToken = default);
 
         /// <summary>
         /// Get a user's last orders
         /// </summary>
-        Task<IEnumerable<OrderModel>> GetOrdersAsync(int marketId, CancellationToken cancellationToken);
+        Task<IEnumerable<OrderModel>> GetOrdersAsync(int marketId, CancellationToken cancellationToken = default);
 
         /// <summary>
         /// Gets details about an order

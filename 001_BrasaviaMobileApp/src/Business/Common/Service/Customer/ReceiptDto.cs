@@ -23,6 +23,12 @@ public class ReceiptDto
     [JsonProperty(PropertyName = "warrenties")] public IEnumerable<WarrantyDto> Warranties { get; set; }
 }
 
+public class StoreboxMerchantDto
+{
+    public string Name { get; set; }
+    public string City { get; set; }
+}
+
 public class StoreboxGrandTotalDto
 {
     public decimal Value { get; set; }

@@ -50,7 +50,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Find
             _findApiBaseUrl = FIND_API_BASE_URL;
         }
 
-        public async Task<SearchResultModel> GetSearchResultAsync(SearchFilter filter, CancellationToken cancellationToken)
+        public async Task<SearchResultModel> GetSearchResultAsync(SearchFilter filter, CancellationToken cancellationToken = default)
         {
             try
             {

@@ -8,6 +8,6 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Find
     /// </summary>
     public interface IFindService
     {
-        Task<SearchResultModel> GetSearchResultAsync(SearchFilter filter, CancellationToken cancellationToken);
+        Task<SearchResultModel> GetSearchResultAsync(SearchFilter filter, CancellationToken cancellationToken = default);
     }
 }

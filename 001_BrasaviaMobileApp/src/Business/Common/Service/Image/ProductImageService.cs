@@ -1,5 +1,4 @@
 using Brasavia.Mobile.App.Business.Common.Constants;
-using Brasavia.Mobile.App.Business.Common.Enums;
 using Brasavia.Mobile.App.Business.Common.Helpers;
 using Brasavia.Mobile.App.Business.Common.Service.Product;
 using Brasavia.Mobile.App.Common.Extensions;

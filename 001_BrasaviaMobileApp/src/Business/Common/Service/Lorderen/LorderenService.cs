@@ -294,10 +294,10 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Lorderen
                             var image = new Business.Common.Service.Image.ImageModel
                             {
                                 ArticleId = product.Articles.FirstOrDefault()?.Id ?? product.Id.ToString(),
-                                SmallImageUrl = $"https://productimages.example/v1/Image/app/Product/small/{product.Id}/{marketId}",
-                                MediumImageUrl = $"https://productimages.example/v1/Image/app/Product/medium/{product.Id}/{marketId}",
-                                LargeImageUrl = $"https://productimages.example/v1/Image/app/Product/large/{product.Id}/{marketId}",
-                                XLargeImageUrl = $"https://productimages.example/v1/Image/app/Product/xlarge/{product.Id}/{marketId}",
+                                SmallImageUrl = $"{BrasaviaApiHelper.GetHostUrl("productimages", "https://productimages.example")}/v1/Image/app/Product/small/{product.Id}/{marketId}",
+                                MediumImageUrl = $"{BrasaviaApiHelper.GetHostUrl("productimages", "https://productimages.example")}/v1/Image/app/Product/medium/{product.Id}/{marketId}",
+                                LargeImageUrl = $"{BrasaviaApiHelper.GetHostUrl("productimages", "https://productimages.example")}/v1/Image/app/Product/large/{product.Id}/{marketId}",
+                                XLargeImageUrl = $"{BrasaviaApiHelper.GetHostUrl("productimages", "https://productimages.example")}/v1/Image/app/Product/xlarge/{product.Id}/{marketId}",
                                 FileName = "productimage.jpg"
                             };
 
@@ -316,7 +316,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Lorderen
                                 PreviousPrice = document.PreviousPriceRaw,
                                 IsTested = document.IsTested,
                                 IsPriceReduced = document.IsReducedPrice,
-                                MainImageUrl = $"https://productimages.example/v1/Image/app/Product/medium/{product.Id}/{marketId}",
+                                MainImageUrl = $"{BrasaviaApiHelper.GetHostUrl("productimages", "https://productimages.example")}/v1/Image/app/Product/medium/{product.Id}/{marketId}",
                                 IsNew = document.IsNew,
                                 IsSingleArticle = document.IsSingleArticle,
                                 FirstArticleChild = document.FirstArticleChild,
@@ -325,7 +325,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Lorderen
                                 IsPhasedOut = document.IsPhasedOut,
                                 IsLorderenUniversal = document.IsLorderenUniversal,
                                 CategoryName = document.CategoryName,
-                                WebsiteUrl = $"https://webshop.example/redirect/productrelative/{marketId}/{languageCode}/{product.Id}",
+                                WebsiteUrl = $"{BrasaviaApiHelper.GetHostUrl("webshop", "https://webshop.example")}/redirect/productrelative/{marketId}/{languageCode}/{product.Id}",
                                 Discounts = document.Discounts,
                                 Images = new List<ImageModel> { image },
                                 ArticleAttributes = articleAttributes,

@@ -13,7 +13,6 @@ using System;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Brasavia.Mobile.App.Common.Service.HTTP;
 
 namespace Brasavia.Mobile.App.Business.Common.Service.Product
 {
@@ -97,7 +96,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Product
 
                 var result = new ProductListModel
                 {
-                    Products = json2.Result.Select(p => p.ToModel(languageCode, marketId, _productImageService)).ToList(),
+                    Products = json2.Result.Select(p => p.ToModel(languageCode, marketId, _productImageService, new System.Collections.Generic.List<ProductStockModel>())).ToList(),
                     TotalProducts = json2.Total,
                     Filter = json2.Filter
                 };

@@ -18,17 +18,17 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Store
             int storeId,
             int marketId, 
             string languageCode,
-            CancellationToken cancellationToken 
+            CancellationToken cancellationToken = default
         );
 
         Task<IEnumerable<StoreModel>> GetStoresAsync(
             int marketId,
             string languageCode, 
-            CancellationToken cancellationToken);
+            CancellationToken cancellationToken = default);
 
         Task<StoreModel> GetStoreAsync(
             int storeId, 
             string languageCode, 
-            CancellationToken cancellationToken);
+            CancellationToken cancellationToken = default);
     }
 }

@@ -37,7 +37,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Store
         /// The cache entry is thrown away once it was created on an earlier calendar day, so app
         /// content refreshes at least daily whatever CacheDuration.Store allows.
         /// </summary>
-        public async Task<StoreModel> GetAppContentStoreAsync(int storeId, int marketId, string languageCode, CancellationToken cancellationToken)
+        public async Task<StoreModel> GetAppContentStoreAsync(int storeId, int marketId, string languageCode, CancellationToken cancellationToken = default)
         {
             try
             {
@@ -68,7 +68,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Store
         /// Only stores flagged open are returned, sorted by name using the current culture with
         /// case ignored.
         /// </summary>
-        public async Task<IEnumerable<StoreModel>> GetStoresAsync(int marketId, string languageCode, CancellationToken cancellationToken)
+        public async Task<IEnumerable<StoreModel>> GetStoresAsync(int marketId, string languageCode, CancellationToken cancellationToken = default)
         {
             try
             {
@@ -92,7 +92,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Store
         /// <summary>
         /// Unlike the list call, this returns the store whether or not it is open.
         /// </summary>
-        public async Task<StoreModel> GetStoreAsync(int storeId, string languageCode, CancellationToken cancellationToken)
+        public async Task<StoreModel> GetStoreAsync(int storeId, string languageCode, CancellationToken cancellationToken = default)
         {
             try
             {

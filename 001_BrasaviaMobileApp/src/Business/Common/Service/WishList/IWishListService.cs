@@ -20,7 +20,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.WishList
             Guid? listId,
             string articleId,
             int quantity,
-            CancellationToken cancellationToken);
+            CancellationToken cancellationToken = default);
         Task<WishListModel> GetListAsync(
             Guid? listId,
             CancellationToken cancellationToken);

@@ -1,4 +1,3 @@
-using Brasavia.Mobile.App.Common.Security.Permissions;
 
 namespace Brasavia.Mobile.App.Business.Common.Service.WishList
 {

@@ -17,6 +17,7 @@ using Brasavia.Mobile.App.Common.Service.Cache;
 using Brasavia.Mobile.App.Common.Service.Cache.User;
 using Brasavia.Mobile.App.Common.Service.Logging;
 using Brasavia.Mobile.App.Common.Service.Settings;
+using Flurl;
 using Flurl.Http;
 using Flurl.Http.Configuration;
 using Newtonsoft.Json;
@@ -507,7 +508,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.WishList
         }
 
         public async Task<ShoppingListPriceDto> GetPriceAsync(
-            IEnumerable<OrderLineModel> items,
+            IEnumerable<Service.Checkout.OrderLineModel> items,
             int marketId,
             string languageCode,
             CancellationToken cancellationToken = default)

@@ -1,4 +1,3 @@
-using Brasavia.Mobile.App.Common.Security.Permissions;
 using System.Collections.Generic;
 using Brasavia.Mobile.App.Common.Service.Cache.User;
 
