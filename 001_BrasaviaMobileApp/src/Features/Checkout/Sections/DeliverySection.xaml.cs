@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Brasavia.Mobile.App.Features.Checkout.Sections
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class DeliverySection : ContentView
+    {
+        public DeliverySection()
+        {
+            InitializeComponent();
+        }
+    }
+}
