@@ -69,7 +69,7 @@ namespace Brasavia.Mobile.App.Features.Car
                 // The field is assigned before LoadModels runs, and LoadTypes later reads
                 // SelectedBrand from this field. Both dependent pickers stay disabled until the
                 // new models arrive.
-                Set(ref _selectedBrand, value: value);
+                Set(ref _selectedBrand, value);
                 IsModelsEnabled = false;
                 IsTypesEnabled = false;
 
@@ -104,7 +104,7 @@ namespace Brasavia.Mobile.App.Features.Car
             get => _selectedType;
             set
             {
-                Set(ref _selectedType, value: value);
+                Set(ref _selectedType, value);
                 // Choosing a variant navigates at once. Clearing it with null does nothing more.
                 if (value != null)
                 {
@@ -169,7 +169,7 @@ namespace Brasavia.Mobile.App.Features.Car
                                    return;
                                }
 
-                               await App.ShowErrorAlertAsync();
+                               await App.ShowErrorAlertAsync(string.Empty, string.Empty);
                                Logger.TrackError(e);
                            }
                        }));
@@ -212,7 +212,7 @@ namespace Brasavia.Mobile.App.Features.Car
                                    return;
                                }
 
-                               await App.ShowErrorAlertAsync();
+                               await App.ShowErrorAlertAsync(string.Empty, string.Empty);
                                Logger.TrackError(e);
                            }
                        }));
@@ -248,7 +248,7 @@ namespace Brasavia.Mobile.App.Features.Car
                                    return;
                                }
 
-                               await App.ShowErrorAlertAsync();
+                               await App.ShowErrorAlertAsync(string.Empty, string.Empty);
                                Logger.TrackError(e);
                            }
                        }));

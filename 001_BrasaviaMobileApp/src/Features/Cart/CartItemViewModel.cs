@@ -44,8 +44,7 @@ namespace Brasavia.Mobile.App.Features.Cart
             CartItemModel listItemModel,
             ArticleModel model,
             int storeId)
-            : base(model: model, storeId: storeId, showActiveStoreIndicator: true, showAreaWithoutStock: true, activeStoreIsVirtualStore: false,
-                  defaultStoreQuantity: null)
+            : base(model, storeId, true, true, false, null)
         {
             _shortCurrencyCode = MarketLanguageService.GetShortCurrencyCodeForMarket(Settings.SelectedMarket);
 
@@ -250,7 +249,7 @@ namespace Brasavia.Mobile.App.Features.Cart
             Quantity = quantity;
             // Each service gets the line quantity as it is at populate time, and is marked
             // selected only if its id is among selectedServiceIds.
-            Services.ClearAndAdd(model.Services.Select(x => new ServiceItemViewModel(x, parentArticleId: model.ArticleId, parentQuantity: quantity,
+            Services.ClearAndAdd(model.Services.Select(x => new ServiceItemViewModel(x, articleId: model.ArticleId, quantity: quantity,
                                                                                      isSelected: selectedServiceIds?.Contains(x.ServiceId) ?? false)));
             // Only discount tiers above the current quantity are shown. For example, with quantity
             // 2 and tiers at 2, 3 and 5, only the 3 and 5 tiers are listed.

@@ -7,8 +7,6 @@ using Brasavia.Mobile.App.Common.Commands;
 using Brasavia.Mobile.App.Common.Controls.Navigation;
 using Brasavia.Mobile.App.Common.Service.Localization;
 using Brasavia.Mobile.App.Common.Service.Logging;
-using Brasavia.Mobile.App.Common.Service.Web;
-using Brasavia.Mobile.App.Features.Discover.ImageOverlay;
 using Flurl.Http;
 using Xamarin.Essentials;
 

@@ -123,7 +123,7 @@ namespace Brasavia.Mobile.App.Features.Find
                   {
                       Id = category.Id,
                       Name = category.Name
-                  }, hasChildren: true)).ToList();
+                  }, isExpandable: true, expandOnSelect: true)).ToList();
 
                 // An empty result clears the list rather than leaving the old categories on
                 // screen.

@@ -230,7 +230,7 @@ namespace Brasavia.Mobile.App.Features.Find
             }
 
             await UpdateStockHelper.UpdateStockAndShelfForProductsAsync(Header.StorePicker.Value.Id,
-                productViewModels, _stockService).ConfigureAwait(false);
+                productViewModels, _stockService, CancellationToken.None).ConfigureAwait(false);
         }
     }
 }

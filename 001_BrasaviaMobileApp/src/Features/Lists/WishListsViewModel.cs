@@ -1,6 +1,5 @@
 using Brasavia.Mobile.App.Business.Common.Service.Customer;
 using Brasavia.Mobile.App.Business.Common.Service.WishList;
-using Brasavia.Mobile.App.Common.Base;
 using Brasavia.Mobile.App.Common.Commands;
 using Brasavia.Mobile.App.Common.Controls.List;
 using Brasavia.Mobile.App.Common.Controls.Navigation;

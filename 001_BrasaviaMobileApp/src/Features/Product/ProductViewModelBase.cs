@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Brasavia.Mobile.App.Business.Common.Backend;
 using Brasavia.Mobile.App.Business.Common.Service.Cart;
 using Brasavia.Mobile.App.Business.Common.Service.Customer;
 using Brasavia.Mobile.App.Business.Common.Service.Document;
@@ -34,6 +33,7 @@ namespace Brasavia.Mobile.App.Features.Product
 	{
 		private readonly IWishListService _wishListService;
 		private readonly IProductService _productService;
+		private readonly IDocumentService _documentService;
 		protected readonly IStockService StockService;
 		private CancellationTokenSource _confirmationMessageCancellationTokenSource;
 
@@ -42,6 +42,7 @@ namespace Brasavia.Mobile.App.Features.Product
 			ICartService cartService, IStockService stockService, ICustomerService customerService, IStoreService storeService)
 		{
 			_productService = productService;
+			_documentService = documentService;
 			_wishListService = wishListService;
 			StockService = stockService;
 
@@ -147,7 +148,7 @@ namespace Brasavia.Mobile.App.Features.Product
 		/// </summary>
 		protected override void WhenEnter()
 		{
-			this.Register<AddedToWishListMessage>(x =>
+			Messenger.Register<AddedToWishListMessage>(this, x =>
 			{
 				if (x is null)
 					return;
@@ -177,7 +178,7 @@ namespace Brasavia.Mobile.App.Features.Product
 			});
 			// This is the same self-clearing confirmation as above. Both message types share one
 			// cancellation source, so either one replaces the other.
-			this.Register<NotifyEmptyStockMessage>(x =>
+			Messenger.Register<NotifyEmptyStockMessage>(this, x =>
 			{
 				if (x is null)
 					return;
@@ -207,8 +208,8 @@ namespace Brasavia.Mobile.App.Features.Product
 			StockAndStore.StorePicker.WhenEnter(IsLoaded, new WeakAction(this, WhenStoreChanged));
 
 			// Make sure the status bar has the right appearance
-			ViewModelLocator.NativeUIService.ChangeStatusBar(lightStatusBarText: false,
-				displayUnderStatusBar: true,
+			ViewModelLocator.NativeUIService.ChangeStatusBar(false,
+				true,
 				StyleHelper.BrasaviaGreyLight2Color);
 
 			// Loads only on the first entry. Later entries reuse the loaded model and rely on the
@@ -232,8 +233,8 @@ namespace Brasavia.Mobile.App.Features.Product
 			StockAndStore.StorePicker.WhenLeave();
 
 			// Make sure the status bar has the right appearance
-			ViewModelLocator.NativeUIService.ChangeStatusBar(lightStatusBarText: false,
-				displayUnderStatusBar: false,
+			ViewModelLocator.NativeUIService.ChangeStatusBar(false,
+				false,
 				StyleHelper.BrasaviaWhiteColor);
 
 			Task.Run(async () => await _wishListService.InvalidateListsCacheAsync().ConfigureAwait(false));
@@ -273,47 +274,30 @@ namespace Brasavia.Mobile.App.Features.Product
 
 		protected override async Task RefreshAsync(object parameter)
 		{
-			ProductModelWithArticles model;
-			int storeId;
-			IEnumerable<DocumentModel> documents = Enumerable.Empty<DocumentModel>();
+			var cancellationToken = CancellationToken.None;
+			// An unparsable ProductId is sent to the backend as product 0.
+			var productId = int.TryParse(ProductId, out var id) ? id : 0;
+			// With no store selected, stock is fetched for store 92.
+			int storeId = Settings.SelectedStore?.Id ?? 92;
 
-			Debug.WriteLine($"[PRODUCT-DETAILS] check if the product {ProductId} is loaded from cache");
-			// The cache is used only when ProductId matches the selected store's Id as a string.
-			if (ProductId is not null &&
-			    InMemoryAppCache.GetProduct(ProductId) is ProductModelWithArticles cachedModel &&
-			    ProductId == Settings.SelectedStore?.Id.ToString()) {
-				Debug.WriteLine($"[PRODUCT-DETAILS] the product {ProductId} is loaded from cached");
-				model = cachedModel;
-			}
-			else {
-				Debug.WriteLine($"[PRODUCT-DETAILS] the product {ProductId} is NOT loaded from cached");
-				// An unparsable ProductId is sent to the backend as product 0.
-				var productId = int.TryParse(ProductId, out var id) ? id : 0;
-				// With no store selected, stock is fetched for store 92.
-				storeId = Settings.SelectedStore?.Id ?? 92;
+			ProductModelWithArticles model = await _productService.GetProductWithArticlesAsync(productId, Settings.SelectedMarket, Settings.SelectedLanguageCode, storeId, cancellationToken).ConfigureAwait(false);
+			var articleIds = model?.Articles?.Select(x => x.ArticleId).ToList() ?? new List<string>();
+			IEnumerable<DocumentModel> documents = articleIds.Any()
+				? await _documentService.GetArticlesDocumentsAsync(articleIds, Settings.SelectedMarket, Settings.SelectedLanguageCode, cancellationToken).ConfigureAwait(false)
+				: null;
+			documents ??= Enumerable.Empty<DocumentModel>();
 
-				// Both requests start before either is awaited, so they run in parallel.
-				var productTask = _productService.GetProduct(productId, storeId);
-				var documentTask = _productService.GetDocuments((int) DocumentType.All, productId);
-
-				model = await productTask.ConfigureAwait(false);
-				documents = await documentTask.ConfigureAwait(false);
-			}
-
-			if (ProductId is not null)
-				model.ArticleModels.FirstOrDefault(x => x.ArticleId == model.FirstArticleChild)?.Also(article =>
-				{
-					IsAssemblyRequiredByPersonnel = article.IsAssemblyRequiredByPersonnel;
-				});
+			var article = model?.Articles?.FirstOrDefault(x => x.ArticleId == model.FirstArticleChild);
+			if (article != null)
+				IsAssemblyRequiredByPersonnel = article.IsAssemblyRequiredByPersonnel;
 
 			// A model that is not a T becomes default, which UpdateModel stores and then returns
 			// on.
 			await UpdateModel(model is T productModel ? productModel : default).ConfigureAwait(false);
 
 			// The Id is read after UpdateModel, so it reflects SetStore and not the earlier
-			// storeId from the fetch branch.
+			// storeId of the fetch.
 			storeId = StockAndStore.StorePicker.Value.Id;
-			var cancellationToken = CancellationToken.None;
 			await DoRefreshAsync(model, storeId, documents, cancellationToken);
 		}
 

@@ -195,7 +195,7 @@ namespace Brasavia.Mobile.App.Features.Profile
             {
                 // Errors here are logged without a message to the user, and navigation does not
                 // happen.
-                Logger.TrackError(ex, showMessage: false);
+                Logger.TrackError(ex);
             }
         }
         #endregion Command Actions

@@ -68,7 +68,7 @@ namespace Brasavia.Mobile.App.Features.Search
             RecentSearches = new RecentSearchesViewModel(userAccountCache);
             Suggestions = new Common.ObservableRangeCollection<Model.RecentSearchViewModel>();
 
-            Header = new SearchListHeaderViewModel(doRefresh: new WeakAction(() =>
+            Header = new SearchListHeaderViewModel(new WeakAction(() =>
             {
                 IsBusy = true;
             }));
@@ -350,7 +350,7 @@ namespace Brasavia.Mobile.App.Features.Search
         {
             // A first-time enter (!IsLoaded) is passed to the header. Filter and store changes
             // call back through weak actions, so the header does not keep this view model alive.
-            Header.WhenEnter(!IsLoaded, new WeakAction(this, FilterChanged), new WeakAction(this, WhenStoreChanged));
+            Header.WhenEnter(!IsLoaded, new WeakAction(this, FilterChanged), new WeakAction(this, WhenStoreChanged), null);
 
             // Only Android listens for focus changes. There the tab bar is hidden while the search
             // bar has focus, and suggestions are shown only while it has focus.

@@ -26,7 +26,7 @@ namespace Brasavia.Mobile.App.Features.Car.Find
             LicensePlateNumber = licensePlateNumber;
             LorderenModel = model;
             // Populate needs the store id so the row shows stock for that store.
-            Product = new ProductItemViewModel(showLocation, showStockIndicator, showPrice: true);
+            Product = new ProductItemViewModel(showLocation, showStockIndicator, isLorderen: true);
             Product.Populate(model, storeId);
             CarPartInfo = new CarPartsProductSectionViewModel(model, licensePlateNumber);
         }

@@ -4,7 +4,6 @@ using Brasavia.Mobile.App.Common;
 using Brasavia.Mobile.App.Common.Commands;
 using Brasavia.Mobile.App.Common.Controls;
 using Brasavia.Mobile.App.Common.Service.Localization;
-using Brasavia.Mobile.App.Features.Common;
 using Brasavia.Mobile.App.Features.Product.Item;
 using Brasavia.Mobile.App.Features.Product.Item.Controls;
 using Brasavia.Mobile.App.Styles;

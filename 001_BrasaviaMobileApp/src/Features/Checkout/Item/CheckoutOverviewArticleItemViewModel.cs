@@ -6,7 +6,7 @@ using Brasavia.Mobile.App.Features.Product.Item;
 namespace Brasavia.Mobile.App.Features.Checkout.Item {
     /// <summary>
     /// One checkout overview line for a single article and its ordered quantity; the base is built
-    /// with back-order, click handling and top-buy all off, so the item is display-only.
+    /// without location, stock indicator or energy badges, so the item is display-only.
     /// </summary>
     public class CheckoutOverviewArticleItemViewModel : ItemBaseViewModel {
         private ArticleModel _model;
@@ -14,7 +14,7 @@ namespace Brasavia.Mobile.App.Features.Checkout.Item {
         private string       _articleId;
         private int          _quantity;
 
-        public CheckoutOverviewArticleItemViewModel(ArticleModel model, int quantity) : base(useBackOrder: false, shouldHandleClickEvent: false, isTopBuy: false) =>
+        public CheckoutOverviewArticleItemViewModel(ArticleModel model, int quantity) : base(false, false, false) =>
             Populate(model, quantity);
 
         public string XLargeImage {
@@ -46,9 +46,8 @@ namespace Brasavia.Mobile.App.Features.Checkout.Item {
             ArticleIdText   = AppResources.ProductItemViewCell_Art + " " + model.ArticleIdFormatted;
             Quantity        = quantity;
 
-            // Runs after the local properties are set; hideSaveCentParentView true hides the
-            // price-cents part, and no store detail info is passed.
-            PopulateBase(useBackOrder: false, isMembersOnly: false, articleText: model.ArticleId, articleModel: model, storeDetailPageArticleInfoModel: null, hideSaveCentParentView: true);
+            // Runs after the local properties are set; no energy declaration is shown here.
+            PopulateBase(false, false, model.ArticleId, model, null);
         }
     }
 }

@@ -1,5 +1,4 @@
 using Brasavia.Mobile.App.Common.Controls.Popup;
-using Brasavia.Mobile.App.ResourceHelper;
 using Xamarin.Forms;
 
 namespace Brasavia.Mobile.App.Features.Checkout.Popup

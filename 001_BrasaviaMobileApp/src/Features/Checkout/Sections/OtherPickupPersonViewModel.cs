@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using GalaSoft.MvvmLight.Command;
 using static Brasavia.Mobile.App.Business.Startup.Market.MarketLanguageService;
-using static Brasavia.Mobile.App.Common.Extensions.ValidateExtensions;
+using Brasavia.Mobile.App.Common.Extensions;
 using Brasavia.Mobile.App.Common.Enums;
 
 namespace Brasavia.Mobile.App.Features.Checkout.Sections
@@ -205,7 +205,7 @@ namespace Brasavia.Mobile.App.Features.Checkout.Sections
                 // one shows as NotValidated, so no error appears before the first edit or submit.
                 if (!FormIsValidated)
                 {
-                    if (ValidatePhoneCountryCode(OtherPickupPersonPhoneCountryCode).isValid)
+                    if (OtherPickupPersonPhoneCountryCode.ValidatePhoneCountryCode().success)
                     {
                         return ValidationState.Valid;
                     }
@@ -221,7 +221,7 @@ namespace Brasavia.Mobile.App.Features.Checkout.Sections
                 }
 
                 var (phoneCountryCodeIsValid, formattedPhoneCountryCode) =
-                    ValidatePhoneCountryCode(OtherPickupPersonPhoneCountryCode);
+                    OtherPickupPersonPhoneCountryCode.ValidatePhoneCountryCode();
                 if (!phoneCountryCodeIsValid)
                 {
                     return ValidationState.Invalid;
@@ -247,7 +247,7 @@ namespace Brasavia.Mobile.App.Features.Checkout.Sections
                 // error shows only after a validation pass.
                 if (!FormIsValidated)
                 {
-                    if (ValidatePhone(OtherPickupPersonPhone, false).isValid)
+                    if (OtherPickupPersonPhone.ValidatePhone(false).success)
                     {
                         return ValidationState.Valid;
                     }
@@ -260,7 +260,7 @@ namespace Brasavia.Mobile.App.Features.Checkout.Sections
                     return ValidationState.NotValidated;
                 }
 
-                var (phoneIsValid, formattedPhone) = ValidatePhone(OtherPickupPersonPhone, false);
+                var (phoneIsValid, formattedPhone) = OtherPickupPersonPhone.ValidatePhone(false);
                 if (!phoneIsValid)
                 {
                     return ValidationState.Invalid;

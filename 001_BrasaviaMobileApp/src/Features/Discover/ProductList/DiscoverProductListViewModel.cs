@@ -60,7 +60,7 @@ namespace Brasavia.Mobile.App.Features.Discover.ProductList
                     // page does not receive the stock list loaded on this screen.
                     model.AllStoresStockInfo = null;
 
-                    await NavigationHelper.NavigateToProductPageAsync(item.Model, fromStoreFinder: true)
+                    await NavigationHelper.NavigateToProductPageAsync(item.Model)
                                           .ConfigureAwait(false);
                 });
 
@@ -146,7 +146,7 @@ namespace Brasavia.Mobile.App.Features.Discover.ProductList
                 var viewModels = new List<ProductItemViewModel>();
                 if (result?.Products?.Any() == true)
                 {
-                    viewModels.AddRange(result.Products.Select(model => new ProductItemViewModel(model, filter.StoreId)));
+                    viewModels.AddRange(result.Products.Select(model => new ProductItemViewModel(model, filter.StoreId, true, true)));
                     count += result.TotalNumberOfHits;
                 }
 
@@ -201,7 +201,7 @@ namespace Brasavia.Mobile.App.Features.Discover.ProductList
                                        .ConfigureAwait(false);
                 // Each item is built with the store id used for this request, so stock shown
                 // matches the query.
-                return result?.Products.Select(model => new ProductItemViewModel(model, searchFilter.StoreId))
+                return result?.Products.Select(model => new ProductItemViewModel(model, searchFilter.StoreId, true, true))
                                         .ToList();
             }
             catch (FlurlHttpException)
@@ -283,7 +283,7 @@ namespace Brasavia.Mobile.App.Features.Discover.ProductList
                 SortDir = filterContainer.SortDirection,
                 FilterGroups = filterContainer.Groups
             };
-            filter.AddDiscoverIdSearchParameters(discoverPostId);
+            ProductHelper.AddDiscoverIdSearchParameters(filter, discoverPostId);
             return filter;
         }
     }

@@ -1,4 +1,5 @@
 using System;
+using Brasavia.Mobile.App.Common.Extensions;
 using Brasavia.Mobile.App.Features.AppShell;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -16,7 +17,7 @@ namespace Brasavia.Mobile.App.Features.Find.Controls
 
         private void TapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
-            var list = this.FindParent<ListView>();
+            var list = this.GetParent<ListView>();
             var vm = (list?.BindingContext as FindViewModel);
 
             // Stops when no FindViewModel is found as well as while busy, so vm and list are

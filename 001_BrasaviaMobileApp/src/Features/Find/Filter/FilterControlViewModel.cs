@@ -3,7 +3,6 @@ using Brasavia.Mobile.App.Business.Common.Service.Product;
 using Brasavia.Mobile.App.Common;
 using Brasavia.Mobile.App.Common.Controls;
 using Brasavia.Mobile.App.Common.Controls.Popup;
-using Brasavia.Mobile.App.Common.Lib;
 using Brasavia.Mobile.App.Features.Find.Filter.Messages;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Helpers;

@@ -6,7 +6,6 @@ using Brasavia.Mobile.App.Features.Find.SortBy;
 using GalaSoft.MvvmLight.Helpers;
 using GalaSoft.MvvmLight.Messaging;
 using System.Collections.Generic;
-using Brasavia.Mobile.App.Common.Controls.Popup.Messages;
 using System.Linq;
 
 namespace Brasavia.Mobile.App.Features.Find.Filter

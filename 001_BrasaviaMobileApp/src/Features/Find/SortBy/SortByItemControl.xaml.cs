@@ -1,4 +1,5 @@
 using System;
+using Brasavia.Mobile.App.Common.Extensions;
 using Brasavia.Mobile.App.Features.AppShell;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -17,7 +18,7 @@ namespace Brasavia.Mobile.App.Features.Find.SortBy
         {
             // The popup's view model comes from an enclosing StackLayout's binding context; taps
             // are ignored without one or while it is busy.
-            var vm = (this.FindParent<StackLayout>()?.BindingContext as SortByPopupViewModel);
+            var vm = (this.GetParent<StackLayout>()?.BindingContext as SortByPopupViewModel);
             if (vm is null || vm.IsBusy) return;
 
             if (!(this.BindingContext is SortByItemViewModel selected)) return;

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using Brasavia.Mobile.App.Common.Controls.Carousel;
-using Brasavia.Mobile.App.Extensions;
 using Brasavia.Mobile.App.Features.Product.Image;
 using GalaSoft.MvvmLight.Messaging;
 using Xamarin.Forms;

@@ -1,6 +1,4 @@
-using Brasavia.Mobile.App.Business.Product.Entity;
 using Brasavia.Mobile.App.Common;
-using Brasavia.Mobile.App.Common.Analytics;
 using Brasavia.Mobile.App.Common.Controls.Carousel;
 using Brasavia.Mobile.App.Common.Controls.Popup;
 using Brasavia.Mobile.App.Common.Service.Logging;

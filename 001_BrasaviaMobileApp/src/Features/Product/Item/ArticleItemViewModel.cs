@@ -7,7 +7,6 @@ using Brasavia.Mobile.App.Business.Common.Service.Cart;
 using Brasavia.Mobile.App.Business.Common.Service.Document;
 using Brasavia.Mobile.App.Business.Common.Service.Product;
 using Brasavia.Mobile.App.Business.Common.Service.Stock;
-using Brasavia.Mobile.App.Business.Common.Service.Wishlist;
 using Brasavia.Mobile.App.Common.Commands;
 using Brasavia.Mobile.App.Common.Controls;
 using Brasavia.Mobile.App.Common.Controls.Navigation;
@@ -16,7 +15,6 @@ using Brasavia.Mobile.App.Common.Service.Logging;
 using Brasavia.Mobile.App.Features.Product.Helper;
 using Brasavia.Mobile.App.Features.Product.Item.Controls;
 using Brasavia.Mobile.App.Features.Product.Sections;
-using Brasavia.Mobile.App.Features.Settings.Common;
 using Brasavia.Mobile.App.Styles;
 using Xamarin.Essentials;
 
@@ -145,7 +143,7 @@ namespace Brasavia.Mobile.App.Features.Product.Item
             }
 
             AddToWishList.PreSet(model.ArticleId, model.Name, "unknown");
-            AddToCart.PreSet(model.ArticleId, model.Name, "unknown", model.Discounts);
+            AddToCart.PreSet(model.ArticleId, model.Name, "unknown", model.Discounts, true);
             // The out-of-stock notice relies on the stock state set just above, so this must stay
             // after UpdateStockAndLocation.
             NotifyEmptyStock.PreSet(model.ArticleId, model.Name, StockAndStore.StockIndicator.ShowError || StockAndStore.IsComingSoon);

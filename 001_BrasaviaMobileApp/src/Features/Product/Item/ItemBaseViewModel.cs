@@ -28,7 +28,7 @@ namespace Brasavia.Mobile.App.Features.Product.Item
             Prices = new PriceControlViewModel();
             // Badges are shown at size 40. The energy badge style depends on the showEnergyBadges
             // flag.
-            Badges = new BadgesViewModel(showEnergyBadges ? EnergyBadgeOption.DefaultChemical : EnergyBadgeOption.Miniature, 40);
+            Badges = new BadgesViewModel(showEnergyBadges ? EnergyBadgeOption.Include : EnergyBadgeOption.Exclude, 40);
         }
 
         public ProductStockAndStoreViewModel StockAndStore { get; }

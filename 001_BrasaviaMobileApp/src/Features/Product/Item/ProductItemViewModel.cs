@@ -97,9 +97,8 @@ namespace Brasavia.Mobile.App.Features.Product.Item
 
 			Images = images;
 
-			// Multi-article products are expandable into their family; location and stock are
-			// always shown.
-			PopulateBase(isFamilyExpandable: !model.IsSingleArticle, forceShowLocationAndStock: true, resultTag: model.Id.ToString(), viewObject: model, subResults: null, isSingleArticle: IsSingleArticle);
+			// Multi-article products show their price as a "from" price.
+			PopulateBase(!model.IsSingleArticle, false, model.Id.ToString(), model, null);
 		}
 
 		public string FirstArticleChild => Model.FirstArticleChild;

@@ -1,6 +1,5 @@
 using System.Linq;
 using GalaSoft.MvvmLight;
-using IGrouping = Brasavia.Mobile.App.Features.Product.Item.IGrouping;
 
 namespace Brasavia.Mobile.App.Features.Product.Sections
 {

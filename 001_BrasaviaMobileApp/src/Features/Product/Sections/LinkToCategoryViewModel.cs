@@ -3,7 +3,6 @@ using Brasavia.Mobile.App.Common;
 using Brasavia.Mobile.App.Common.Commands;
 using Brasavia.Mobile.App.Common.Controls.Navigation;
 using Brasavia.Mobile.App.Common.Service.Logging;
-using Brasavia.Mobile.App.Common.Service.Logging.Google;
 using System.Threading.Tasks;
 
 namespace Brasavia.Mobile.App.Features.Product.Sections

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Brasavia.Mobile.App.Business.Common.Service.Product;
 using Brasavia.Mobile.App.Business.Common.Service.Stock;
@@ -7,7 +8,6 @@ using Brasavia.Mobile.App.Common;
 using Brasavia.Mobile.App.Common.Commands;
 using Brasavia.Mobile.App.Common.Controls.Stock;
 using Brasavia.Mobile.App.Common.Extensions;
-using Brasavia.Mobile.App.Common.Services.Dispatcher;
 using Brasavia.Mobile.App.Features.Find.ListHeader;
 using Brasavia.Mobile.App.Features.Product.Item;
 using GalaSoft.MvvmLight.Helpers;
@@ -36,7 +36,7 @@ namespace Brasavia.Mobile.App.Features.Product.Sections
             _stockService = stockService;
 
             // Created together to avoid redraw (ugly)
-            Header = new ProductListHeaderViewModel();
+            Header = new ProductListHeaderViewModel(null, null);
 
             // Created here so the view and viewmodel shares the same collection
             Items = new ObservableRangeCollection<FakeProductItemViewModel>();
@@ -136,7 +136,7 @@ namespace Brasavia.Mobile.App.Features.Product.Sections
             if (items == null || !items.Any())
                 return;
 
-            await UpdateStockHelper.UpdateStockAndShelfForFakeProductsAsync(Header.StorePicker.Value.Id, items, _stockService).ConfigureAwait(false);
+            await UpdateStockHelper.UpdateStockAndShelfForFakeProductsAsync(Header.StorePicker.Value.Id, items, _stockService, CancellationToken.None).ConfigureAwait(false);
         }
         #endregion Methods
     }

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using Brasavia.Mobile.App.Business.Common.Service.Customer;
-using Brasavia.Mobile.App.Business.Common.Service.RedeemPoints;
 using Brasavia.Mobile.App.Common.Commands;
 using Brasavia.Mobile.App.Common.Controls.Navigation;
 using Brasavia.Mobile.App.Common.Service.Localization;

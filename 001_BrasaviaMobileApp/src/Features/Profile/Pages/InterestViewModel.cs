@@ -1,7 +1,6 @@
 using Brasavia.Mobile.App.Business.Common.Service.Customer;
 using Brasavia.Mobile.App.Common;
 using Brasavia.Mobile.App.Common.Service.Localization;
-using Brasavia.Mobile.App.Common.Service.Message;
 using GalaSoft.MvvmLight.Command;
 
 namespace Brasavia.Mobile.App.Features.Profile.Pages

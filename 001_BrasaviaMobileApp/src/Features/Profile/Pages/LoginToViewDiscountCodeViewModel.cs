@@ -3,8 +3,6 @@ using System.Threading.Tasks;
 using Brasavia.Mobile.App.Common;
 using Brasavia.Mobile.App.Common.Controls.Navigation;
 using Brasavia.Mobile.App.Common.Service.Localization;
-using Brasavia.Mobile.App.Core.Application;
-using Brasavia.Mobile.App.Features.Profile.Content;
 
 namespace Brasavia.Mobile.App.Features.Profile.Pages
 {

@@ -7,7 +7,6 @@ using Brasavia.Mobile.App.Common.Commands;
 using Brasavia.Mobile.App.Common.Controls.Navigation;
 using Brasavia.Mobile.App.Common.Enums;
 using Brasavia.Mobile.App.Common.Extensions;
-using Brasavia.Mobile.App.Common.Service.Identity;
 using Brasavia.Mobile.App.Common.Service.Localization;
 using GalaSoft.MvvmLight.Command;
 using Xamarin.Essentials;
@@ -211,14 +210,14 @@ namespace Brasavia.Mobile.App.Features.Profile.Pages
 
                 var result = Phone.ValidatePhone(true);
 
-                if (!result.IsValid)
+                if (!result.success)
                     return ValidationState.Invalid;
 
                 // Replacing Phone with its normalised form makes the getter change state: the
                 // setter runs DoValidate, which reads this getter again, and that stops once the
                 // value is stable.
-                if (Phone != result.Value)
-                    Phone = result.Value;
+                if (Phone != result.value)
+                    Phone = result.value;
 
                 return ValidationState.Valid;
             }
@@ -236,11 +235,11 @@ namespace Brasavia.Mobile.App.Features.Profile.Pages
 
                 var result = Email.ValidateEmail();
 
-                if (!result.IsValid)
+                if (!result.success)
                     return ValidationState.Invalid;
 
-                if (Email != result.Value)
-                    Email = result.Value;
+                if (Email != result.value)
+                    Email = result.value;
 
                 return ValidationState.Valid;
             }

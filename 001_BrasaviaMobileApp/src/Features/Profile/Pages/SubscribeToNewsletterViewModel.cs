@@ -1,7 +1,5 @@
 using Brasavia.Mobile.App.Business.Common.Service.Customer;
-using Brasavia.Mobile.App.Common.Controls.Dialogs.Models;
 using Brasavia.Mobile.App.Common.Service.Localization;
-using Brasavia.Mobile.App.Common.Service.Message;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,8 +1,5 @@
 using System;
 using System.Reactive.Linq;
-using Brasavia.CJR.Logic;
-using Brasavia.CJR.Logic.Cache;
-using Brasavia.CJR.Logic.Security;
 using Brasavia.Mobile.App.Common.Commands;
 using Brasavia.Mobile.App.Common.Dev;
 using Brasavia.Mobile.App.Common.Service.Cache;
@@ -47,12 +44,12 @@ namespace Brasavia.Mobile.App.Features.Profile.Sections
             Settings.ClearSecureUserSettings();
             await _userCache.ClearAllAsync();
 
-        }, isBusyStateEnabled: false));
+        }));
         
         public TapCommand ClearCache => _clearCache ?? (_clearCache = new TapCommand(async () =>
         {
             await _cache.ClearAsync();
-        }, isBusyStateEnabled: false));
+        }));
 
         protected override void InternalOnLanguageChanged()
         {

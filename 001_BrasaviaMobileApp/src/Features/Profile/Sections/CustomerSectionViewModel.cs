@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Brasavia.Mobile.App.Business.Startup.Market;
 using Brasavia.Mobile.App.Common.Commands;
 using Brasavia.Mobile.App.Common.Extensions;
-using Brasavia.Mobile.App.Common.FlurlLocale;
 using Brasavia.Mobile.App.Common.Service.AppStore;
 using Brasavia.Mobile.App.Common.Service.Localization;
 using Brasavia.Mobile.App.Common.Service.Logging;

@@ -1,10 +1,7 @@
 using Brasavia.Mobile.App.Business.Common.Service.Customer;
 using Brasavia.Mobile.App.Business.Common.Service.Identity;
 using Brasavia.Mobile.App.Common.Commands;
-using Brasavia.Mobile.App.Common.Controls.Dialogs;
 using Brasavia.Mobile.App.Common.Controls.Svg;
-using Brasavia.Mobile.App.Common.Controls.Table;
-using Brasavia.Mobile.App.Common.Resolver;
 using Brasavia.Mobile.App.Common.Service.Localization;
 using Brasavia.Mobile.App.Common.Service.Logging;
 using Brasavia.Mobile.App.Features.Profile.Controls;

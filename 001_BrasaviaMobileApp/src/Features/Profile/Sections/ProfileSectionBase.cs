@@ -1,6 +1,4 @@
 using Brasavia.Mobile.App.Common;
-using Brasavia.Mobile.App.Common.Controls.Menu;
-using Brasavia.Mobile.App.Common.Resolver;
 
 namespace Brasavia.Mobile.App.Features.Profile.Sections
 {

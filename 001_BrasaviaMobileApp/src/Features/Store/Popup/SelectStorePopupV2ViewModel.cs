@@ -2,7 +2,6 @@ using Brasavia.Mobile.App.Business.Common.Service.Store;
 using Brasavia.Mobile.App.Common;
 using Brasavia.Mobile.App.Common.Commands;
 using Brasavia.Mobile.App.Common.Controls.Popup;
-using Brasavia.Mobile.App.Common.Service.Diagnostic;
 using System;
 using System.Collections.Generic;
 using System.Linq;

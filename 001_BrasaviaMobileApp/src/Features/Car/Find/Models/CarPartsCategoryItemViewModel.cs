@@ -12,8 +12,7 @@ namespace Brasavia.Mobile.App.Features.Car.Find.Models
     public class CarPartsCategoryItemViewModel : ExpandableItem
     {
         public CarPartsCategoryItemViewModel(string parentCategoryId, CategoryNodeModel model)
-            : base(maxChildCount: 1
-                  , parentId: parentCategoryId)
+            : base(1, parentCategoryId, false, false, true)
         {
             Model = model;
         }

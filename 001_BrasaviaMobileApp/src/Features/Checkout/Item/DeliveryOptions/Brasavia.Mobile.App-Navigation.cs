@@ -1,6 +1,4 @@
-using Brasavia.Mobile.App.Business.Checkout;
 using Brasavia.Mobile.App.Common.Commands;
-using Brasavia.Mobile.App.Common.Primitives;
 using Brasavia.Mobile.App.Common.Service.Localization;
 using System;
 using System.Collections.Generic;

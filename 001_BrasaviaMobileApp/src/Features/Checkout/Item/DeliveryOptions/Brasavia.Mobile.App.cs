@@ -105,7 +105,7 @@ namespace Brasavia.Mobile.App.Features.Checkout.Item.DeliveryOptions
             {
                 // managePickupStore is false, so the popup is used only to pick a store for this
                 // group.
-                var selectStorePopup = new SelectStorePopupV2ViewModel(ViewModelLocator.StoreService, managePickupStore: false); ;
+                var selectStorePopup = new SelectStorePopupV2ViewModel(ViewModelLocator.StoreService, false, false, true);
                 var selectStorePage = new SelectStorePopupV2
                 {
                     BindingContext = selectStorePopup,

@@ -1,4 +1,3 @@
-using Brasavia.Mobile.App.Business.Common.Service.Customers;
 using Brasavia.Mobile.App.Business.Common.Service.WishList;
 using Brasavia.Mobile.App.Common;
 using Brasavia.Mobile.App.Common.Commands;
@@ -141,7 +140,7 @@ namespace Brasavia.Mobile.App.Features.Product.Item.Controls
                         {AnalyticsParameter.Quantity, DefaultQuantity.ToString()}
                     };
 
-                analyticsEvent.Items.Add(new AnalyticsEventItem(articleId: articleId, articleName: _articleName, categoryId: _categoryId));
+                analyticsEvent.Items.Add(new AnalyticsEventItem(itemId: articleId, itemName: _articleName, itemCategory: _categoryId));
 
                 ViewModelLocator.Analytics.TrackEvent(analyticsEvent);
 

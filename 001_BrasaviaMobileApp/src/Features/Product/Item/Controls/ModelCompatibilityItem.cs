@@ -1,5 +1,4 @@
 using Brasavia.Mobile.App.Common;
-using Brasavia.Mobile.UI.Theme;
 using Xamarin;
 using Xamarin.CommunityToolkit.Markup;
 using Xamarin.Forms;

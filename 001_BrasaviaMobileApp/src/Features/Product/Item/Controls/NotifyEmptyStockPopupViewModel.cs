@@ -166,7 +166,7 @@ namespace Brasavia.Mobile.App.Features.Product.Item.Controls
                 }
                 catch (Exception e)
                 {
-                    await App.ShowErrorAlertAsync();
+                    await App.ShowErrorAlertAsync(string.Empty, string.Empty);
                 }
 
                 // This runs after ConfigureAwait(false), so Accept and the message may run off the

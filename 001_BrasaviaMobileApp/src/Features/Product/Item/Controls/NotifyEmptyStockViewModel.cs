@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using Flurl.Http;
-using Brasavia.Mobile.App.Business.Common.Exceptions;
 using Brasavia.Mobile.App.Business.Common.Helpers;
 using Brasavia.Mobile.App.Business.Common.Service.Customer;
 using Brasavia.Mobile.App.Business.Common.Service.Store;

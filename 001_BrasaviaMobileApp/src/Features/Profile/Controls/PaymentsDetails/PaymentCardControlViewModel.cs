@@ -1,8 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
-using Brasavia.Mobile.App.Business.Common.AppSettingsManager;
 using Brasavia.Mobile.App.Business.Common.Helpers;
-using Brasavia.Mobile.App.Business.Common.Logging;
 using Brasavia.Mobile.App.Business.Common.Service.Customer;
 using Brasavia.Mobile.App.Common.Commands;
 using Brasavia.Mobile.App.Common.Service.Localization;

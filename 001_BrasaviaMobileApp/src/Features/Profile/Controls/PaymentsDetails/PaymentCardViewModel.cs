@@ -4,7 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Brasavia.Mobile.App.Business.Common.AppSettingsManager;
 using Brasavia.Mobile.App.Business.Common.Service.Customer;
 using Brasavia.Mobile.App.Common;
 using Brasavia.Mobile.App.Features.Profile.Pages.Receipts;

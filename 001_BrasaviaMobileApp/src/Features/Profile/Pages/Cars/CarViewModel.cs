@@ -14,7 +14,6 @@ using Brasavia.Mobile.App.Common.Controls.Navigation;
 using Brasavia.Mobile.App.Common.Service.Cache.User;
 using Brasavia.Mobile.App.Common.Service.Localization;
 using Brasavia.Mobile.App.Common.Service.Logging;
-using Brasavia.Mobile.App.Common.Service.Navigation;
 using Brasavia.Mobile.App.Features.Car;
 
 namespace Brasavia.Mobile.App.Features.Profile.Pages.Cars

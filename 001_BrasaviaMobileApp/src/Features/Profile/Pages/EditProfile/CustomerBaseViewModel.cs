@@ -1,5 +1,4 @@
 using Brasavia.Mobile.App.Business.Common;
-using Brasavia.Mobile.App.Business.Common.Exceptions;
 using Brasavia.Mobile.App.Business.Common.Service.Customer;
 using Brasavia.Mobile.App.Common;
 using Brasavia.Mobile.App.Common.Service.Localization;

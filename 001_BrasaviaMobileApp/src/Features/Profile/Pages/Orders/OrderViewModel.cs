@@ -149,7 +149,7 @@ namespace Brasavia.Mobile.App.Features.Profile.Pages.Orders
                 // ConfigureAwait(false) means the rest may run off the UI thread, which is why
                 // every bound property below is set through the dispatcher.
                 OrderModel order = await _customerService.GetOrderAsync(
-                        orderId: _orderToken,
+                        token: _orderToken,
                         marketId: Settings.SelectedMarket,
                         cancellationToken: CancellationToken.None)
                     .ConfigureAwait(false);

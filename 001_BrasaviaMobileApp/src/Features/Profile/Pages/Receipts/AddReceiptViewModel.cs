@@ -97,7 +97,7 @@ namespace Brasavia.Mobile.App.Features.Profile.Pages.Receipts
                         { AnalyticsParameter.ContentType, "profile" }
                     });
 
-                    if (response == LinkReceiptResult.Success)
+                    if (response == LinkReceiptResult.Ok)
                     {
                         // Only a successful link marks the receipt list as changed.
                         _customerService.ReceiptsLastUpdated = DateTime.Now;

@@ -1,5 +1,4 @@
 using Brasavia.Mobile.App.Common.Service.Localization;
-using Brasavia.Mobile.App.Extensions;
 using System;
 using System.Globalization;
 using Xamarin.Forms;

@@ -2,7 +2,6 @@ using Brasavia.Mobile.App.Common.Service.Localization;
 using System;
 using System.Globalization;
 using Xamarin.Forms;
-using Brasavia.Mobile.App.Extensions;
 
 namespace Brasavia.Mobile.App.Features.Profile.Pages.Orders.Converters
 {

@@ -121,7 +121,7 @@ namespace Brasavia.Mobile.App.Features.Profile.Pages.Orders.Item
 
             // Only the line's total price is shown here; the remaining arguments stay false or
             // null.
-            Prices.Preset(false, false, model.TotalPrice, null, false);
+            Prices.Preset(false, false, model.TotalPrice, null, false, null);
             // IsLoaded is set last, after every displayed value and the price are in place.
             IsLoaded = true;
         }

@@ -2,7 +2,6 @@ using Brasavia.Mobile.App.Common;
 using Brasavia.Mobile.App.Common.Commands;
 using Brasavia.Mobile.App.Common.Controls.Navigation;
 using Brasavia.Mobile.App.Common.Service.Localization;
-using Brasavia.Mobile.App.Extensions;
 using Brasavia.Mobile.App.Styles;
 using Xamarin.Forms;
 

@@ -1,6 +1,5 @@
 using Brasavia.Mobile.App.Business.Common.Service.Customer;
 using Brasavia.Mobile.App.Common.Service.Localization;
-using Brasavia.Mobile.App.Common.Service.Localization.Helpers;
 using System.Linq;
 using System.Threading.Tasks;
 
