@@ -15,7 +15,6 @@ namespace Brasavia.Mobile.App.Features.Find
     using System.Collections.Generic;
     using System.Linq;
     using System.Threading.Tasks;
-    using static Brasavia.Mobile.App.Utilities.UtilityMethods;
 
     public class FindViewModel : ExpandableListViewModel<CategoryListItemViewModel>
     {
