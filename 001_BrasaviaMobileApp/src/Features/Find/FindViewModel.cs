@@ -15,7 +15,6 @@ namespace Brasavia.Mobile.App.Features.Find
     using System.Collections.Generic;
     using System.Linq;
     using System.Threading.Tasks;
-    using static Brasavia.Mobile.App.Utilities.UtilityMethods;
 
     public class FindViewModel : ExpandableListViewModel<CategoryListItemViewModel>
     {
@@ -123,7 +122,7 @@ namespace Brasavia.Mobile.App.Features.Find
                   {
                       Id = category.Id,
                       Name = category.Name
-                  }, hasChildren: true)).ToList();
+                  }, isExpandable: true, expandOnSelect: true)).ToList();
 
                 // An empty result clears the list rather than leaving the old categories on
                 // screen.
