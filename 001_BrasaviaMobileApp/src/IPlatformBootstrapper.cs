@@ -4,8 +4,6 @@ using Brasavia.Mobile.App.Business.Common.Service.Category;
 using Brasavia.Mobile.App.Business.Common.Service.Customer;
 using Brasavia.Mobile.App.Business.Common.Service.Discover;
 using Brasavia.Mobile.App.Business.Common.Service.Find;
-using Brasavia.Mobile.App.Business.Common.Settings;
-using Brasavia.Mobile.App.Features.Find.Barcode;
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using Brasavia.Mobile.App.Business.Common.Service.Exceptions;
 using Brasavia.Mobile.App.Common.Commands;
 using Brasavia.Mobile.App.Common.Controls.Navigation;
 using Brasavia.Mobile.App.Common.Service.Localization;

@@ -1,5 +1,3 @@
-using Brasavia.Mobile.App.Common.Helpers;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.CommunityToolkit.Markup;
 using Xamarin.Forms;
 using static Xamarin.CommunityToolkit.Markup.GridRowsColumns;

@@ -16,6 +16,21 @@ namespace Brasavia.Mobile.App.Common.Controls
         /// XAML bindings set values through the BindableProperty, not these wrappers, so logic
         /// added to a setter would not run for bound values.
         /// </summary>
+        public static readonly BindableProperty HeaderLabelStyleProperty = BindableProperty.Create(nameof(HeaderLabelStyle), typeof(Style), typeof(HeaderWithDescriptionControl));
+        public static readonly BindableProperty DescriptionLabelStyleProperty = BindableProperty.Create(nameof(DescriptionLabelStyle), typeof(Style), typeof(HeaderWithDescriptionControl));
+
+        public Style HeaderLabelStyle
+        {
+            get => (Style)GetValue(HeaderLabelStyleProperty);
+            set => SetValue(HeaderLabelStyleProperty, value);
+        }
+
+        public Style DescriptionLabelStyle
+        {
+            get => (Style)GetValue(DescriptionLabelStyleProperty);
+            set => SetValue(DescriptionLabelStyleProperty, value);
+        }
+
         public string Header
         {
             get => (string)GetValue(HeaderProperty);

@@ -29,7 +29,7 @@ namespace Brasavia.Mobile.App.Common.Controls.Car
             Content = grid;
         }
 
-        Image LogoImageiOS => new Image
+        Xamarin.Forms.Image LogoImageiOS => new Xamarin.Forms.Image
         {
             Source = "TechAlliance__logo",
             Aspect = Aspect.AspectFit,
@@ -40,8 +40,8 @@ namespace Brasavia.Mobile.App.Common.Controls.Car
         /// Android loads the file by its extension and shrinks it to 0.6 scale inside the same 255
         /// by 64 box used on iOS.
         /// </summary>
-        Image LogoImageAndroid =>
-            new Image()
+        Xamarin.Forms.Image LogoImageAndroid =>
+            new Xamarin.Forms.Image()
             {
                 Source = "TechAlliance__logo.png",
                 Scale = 0.6,

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Brasavia.Mobile.App.Common.Controls.ExpandableList.Generic;
 using GalaSoft.MvvmLight.Command;
 
 namespace Brasavia.Mobile.App.Common.Controls.ExpandableList

@@ -1,5 +1,4 @@
-using Brasavia.Mobile.App.Common.Helpers;
-using Brasavia.Mobile.App.Common.Service.User;
+using Brasavia.Mobile.App.Common.Controls.Navigation;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -17,6 +16,15 @@ namespace Brasavia.Mobile.App.Common.Controls.Login
         public static BindableProperty DescriptionProperty =
             BindableProperty.Create(nameof(Description), typeof(string), typeof(LoginToEnableControl), null, propertyChanged: DescriptionChanged);
 
+        public static BindableProperty BrasaviaImageProperty =
+            BindableProperty.Create(nameof(BrasaviaImage), typeof(string), typeof(LoginToEnableControl));
+
+        public static BindableProperty CreateAccountTextProperty =
+            BindableProperty.Create(nameof(CreateAccountText), typeof(string), typeof(LoginToEnableControl));
+
+        public static BindableProperty LogInTextProperty =
+            BindableProperty.Create(nameof(LogInText), typeof(string), typeof(LoginToEnableControl));
+
         #endregion
 
         #region Properties
@@ -28,6 +36,24 @@ namespace Brasavia.Mobile.App.Common.Controls.Login
         {
             get { return (string)GetValue(DescriptionProperty); }
             set { SetValue(DescriptionProperty, value); }
+        }
+
+        public string BrasaviaImage
+        {
+            get { return (string)GetValue(BrasaviaImageProperty); }
+            set { SetValue(BrasaviaImageProperty, value); }
+        }
+
+        public string CreateAccountText
+        {
+            get { return (string)GetValue(CreateAccountTextProperty); }
+            set { SetValue(CreateAccountTextProperty, value); }
+        }
+
+        public string LogInText
+        {
+            get { return (string)GetValue(LogInTextProperty); }
+            set { SetValue(LogInTextProperty, value); }
         }
 
         #endregion
@@ -49,7 +75,7 @@ namespace Brasavia.Mobile.App.Common.Controls.Login
         /// </summary>
         private void TapGesture_Tapped(object sender, System.EventArgs e)
         {
-            NavigationHelper.NavigateToLoginTab();
+            NavigationHelper.LogInAsync();
         }
 
         #endregion
@@ -67,7 +93,7 @@ namespace Brasavia.Mobile.App.Common.Controls.Login
                 return;
 
             // A non-string or null value clears the hint.
-            loginToEnableControl.ControlSemantics.HintText = newValue as string;
+            AutomationProperties.SetHelpText(loginToEnableControl.ControlSemantics, newValue as string);
         }
 
         #endregion

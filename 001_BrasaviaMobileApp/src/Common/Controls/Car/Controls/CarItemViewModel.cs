@@ -6,7 +6,6 @@ using Brasavia.Mobile.App.Common.Service.Localization;
 using Brasavia.Mobile.App.Features.Car;
 using GalaSoft.MvvmLight.Helpers;
 using Rg.Plugins.Popup.Services;
-using Xamarin.CommunityToolkit.Extensions;
 
 namespace Brasavia.Mobile.App.Common.Controls.Car.Controls
 {
