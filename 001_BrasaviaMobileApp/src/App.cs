@@ -15,6 +15,7 @@ using Xamarin.Forms.Xaml;
 
 namespace Brasavia.Mobile.App
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class App : Application
     {
         #region Fields

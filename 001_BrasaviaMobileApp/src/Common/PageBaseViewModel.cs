@@ -258,7 +258,7 @@ namespace Brasavia.Mobile.App.Common
                     if (value == null)
                         return;
 
-                    RaisePropertyChanged(ConfirmationMessage);
+                    RaisePropertyChanged(nameof(ConfirmationMessage));
                 }
                 else
                 {
@@ -289,7 +289,7 @@ namespace Brasavia.Mobile.App.Common
                     if (value == null)
                         return;
 
-                    RaisePropertyChanged(WarningMessage);
+                    RaisePropertyChanged(nameof(WarningMessage));
                 }
                 else
                 {
@@ -320,7 +320,7 @@ namespace Brasavia.Mobile.App.Common
                     if (value == null)
                         return;
 
-                    RaisePropertyChanged(ErrorMessage);
+                    RaisePropertyChanged(nameof(ErrorMessage));
                 }
                 else
                 {

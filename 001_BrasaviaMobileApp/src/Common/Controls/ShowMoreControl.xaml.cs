@@ -29,8 +29,7 @@ namespace Brasavia.Mobile.App.Common.Controls
             BindableProperty.Create(
                 propertyName: nameof(AfterExpandCommand),
                 returnType: typeof(ICommand),
-                declaringType: typeof(ShowMoreControl),
-                coerceValue: ExpandedCoerceValue);
+                declaringType: typeof(ShowMoreControl));
 
         public ICommand AfterExpandCommand
         {
@@ -60,7 +59,7 @@ namespace Brasavia.Mobile.App.Common.Controls
             return value;
         }
 
-        public static readonly BindableProperty ShowTextContentProperty =
+        public static readonly BindableProperty ShowTextProperty =
             BindableProperty.Create(
                 propertyName: nameof(ShowText),
                 returnType: typeof(string),
@@ -69,11 +68,11 @@ namespace Brasavia.Mobile.App.Common.Controls
 
         public string ShowText
         {
-            get { return (string)GetValue(ShowTextContentProperty); }
-            set { SetValue(ShowTextContentProperty, value); }
+            get { return (string)GetValue(ShowTextProperty); }
+            set { SetValue(ShowTextProperty, value); }
         }
 
-        public static readonly BindableProperty HideTextContentProperty =
+        public static readonly BindableProperty HideTextProperty =
             BindableProperty.Create(
                 propertyName: nameof(HideText),
                 returnType: typeof(string),
@@ -82,8 +81,8 @@ namespace Brasavia.Mobile.App.Common.Controls
 
         public string HideText
         {
-            get { return (string)GetValue(HideTextContentProperty); }
-            set { SetValue(HideTextContentProperty, value); }
+            get { return (string)GetValue(HideTextProperty); }
+            set { SetValue(HideTextProperty, value); }
         }
 
         public static readonly BindableProperty ExpandedProperty =

@@ -85,7 +85,7 @@ namespace Brasavia.Mobile.App.Common.Controls.Car
         })
         .TextCenterHorizontal()
         .TextCenterVertical()
-        .Bind(Entry.ReturnCommandParameterProperty, nameof(Text), source: input)
+        .Bind(Entry.ReturnCommandParameterProperty, nameof(Entry.Text), source: input)
         .FontSize(34)
         .DynamicResources(
             (Entry.PlaceholderColorProperty, "PlaceholderTextColor"),
@@ -119,6 +119,6 @@ namespace Brasavia.Mobile.App.Common.Controls.Car
             (StyleProperty, "CircleCustomButtonStyle"),
             (CustomButton.ImageColorProperty, "SecondaryTextColor"))
         .Bind(CustomButton.CommandProperty, nameof(ReturnCommand), source: this)
-        .Bind(CustomButton.CommandParameterProperty, nameof(Text), source: input);
+        .Bind(CustomButton.CommandParameterProperty, nameof(Entry.Text), source: input);
     }
 }

@@ -39,7 +39,7 @@ namespace Brasavia.Mobile.App.Common.Controls.Image
                     if (path.StartsWith("resource://", StringComparison.OrdinalIgnoreCase))
                     {
                         //resource
-                        self.SetBaseSource(ImageSource.FromResource(path.Substring(11), null));
+                        self.SetBaseSource(ImageSource.FromResource(path.Substring(11), typeof(CustomImage).Assembly));
                         return value;
                     }
 

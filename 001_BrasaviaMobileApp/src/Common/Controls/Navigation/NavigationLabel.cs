@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace Brasavia.Mobile.App.Common.Controls.Navigation
+{
+    /// <summary>
+    /// Title label of a navigation bar.
+    /// </summary>
+    public class NavigationLabel : Label
+    {
+    }
+}
