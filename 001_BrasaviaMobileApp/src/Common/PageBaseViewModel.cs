@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using Brasavia.Mobile.App.Business.Common.Service.Exceptions;
 using Brasavia.Mobile.App.Common.Commands;
 using Brasavia.Mobile.App.Common.Controls.Navigation;
 using Brasavia.Mobile.App.Common.Service.Localization;
@@ -259,7 +258,7 @@ namespace Brasavia.Mobile.App.Common
                     if (value == null)
                         return;
 
-                    RaisePropertyChanged(ConfirmationMessage);
+                    RaisePropertyChanged(nameof(ConfirmationMessage));
                 }
                 else
                 {
@@ -290,7 +289,7 @@ namespace Brasavia.Mobile.App.Common
                     if (value == null)
                         return;
 
-                    RaisePropertyChanged(WarningMessage);
+                    RaisePropertyChanged(nameof(WarningMessage));
                 }
                 else
                 {
@@ -321,7 +320,7 @@ namespace Brasavia.Mobile.App.Common
                     if (value == null)
                         return;
 
-                    RaisePropertyChanged(ErrorMessage);
+                    RaisePropertyChanged(nameof(ErrorMessage));
                 }
                 else
                 {
