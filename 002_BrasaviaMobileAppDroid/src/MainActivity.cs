@@ -35,6 +35,7 @@ namespace Brasavia.Mobile.App.Droid
 
                 // black status bar icons
                 base.OnCreate(savedInstanceState);
+                Plugin.CurrentActivity.CrossCurrentActivity.Current.Init(this, savedInstanceState);
                 // Read after base.OnCreate so the window and decor view exist and the theme's
                 // flags are already applied.
                 var options = this.Window.DecorView.SystemUiVisibility;

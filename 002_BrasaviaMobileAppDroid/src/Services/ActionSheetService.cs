@@ -7,6 +7,7 @@ using Android.Views;
 using Android.Widget;
 using Plugin.CurrentActivity;
 using Xamarin.Forms;
+using ListView = Android.Widget.ListView;
 
 namespace Brasavia.Mobile.App.Droid.Services
 {

@@ -168,7 +168,7 @@ namespace Brasavia.Mobile.App.Droid.Services
 
         }
 
-        public async Task<(bool needUpdate, Version newVersion)> GetNewestVersionAsync()
+        public async Task<(bool hasNewVersion, Version newVersion)> GetNewestVersionAsync()
         {
             try
             {

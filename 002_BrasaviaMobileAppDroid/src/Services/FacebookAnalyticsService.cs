@@ -29,24 +29,24 @@ namespace Brasavia.Mobile.App.Droid.Services
             var bundle = (parameters as BundleLogEventParameters).Bundle;
             switch (eventId)
             {
-                case Common.Service.Logging.FacebookStandardAppEvent.AddToCart:
+                case Common.Service.Logging.FacebookStandardAppEvent.AddedToCart:
                     // A missing valueToSum is logged as 0.
                     _appEvents.LogEvent("fb_mobile_add_to_cart", valueToSum.GetValueOrDefault(), bundle);
                     return;
-                case Common.Service.Logging.FacebookStandardAppEvent.Purchased:
+                case Common.Service.Logging.FacebookStandardAppEvent.Purchase:
                     // Reads the key "currency", but AddCurrencyParameter writes "fb_currency", so
                     // the currency must be stored under "currency" for the lookup to find it.
                     var currency = bundle.GetString("currency");
                     // Currency.GetInstance throws for a null or unknown ISO 4217 code.
                     _appEvents.LogPurchase(BigDecimal.ValueOf(valueToSum.GetValueOrDefault()), Currency.GetInstance(currency), bundle);
                     return;
-                case Common.Service.Logging.FacebookStandardAppEvent.AddPaymentInfo:
+                case Common.Service.Logging.FacebookStandardAppEvent.InitiatedCheckout:
                     _appEvents.LogEvent("fb_mobile_initiated_checkout", valueToSum.GetValueOrDefault(), bundle);
                     return;
-                case Common.Service.Logging.FacebookStandardAppEvent.AddToWishlist:
+                case Common.Service.Logging.FacebookStandardAppEvent.AddedToWishlist:
                     _appEvents.LogEvent("fb_mobile_add_to_wishlist", bundle);
                     return;
-                case Common.Service.Logging.FacebookStandardAppEvent.CompleteTutorial:
+                case Common.Service.Logging.FacebookStandardAppEvent.CompletedTutorial:
                     _appEvents.LogEvent("fb_mobile_tutorial_completion", bundle);
                     break;
                 case Common.Service.Logging.FacebookStandardAppEvent.Searched:
