@@ -22,7 +22,6 @@ using Brasavia.Mobile.App.Business.Common.Service.Store;
 using Brasavia.Mobile.App.Business.Common.Service.Cart;
 using Brasavia.Mobile.App.Business.Common.Service.Customer;
 using Brasavia.Mobile.App.Business.Common.Service.Discover;
-using Brasavia.Mobile.App.Business.Common.Service.Discover.Model;
 using Brasavia.Mobile.App.Business.Common.Service.Lorderen;
 using Brasavia.Mobile.App.Business.Common.Service.WishList;
 using Brasavia.Mobile.App.Business.Common.Service.Document;

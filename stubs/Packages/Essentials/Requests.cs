@@ -82,16 +82,29 @@ namespace Xamarin.Essentials
 
     public class ShareFile
     {
-        public ShareFile(string fullPath)
+        public ShareFile(string fullPath, string contentType = null)
         {
             FullPath = fullPath;
+            ContentType = contentType;
         }
 
         public string FullPath { get; }
+
+        public string ContentType { get; }
     }
 
     public class ShareFileRequest
     {
+        public ShareFileRequest()
+        {
+        }
+
+        public ShareFileRequest(string title, ShareFile file)
+        {
+            Title = title;
+            File = file;
+        }
+
         public string Title { get; set; }
 
         public ShareFile File { get; set; }
@@ -100,6 +113,17 @@ namespace Xamarin.Essentials
     public static class Share
     {
         public static Task RequestAsync(ShareFileRequest request) => Browser.Ask("Share", request.File?.FullPath, request);
+
+        public static Task RequestAsync(ShareTextRequest request) => Browser.Ask("Share", request.Uri ?? request.Text, request);
+    }
+
+    public class ShareTextRequest
+    {
+        public string Title { get; set; }
+
+        public string Text { get; set; }
+
+        public string Uri { get; set; }
     }
 
     public enum NavigationMode

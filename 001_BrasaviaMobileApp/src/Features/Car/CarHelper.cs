@@ -14,7 +14,7 @@ namespace Brasavia.Mobile.App.Features.Car
 {
     public static class CarHelper
     {
-        public static string CarSearchPlaceHolder => Localizer.GetString(nameof(AppResources.PlaceHolder_LicensePlateNumber));
+        public static string CarSearchPlaceHolder => Localizer.GetString(nameof(AppResources_Market_DK.PlaceHolder_LicensePlateNumber));
 
         /// <summary>
         /// Case-insensitive. Accepts three letters plus two digits and a letter or digit, or two
@@ -33,7 +33,7 @@ namespace Brasavia.Mobile.App.Features.Car
             string licensePlate,
             int marketId,
             string languageCode,
-            CancellationToken cancellationToken,
+            CancellationToken cancellationToken = default,
             ILorderenService lorderenService = null)
         {
             try

@@ -219,7 +219,7 @@ namespace Brasavia.Mobile.App.Features.Checkout
             mainStyle.Children.Add(sectionLayout);
 
             // The description and template are resolved once, when this tree is built.
-            var loginToEnable = new LoginToEnableControlV2 { Description = Translate("MyBrasaviaInfoShort"), ControlTemplate = GetResource("SimpleLoginToEnableControlTemplate") as ControlTemplate };
+            var loginToEnable = new LoginToEnableControl { Description = Translate("MyBrasaviaInfoShort"), ControlTemplate = GetResource("SimpleLoginToEnableControlTemplate") as ControlTemplate };
             // The binding has no converter, so IsNotLoggedIn must be a bool.
             loginToEnable.SetBinding(VisualElement.IsVisibleProperty, new TemplateBinding("BindingContext.IsNotLoggedIn"));
             mainStyle.Children.Add(loginToEnable);

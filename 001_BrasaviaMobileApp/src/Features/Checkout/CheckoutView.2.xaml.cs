@@ -29,11 +29,11 @@ namespace Brasavia.Mobile.App.Features.Checkout
             SetBinding(BindingContextProperty,
                 new Binding
                 {
-                    Source = this.Locator(),
-                    Path = nameof(AppShellViewModel.Checkout)
+                    Source = Xamarin.Forms.Application.Current.Resources["Locator"],
+                    Path = nameof(ViewModelLocator.Checkout)
                 });
             
-            Style = (Style) Application.Current.Resources["BasePageStyle"];
+            Style = (Style) Xamarin.Forms.Application.Current.Resources["BasePageStyle"];
             // The bottom tab bar stays hidden while checkout is shown.
             Shell.SetTabBarIsVisible(this, false);
         }
@@ -64,7 +64,7 @@ namespace Brasavia.Mobile.App.Features.Checkout
 
             var body = new ContentView
             {
-                BackgroundColor = (Color) Application.Current.Resources["BrasaviaGreyLight2Color"]
+                BackgroundColor = (Color) Xamarin.Forms.Application.Current.Resources["BrasaviaGreyLight2Color"]
             };
 
             var grid = new Grid();
@@ -80,10 +80,10 @@ namespace Brasavia.Mobile.App.Features.Checkout
 
             var listView = new CustomListView(ListViewCachingStrategy.RecycleElement)
             {
-                BackgroundColor = (Color) Application.Current.Resources["BrasaviaGreyLight2Color"],
+                BackgroundColor = (Color) Xamarin.Forms.Application.Current.Resources["BrasaviaGreyLight2Color"],
                 HasUnevenRows = true,
                 ItemTemplate = (DataTemplate) Resources["iOSCheckoutArticleItemDataTemplateSelector"],
-                Style = (Style) Application.Current.Resources["ListViewStyle"],
+                Style = (Style) Xamarin.Forms.Application.Current.Resources["ListViewStyle"],
                 Header = new ContentView { ControlTemplate = (ControlTemplate) Resources["HeaderControlTemplate"] },
                 Footer = new ContentView { ControlTemplate = (ControlTemplate) Resources["FooterControlTemplate"] }
             };
@@ -128,7 +128,7 @@ namespace Brasavia.Mobile.App.Features.Checkout
         private static ViewCell CreateIosCell(View view)
         {
             var cell = new CustomViewCell { HideSelection = true, View = view };
-            cell.On<iOS>().SetDefaultBackgroundColor((Color)Application.Current.Resources["PrimaryColor"]);
+            cell.On<iOS>().SetDefaultBackgroundColor((Color)Xamarin.Forms.Application.Current.Resources["PrimaryColor"]);
             return cell;
         }
     }

@@ -50,7 +50,7 @@ namespace Brasavia.Mobile.App.Features.Home
             // only updates the text.
             Messenger.Default.Register<AppAreaOrderChangedMessage>(this, async _ =>
             {
-                await InternalRefreshAsync().ConfigureAwait(false);
+                await InternalRefreshAsync(null).ConfigureAwait(false);
             });
 
             Messenger.Default.Register<BrasaviaCustomerChangedMessage>(this, async _ =>
@@ -61,7 +61,7 @@ namespace Brasavia.Mobile.App.Features.Home
 
             Messenger.Default.Register<SettingsStoreChangedMessage>(this, async (_) =>
             {
-                await InternalRefreshAsync().ConfigureAwait(false);
+                await InternalRefreshAsync(null).ConfigureAwait(false);
             });
 
             Messenger.Default.Register<UpdateHomeScreenImageMessage>(this, x =>

@@ -92,9 +92,8 @@ namespace Brasavia.Mobile.App.Features.Search
             {
                 foreach (var element in targets.Concat(parentValues))
                 {
-                    // IsResourcesCreated is checked before Resources so an element with no
-                    // resource dictionary is skipped.
-                    if (element is IResourcesProvider provider && provider.IsResourcesCreated && provider.Resources.TryGetValue(key, out var value))
+                    var resources = (element as VisualElement)?.Resources ?? (element as Application)?.Resources;
+                    if (resources != null && resources.TryGetValue(key, out var value))
                     {
                         return (Style)value;
                     }

@@ -45,14 +45,14 @@ namespace Brasavia.Mobile.App.Features.Car.Find
 			Resources.Add("LorderenTopCategoryLabelStyle", topCategoryLabelStyle);
 
 			var circleImageFrameStyle = new Style(typeof(Frame));
-			circleImageFrameStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(4d) });
+			circleImageFrameStyle.Setters.Add(new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(4d) });
 			circleImageFrameStyle.Setters.Add(new Setter { Property = VisualElement.WidthRequestProperty, Value = 50d });
 			circleImageFrameStyle.Setters.Add(new Setter { Property = VisualElement.HeightRequestProperty, Value = 50d });
 			circleImageFrameStyle.Setters.Add(new Setter { Property = Frame.CornerRadiusProperty, Value = 25f });
 			circleImageFrameStyle.Setters.Add(new Setter { Property = View.VerticalOptionsProperty, Value = LayoutOptions.Start });
 			circleImageFrameStyle.Setters.Add(new Setter { Property = View.HorizontalOptionsProperty, Value = LayoutOptions.Start });
 			circleImageFrameStyle.Setters.Add(new Setter { Property = Frame.HasShadowProperty, Value = false });
-			circleImageFrameStyle.Setters.Add(new Setter { Property = Layout.IsClippedToBoundsProperty, Value = true });
+			circleImageFrameStyle.Setters.Add(new Setter { Property = Xamarin.Forms.Layout.IsClippedToBoundsProperty, Value = true });
 			circleImageFrameStyle.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = appResources["BrasaviaGreyLight2Color"] });
 			Resources.Add("CircleImageFrameStyle", circleImageFrameStyle);
 

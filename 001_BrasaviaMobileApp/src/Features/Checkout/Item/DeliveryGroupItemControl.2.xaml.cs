@@ -105,9 +105,6 @@ namespace Brasavia.Mobile.App.Features.Checkout.Item
             Messenger.Send(new DeliveryGroupSelectionChangedMessage(this, this));
         }, false));
 
-        /// <summary>
-        /// Returns to the root of the modal stack rather than a single page back.
-        /// </summary>
-        public TapCommand GoBack => _goBack ?? (_goBack = new TapCommand(async () => await NavigationHelper.NavigateBackAsync(goToModalRoot: true).ConfigureAwait(false), false));
+        public TapCommand GoBack => _goBack ?? (_goBack = new TapCommand(async () => await NavigationHelper.NavigateBackAsync().ConfigureAwait(false), false));
     }
 }

@@ -1,6 +1,5 @@
 using Brasavia.Mobile.App.Common.Controls.Popup;
 
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -33,7 +33,7 @@ namespace Brasavia.Mobile.App.Features.Profile.Pages
             };
             scrollView.SetValue(CustomScrollView.TopInsetProperty, AppSizesHelper.SafeAreaTopAndBorderHeight);
             scrollView.Resources.Add("HeaderTopPadding", headerTopPadding);
-            scrollView.SetValue(Layout.PaddingProperty, new Thickness(0, headerTopPadding, 0, 0));
+            scrollView.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0, headerTopPadding, 0, 0));
 
             var headerSection = new StackLayout
             {

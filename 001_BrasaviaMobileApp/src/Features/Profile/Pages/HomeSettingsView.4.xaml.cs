@@ -26,7 +26,7 @@ namespace Brasavia.Mobile.App.Features.Profile.Pages
 				header.SetBinding(
 					HeaderWithDescriptionControl.HeaderProperty,
 					new Binding(nameof(GroupedAppAreaList.Heading), converter: FindResource("ToUpperValueConverter") as IValueConverter));
-				header.SetBinding(VisualElement.IsVisibleProperty, nameof(GroupedAppAreaList.HasItems));
+				header.SetBinding(Xamarin.Forms.VisualElement.IsVisibleProperty, nameof(GroupedAppAreaList.HasItems));
 
 				var layout = new StackLayout();
 				// A missing or non-Color resource leaves the default background.
@@ -50,7 +50,7 @@ namespace Brasavia.Mobile.App.Features.Profile.Pages
 				return value;
 			}
 
-			if (Application.Current?.Resources != null && Application.Current.Resources.TryGetValue(key, out value))
+			if (Xamarin.Forms.Application.Current?.Resources != null && Xamarin.Forms.Application.Current.Resources.TryGetValue(key, out value))
 			{
 				return value;
 			}

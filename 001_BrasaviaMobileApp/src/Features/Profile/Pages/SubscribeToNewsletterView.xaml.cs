@@ -1,6 +1,5 @@
 using Brasavia.Mobile.App.Common;
 using Brasavia.Mobile.App.Common.Service.Localization;
-using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

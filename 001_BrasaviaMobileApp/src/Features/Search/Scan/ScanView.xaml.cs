@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Xamarin.CommunityToolkit.ObjectModel;
 using Brasavia.Mobile.App.Common;
 using Xamarin.Forms;
 using Brasavia.Mobile.App.Common.Scan;

@@ -34,7 +34,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.WishList
         Task<WishListModel> CreateListAsync(
             string name,
             Guid? customerId,
-            CancellationToken cancellationToken);
+            CancellationToken cancellationToken = default);
         /// <summary>
         /// The returned bool reports whether the list was removed.
         /// </summary>

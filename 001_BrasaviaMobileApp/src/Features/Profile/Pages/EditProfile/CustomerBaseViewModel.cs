@@ -6,7 +6,6 @@ using Flurl.Http;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Forms;
 
 namespace Brasavia.Mobile.App.Features.Profile.Pages.EditProfile

@@ -1,10 +1,7 @@
-using Brasavia.Mobile.App.Business.Business.Services.Customer;
 using Brasavia.Mobile.App.Common;
 using Brasavia.Mobile.App.Common.Enums;
 using Brasavia.Mobile.App.Common.Extensions;
-using Brasavia.Mobile.App.Common.GoogleAnalytics;
 using Brasavia.Mobile.App.Features.AppShell;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 
 namespace Brasavia.Mobile.App.Features.Profile.Pages.Receipts
