@@ -1125,7 +1125,7 @@ namespace Brasavia.Mobile.App.Business.Common.Extensions
         /// Chooses the market's website by market id. Any id outside 1 to 4 falls back to the same
         /// site as market 1, so a link is always produced.
         /// </summary>
-        private static string GetBaseWebsiteUrl(int marketId) => BrasaviaApiHelper.GetHostUrl("www", marketId switch
+        private static string GetBaseWebsiteUrl(int marketId) => BrasaviaApiHelper.GetHostUrl("web", marketId switch
         {
             1 => "https://www.brasavia.se",
             2 => "https://www.brasavia.no",

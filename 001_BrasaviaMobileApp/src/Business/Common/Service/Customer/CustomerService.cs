@@ -70,7 +70,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Customer
             _settingsService = settings;
 
             _customerApiBaseUrl = BrasaviaApiHelper.MY_API_BASE_URL;
-            _webSwedenBaseUrl = BrasaviaApiHelper.GetHostUrl("webshop", "https://www.webshop.example");
+            _webSwedenBaseUrl = BrasaviaApiHelper.GetHostUrl("web", "https://www.webshop.example");
         }
 
         #endregion

@@ -325,7 +325,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Lorderen
                                 IsPhasedOut = document.IsPhasedOut,
                                 IsLorderenUniversal = document.IsLorderenUniversal,
                                 CategoryName = document.CategoryName,
-                                WebsiteUrl = $"{BrasaviaApiHelper.GetHostUrl("webshop", "https://webshop.example")}/redirect/productrelative/{marketId}/{languageCode}/{product.Id}",
+                                WebsiteUrl = $"{BrasaviaApiHelper.GetHostUrl("web", "https://webshop.example")}/redirect/productrelative/{marketId}/{languageCode}/{product.Id}",
                                 Discounts = document.Discounts,
                                 Images = new List<ImageModel> { image },
                                 ArticleAttributes = articleAttributes,
