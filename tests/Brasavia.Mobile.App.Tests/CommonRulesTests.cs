@@ -51,5 +51,26 @@ namespace Brasavia.Mobile.App.Tests
             Assert.Equal("Close", AppResources.Button_Close);
             Assert.Equal("https://www.example.com/my-brasavia-url", AppResources_Market_DK.MyBrasaviaUrl);
         }
+
+        [Fact]
+        public void Market_texts_fall_back_to_the_shared_texts()
+        {
+            AppHarness.Shared.ToString();
+            var settings = ViewModelLocator.Settings;
+            var market = settings.SelectedMarket;
+            try
+            {
+                settings.SelectedMarket = 4;
+                Assert.Equal("support.dk@example.com", Localizer.GetString("SupportEmail", true));
+                settings.SelectedMarket = 1;
+                Assert.Equal("support@example.com", Localizer.GetString("SupportEmail", true));
+                settings.SelectedMarket = 0;
+                Assert.Equal(string.Empty, Localizer.GetString("SupportEmail", true));
+            }
+            finally
+            {
+                settings.SelectedMarket = market;
+            }
+        }
     }
 }
