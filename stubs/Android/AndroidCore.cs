@@ -384,6 +384,13 @@ namespace Android.App
             Top?.Stop();
         }
 
+        /// <summary>The user comes back to the app (recent apps): the top activity is started and resumed.</summary>
+        public static void MoveToForeground()
+        {
+            Top?.Start();
+            Top?.Resume();
+        }
+
         /// <summary>Hands an activity a result, as the system does when an activity started for a result ends.</summary>
         public static void DeliverResult(Activity activity, int requestCode, Result resultCode, Intent data)
             => activity.DeliverResult(requestCode, resultCode, data);

@@ -417,6 +417,8 @@ namespace Xamarin.Forms.Platform.Android
             current?.Dispose();
             current = CreateShellItemRenderer(item);
             current.ShellItem = item;
+            // A tab switched to gets its page made, as the bottom navigation shows the tab's fragment.
+            item.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(ShellItem.CurrentItem) && Shell.CurrentItem == item) ShowContent(); };
             current.Fragment.CreateView(AndroidContext);
             ShowContent();
         }

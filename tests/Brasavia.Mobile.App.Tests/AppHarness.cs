@@ -1,18 +1,27 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Input;
 using Android.App;
 using Android.Content;
 using Android.OS;
+using Brasavia.Mobile.App.Common.Controls.Navigation;
 using Brasavia.Mobile.App.Droid;
+using Brasavia.Mobile.App.Features.Profile;
+using Brasavia.Mobile.App.Features.Startup;
+using Brasavia.Mobile.App.Features.Store;
 using Brasavia.Stub.Server;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
+using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xunit;
+using Xunit.Abstractions;
+using Xunit.Sdk;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: TestCollectionOrderer("Brasavia.Mobile.App.Tests.FirstStartFirst", "Brasavia.Mobile.App.Tests")]
 
 namespace Brasavia.Mobile.App.Tests
 {
@@ -79,5 +88,84 @@ namespace Brasavia.Mobile.App.Tests
             Until(() => CurrentPage is T, seconds);
             return (T)CurrentPage;
         }
+
+        /// <summary>
+        /// As a tap, repeated after the command's one-second tap filter while the result has not come.
+        /// </summary>
+        public static void TapUntil(ICommand command, Func<bool> arrived, int tries = 3)
+        {
+            for (var i = 0; i < tries; i++)
+            {
+                if (command.CanExecute(null))
+                {
+                    command.Execute(null);
+                }
+                if (MainLooper.PumpUntil(arrived, TimeSpan.FromSeconds(5), TimeSpan.FromSeconds(10)))
+                {
+                    return;
+                }
+                System.Threading.Thread.Sleep(1100);
+            }
+            Assert.True(arrived(), "no result after " + tries + " taps");
+        }
+
+        /// <summary>
+        /// From any state: closes popups, then walks the first-start pages (market and language, store
+        /// skipped, boarding skipped, continue without an account) or, on the main tabs, changes a
+        /// different market or language through the Profile pickers; ends on the main tabs.
+        /// </summary>
+        public static void EnsureMarketChosen(int market = 1, string language = "sv")
+        {
+            _ = Shared;
+            Pump(0.2);
+            if (PopupNavigation.Instance.PopupStack.Any())
+            {
+                PopupNavigation.Instance.PopAllAsync(false);
+                Pump(0.2);
+            }
+            var settings = ViewModelLocator.Settings;
+            if (App.AppShell.InBoarding)
+            {
+                var section = Shell.Current.CurrentItem.CurrentItem;
+                if (section.Stack.Count > 1)
+                {
+                    section.Navigation.PopToRootAsync(false);
+                }
+                var select = (SelectMarketViewModel)WaitForPage<SelectMarketView>().BindingContext;
+                Until(() => select.IsLoaded && select.SelectedMarketLanguage != null);
+                Pump(0.2);
+                select.SelectedMarket = select.Markets.First(m => m.Id == market);
+                select.SelectedMarketLanguage = select.MarketLanguages.First(l => l.LanguageCode == language);
+                TapUntil(select.GoToGoodStuff, () => CurrentPage is SelectStoreView);
+                TapUntil(((SelectStoreViewModel)CurrentPage.BindingContext).Skip, () => CurrentPage is BoardingView);
+                TapUntil(((BoardingViewModel)CurrentPage.BindingContext).Skip, () => CurrentPage is SignUpView);
+                TapUntil(((SignUpViewModel)CurrentPage.BindingContext).ContinueWithout,
+                    () => !App.AppShell.InBoarding && Location?.StartsWith("//" + NavigationHelper.MainShellItemUrl) == true);
+            }
+            else if (settings.SelectedMarket != market || settings.SelectedLanguageCode != language)
+            {
+                NavigationHelper.NavigateToAsync("//" + NavigationHelper.MainShellItemUrl + "/" + NavigationHelper.ProfileTabUrl, false);
+                var profile = (ProfileViewModel)WaitForPage<ProfileView>().BindingContext;
+                var selector = profile.AppSettingsSection.MarketSelector;
+                Until(() => selector.IsLoaded && selector.SelectedMarketLanguage != null);
+                selector.SelectedMarket = selector.Markets.First(m => m.Id == market);
+                selector.SelectedMarketLanguage = selector.MarketLanguages.First(l => l.LanguageCode == language);
+                Pump();
+            }
+            Assert.Equal((market, language), (settings.SelectedMarket, settings.SelectedLanguageCode));
+        }
+    }
+
+    /// <summary>
+    /// The first-start tests (StartJobTests) run before all others, while the app still shows market
+    /// selection; the cases of a class that asks for it run in name order.
+    /// </summary>
+    public sealed class FirstStartFirst : ITestCollectionOrderer, ITestCaseOrderer
+    {
+        public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections) =>
+            testCollections.OrderBy(c => c.DisplayName.EndsWith("." + nameof(StartJobTests)) ? 0 : 1);
+
+        public IEnumerable<TTestCase> OrderTestCases<TTestCase>(IEnumerable<TTestCase> testCases) where TTestCase : ITestCase =>
+            testCases.OrderBy(t => t.TestMethod.Method.Name, StringComparer.Ordinal);
     }
 }

@@ -5,6 +5,7 @@ using Xamarin.Forms.Xaml;
 
 namespace Brasavia.Mobile.App.Features.Startup
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SignUpView : BaseContentPage<SignUpViewModel>
     {
         public SignUpView()
