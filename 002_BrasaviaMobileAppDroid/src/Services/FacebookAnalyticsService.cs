@@ -34,9 +34,7 @@ namespace Brasavia.Mobile.App.Droid.Services
                     _appEvents.LogEvent("fb_mobile_add_to_cart", valueToSum.GetValueOrDefault(), bundle);
                     return;
                 case Common.Service.Logging.FacebookStandardAppEvent.Purchase:
-                    // Reads the key "currency", but AddCurrencyParameter writes "fb_currency", so
-                    // the currency must be stored under "currency" for the lookup to find it.
-                    var currency = bundle.GetString("currency");
+                    var currency = bundle.GetString("fb_currency");
                     // Currency.GetInstance throws for a null or unknown ISO 4217 code.
                     _appEvents.LogPurchase(BigDecimal.ValueOf(valueToSum.GetValueOrDefault()), Currency.GetInstance(currency), bundle);
                     return;

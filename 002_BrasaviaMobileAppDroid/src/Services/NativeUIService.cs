@@ -44,9 +44,7 @@ namespace Brasavia.Mobile.App.Droid.Services
             if (lightContent)
             {
                 int flags = (int) currentWindow.DecorView.SystemUiVisibility;
-                // XOR toggles rather than clears the light bit, so if it is already clear this
-                // sets it again.
-                flags ^= (int) Android.Views.SystemUiFlags.LightStatusBar;
+                flags &= ~(int) Android.Views.SystemUiFlags.LightStatusBar;
                 currentWindow.DecorView.SystemUiVisibility = (Android.Views.StatusBarVisibility) flags;
             }
             else

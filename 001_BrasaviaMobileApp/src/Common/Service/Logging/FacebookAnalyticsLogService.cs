@@ -20,6 +20,7 @@ namespace Brasavia.Mobile.App.Common.Service.Logging
 
         public void TrackEvent(AnalyticsEvent analyticsEvent)
         {
+            _service.LogEvent(analyticsEvent);
         }
     }
 
@@ -128,12 +129,12 @@ namespace Brasavia.Mobile.App.Common.Service.Logging
 
                 case FacebookStandardAppEvent.Purchase:
 
-                    // A purchase sends no currency parameter. The value is passed only as the
-                    // amount to sum.
+                    // The value is passed as the amount to sum, with the currency.
                     var value3 = Val(analyticsEvent, AnalyticsParameter.Value, (double)0);
                     var currency3 = Val(analyticsEvent, AnalyticsParameter.Currency, "SEK");
                     var cartItems3 = analyticsEvent.Items.Select(i => i.ItemId);
 
+                    parameters.AddCurrencyParameter(currency3);
                     parameters.AddContentTypeParameter(ContentType);
                     parameters.AddNumItemsParameter(cartItems3.Count());
                     parameters.AddContentIdParameter(Newtonsoft.Json.JsonConvert.SerializeObject(cartItems3));

@@ -1,0 +1,146 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using Android.App;
+using Android.Content;
+using Android.Views;
+using Android.Views.InputMethods;
+using Android.Widget;
+using Brasavia.Mobile.App.Business.Common.Helpers;
+using Brasavia.Mobile.App.Common.Controls.Navigation;
+using Brasavia.Mobile.App.Common.Extensions;
+using Brasavia.Mobile.App.Common.Service.ActionSheet;
+using Brasavia.Mobile.App.Common.Service.AppStore;
+using Brasavia.Mobile.App.Common.Service.Localization;
+using Brasavia.Mobile.App.Common.Service.Logging;
+using Brasavia.Mobile.App.Common.Service.Notifications;
+using Brasavia.Mobile.App.Droid.HttpPolicies;
+using Brasavia.Mobile.App.Features.Login;
+using Brasavia.Mobile.App.Features.Search;
+using Brasavia.Mobile.App.Styles;
+using Firebase.Analytics;
+using GalaSoft.MvvmLight.Ioc;
+using IdentityModel.OidcClient.Browser;
+using Xamarin.Facebook.AppEvents;
+using Xamarin.Forms.Platform.Android;
+using Xunit;
+
+namespace Brasavia.Mobile.App.Tests
+{
+    public class AndroidJobTests
+    {
+        [Fact]
+        public void Every_service_the_platform_bootstrapper_registers_resolves()
+        {
+            _ = AppHarness.Shared;
+            var types = new[] { typeof(Flurl.Http.Configuration.IHttpClientFactory), typeof(ILocalizeService), typeof(IBrowser), typeof(ICallbackBrowser),
+                typeof(IFacebookLoginManager), typeof(IGoogleLoginManager), typeof(IAppleLoginManager), typeof(IFirebaseAnalyticsService),
+                typeof(IFacebookAnalyticsService), typeof(INotificationsService), typeof(INativeUIService), typeof(IKeyboardHelper),
+                typeof(IActionSheetService), typeof(IAppStoreService) };
+
+            Assert.All(types, t => Assert.NotNull(SimpleIoc.Default.GetInstance(t)));
+            Assert.IsType<AndroidPollyHttpClientFactory>(Flurl.Http.FlurlHttp.GlobalSettings.HttpClientFactory);
+        }
+
+        [Fact]
+        public void Device_culture_picks_the_default_market_and_a_market_language_sets_the_culture()
+        {
+            _ = AppHarness.Shared;
+            var device = Java.Util.Locale.Default.ToString().Replace("_", "-");
+            Assert.Equal(device, SimpleIoc.Default.GetInstance<ILocalizeService>().GetCurrentCultureInfo());
+
+            var service = ViewModelLocator.MarketLanguageService;
+            var before = CultureInfo.CurrentUICulture.Name;
+            try
+            {
+                service.SetMarketLanguage("nb");
+                Assert.Equal(("nb", "nb"), (CultureInfo.CurrentCulture.Name, CultureInfo.CurrentUICulture.Name));
+            }
+            finally
+            {
+                service.SetMarketLanguage(before);
+            }
+        }
+
+        [Fact]
+        public void Tracked_events_reach_firebase_and_facebook_with_the_purchase_currency()
+        {
+            _ = AppHarness.Shared;
+            // The chain the release build registers (the debug build tracks to the debug sink only).
+            var analytics = new CombinedAnalyticsService(new FirebaseAnalyticsLogService(SimpleIoc.Default.GetInstance<IFirebaseAnalyticsService>()),
+                new FacebookAnalyticsLogService(SimpleIoc.Default.GetInstance<IFacebookAnalyticsService>()), new AppCenterAnalytics());
+            var purchase = new AnalyticsEvent(AnalyticsEventName.Purchase) { { AnalyticsParameter.Value, 237d }, { AnalyticsParameter.Currency, "NOK" } };
+            purchase.Items.Add(new AnalyticsEventItem("1234567", "Oil", null));
+
+            analytics.TrackEvent(new AnalyticsEvent(AnalyticsEventName.CompleteTutorial));
+            analytics.TrackEvent(purchase);
+
+            Assert.Equal(new[] { "tutorial_complete", "purchase" }, FirebaseAnalytics.Logged.TakeLast(2).Select(e => e.name));
+            Assert.Equal("NOK", FirebaseAnalytics.Logged.Last().parameters.GetString("currency"));
+            var facebook = AppEventsLogger.Logged.TakeLast(2).ToList();
+            Assert.Equal(("fb_mobile_tutorial_completion", "fb_mobile_purchase:NOK", 237d), (facebook[0].name, facebook[1].name, facebook[1].valueToSum));
+        }
+
+        [Fact]
+        public void Action_sheet_shows_title_and_items_and_returns_the_chosen_one()
+        {
+            AppHarness.EnsureMarketChosen();
+            var chosen = AppHarness.CurrentPage.DisplayCustomActionSheet("Sort", "Cancel", null, "Price", "Name");
+
+            var dialog = (AlertDialog)Dialog.Showing.First();
+            Assert.Equal("Sort", ((TextView)dialog.View.FindViewById(Droid.Resource.Id.text_title)).Text);
+            var list = (ListView)dialog.View.FindViewById(Droid.Resource.Id.lv);
+            Assert.Equal("Name", list.GetItemAtPosition(1).ToString());
+            list.PerformItemClick(1);
+
+            Assert.Equal("Name", chosen.Result);
+            Assert.False(dialog.IsShowing);
+
+            chosen = AppHarness.CurrentPage.DisplayCustomActionSheet("Sort", "Cancel", null, "Price");
+            ((AlertDialog)Dialog.Showing.First()).ClickNegative();
+            Assert.Equal("Cancel", chosen.Result);
+        }
+
+        [Fact]
+        public void Store_review_page_opens_the_store_and_the_in_app_review_ends_without_a_review()
+        {
+            _ = AppHarness.Shared;
+            var store = ViewModelLocator.AppStoreService;
+
+            store.OpenStoreReviewPage();
+            AppHarness.Pump();
+            Assert.StartsWith("market://details?id=", ActivityManager.OpenedElsewhere.Last().Data.ToString());
+
+            var review = store.RequestReviewAsync(false);
+            AppHarness.Until(() => review.IsCompleted, 5);
+            Assert.True(review.IsCompletedSuccessfully);
+        }
+
+        [Fact]
+        public void Closing_the_keyboard_from_search_hides_it()
+        {
+            _ = AppHarness.Shared;
+            var keyboard = (InputMethodManager)ActivityManager.Top.GetSystemService(Context.InputMethodService);
+            keyboard.IsSoftInputShown = true;
+
+            SimpleIoc.Default.GetInstance<SearchProductsViewModel>().CloseKeyboard();
+
+            Assert.False(keyboard.IsSoftInputShown);
+        }
+
+        [Fact]
+        public void Status_bar_takes_the_colour_and_icon_contrast_the_page_asks_for()
+        {
+            _ = AppHarness.Shared;
+            var window = ActivityManager.Top.Window;
+            bool LightBar() => ((int)window.DecorView.SystemUiVisibility & (int)SystemUiFlags.LightStatusBar) != 0;
+
+            ViewModelLocator.NativeUIService.ChangeStatusBar(true, true, StyleHelper.BrasaviaBlueCarmcColor);
+            ViewModelLocator.NativeUIService.ChangeStatusBar(true, true, StyleHelper.BrasaviaBlueCarmcColor);
+            Assert.Equal((StyleHelper.BrasaviaBlueCarmcColor.ToAndroid(), false), (window.StatusBarColor, LightBar()));
+
+            ViewModelLocator.NativeUIService.ChangeStatusBar(false, true, Xamarin.Forms.Color.Transparent);
+            Assert.Equal((StyleHelper.BrasaviaWhiteColor.ToAndroid(), true), (window.StatusBarColor, LightBar()));
+        }
+    }
+}
