@@ -418,6 +418,8 @@ namespace Xamarin.Forms.Platform.Android
             current = CreateShellItemRenderer(item);
             current.ShellItem = item;
             current.Fragment.CreateView(AndroidContext);
+            // A tab switch shows the new section's content, as the item renderer does.
+            item.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(ShellItem.CurrentItem) && s == Shell.CurrentItem) ShowContent(); };
             ShowContent();
         }
 

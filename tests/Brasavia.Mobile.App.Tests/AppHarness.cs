@@ -5,7 +5,9 @@ using System.Windows.Input;
 using Android.App;
 using Android.Content;
 using Android.OS;
+using Brasavia.Mobile.App.Common.Controls.Navigation;
 using Brasavia.Mobile.App.Droid;
+using Brasavia.Mobile.App.Features.Profile;
 using Brasavia.Stub.Server;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
@@ -78,6 +80,34 @@ namespace Brasavia.Mobile.App.Tests
         {
             Until(() => CurrentPage is T, seconds);
             return (T)CurrentPage;
+        }
+
+        /// <summary>Signs the user in (unless already signed in) through the sign-in page's identity-server button:
+        /// the browser stand-in follows the server's redirects for Shop.SignInUser. A user with no customer ends on
+        /// the create-account page.</summary>
+        public static void SignIn(string user = "anna")
+        {
+            var settings = ViewModelLocator.Settings;
+            if (settings.GetIdentityAsync().Result?.Username == user)
+                return;
+            SignOut();
+            Shared.Shop.SignInUser = user;
+            Tap(new Command(async () => await NavigationHelper.LogInAsync()));
+            var vm = WaitForPage<SignInView>().ViewModel;
+            Until(() => vm.IsIdSrvSignInAvailable);
+            Tap(vm.SignInIdSrv);
+            Until(() => settings.GetIdentityAsync().Result?.Username == user && !(CurrentPage is SignInView));
+            Pump();
+        }
+
+        /// <summary>Signs out (if signed in) with the Profile tab's log-out button.</summary>
+        public static void SignOut()
+        {
+            if (ViewModelLocator.Settings.GetIdentityAsync().Result == null)
+                return;
+            Tap(new Command(async () => await Shell.Current.GoToAsync("//" + NavigationHelper.ProfileTabUrl)));
+            Tap(WaitForPage<ProfileView>().ViewModel.MyBrasavia.LogOut);
+            Until(() => ViewModelLocator.Settings.GetIdentityAsync().Result == null);
         }
     }
 }
