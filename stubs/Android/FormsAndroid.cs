@@ -420,6 +420,8 @@ namespace Xamarin.Forms.Platform.Android
             // A tab switched to gets its page made, as the bottom navigation shows the tab's fragment.
             item.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(ShellItem.CurrentItem) && Shell.CurrentItem == item) ShowContent(); };
             current.Fragment.CreateView(AndroidContext);
+            // A tab switch shows the new section's content, as the item renderer does.
+            item.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(ShellItem.CurrentItem) && s == Shell.CurrentItem) ShowContent(); };
             ShowContent();
         }
 
@@ -502,6 +504,8 @@ namespace Xamarin.Forms.Platform.Android
         internal static void LayOut(Page page)
         {
             var size = Device.Info.ScaledScreenSize;
+            // A rendered page is on the platform: its alerts and action sheets are sent, not kept pending.
+            page.IsPlatformEnabled = true;
             page.Layout(new Rectangle(0, 0, size.Width, size.Height));
         }
 

@@ -154,6 +154,34 @@ namespace Brasavia.Mobile.App.Tests
             }
             Assert.Equal((market, language), (settings.SelectedMarket, settings.SelectedLanguageCode));
         }
+
+        /// <summary>Signs the user in (unless already signed in) through the sign-in page's identity-server button:
+        /// the browser stand-in follows the server's redirects for Shop.SignInUser. A user with no customer ends on
+        /// the create-account page.</summary>
+        public static void SignIn(string user = "anna")
+        {
+            var settings = ViewModelLocator.Settings;
+            if (settings.GetIdentityAsync().Result?.Username == user)
+                return;
+            SignOut();
+            Shared.Shop.SignInUser = user;
+            Tap(new Command(async () => await NavigationHelper.LogInAsync()));
+            var vm = WaitForPage<SignInView>().ViewModel;
+            Until(() => vm.IsIdSrvSignInAvailable);
+            Tap(vm.SignInIdSrv);
+            Until(() => settings.GetIdentityAsync().Result?.Username == user && !(CurrentPage is SignInView));
+            Pump();
+        }
+
+        /// <summary>Signs out (if signed in) with the Profile tab's log-out button.</summary>
+        public static void SignOut()
+        {
+            if (ViewModelLocator.Settings.GetIdentityAsync().Result == null)
+                return;
+            Tap(new Command(async () => await Shell.Current.GoToAsync("//" + NavigationHelper.ProfileTabUrl)));
+            Tap(WaitForPage<ProfileView>().ViewModel.MyBrasavia.LogOut);
+            Until(() => ViewModelLocator.Settings.GetIdentityAsync().Result == null);
+        }
     }
 
     /// <summary>
