@@ -418,6 +418,8 @@ namespace Xamarin.Forms.Platform.Android
             current = CreateShellItemRenderer(item);
             current.ShellItem = item;
             current.Fragment.CreateView(AndroidContext);
+            // A tab switch shows the new section's content, as the item renderer does.
+            item.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(ShellItem.CurrentItem) && s == Shell.CurrentItem) ShowContent(); };
             ShowContent();
         }
 
@@ -500,6 +502,8 @@ namespace Xamarin.Forms.Platform.Android
         internal static void LayOut(Page page)
         {
             var size = Device.Info.ScaledScreenSize;
+            // A rendered page is on the platform: its alerts and action sheets are sent, not kept pending.
+            page.IsPlatformEnabled = true;
             page.Layout(new Rectangle(0, 0, size.Width, size.Height));
         }
 

@@ -79,5 +79,17 @@ namespace Brasavia.Mobile.App.Tests
             Until(() => CurrentPage is T, seconds);
             return (T)CurrentPage;
         }
+
+        /// <summary>The store saved as the user's store, as store selection saves it; the market must be chosen.</summary>
+        public static void EnsureStoreChosen(int storeId = 121)
+        {
+            var settings = ViewModelLocator.Settings;
+            if (settings.SelectedStore?.Id == storeId)
+            {
+                return;
+            }
+            settings.SelectedStore = new Common.Service.Settings.SettingsStoreModel { Id = storeId, Name = Shared.Shop.Store(storeId).Name };
+            Pump();
+        }
     }
 }

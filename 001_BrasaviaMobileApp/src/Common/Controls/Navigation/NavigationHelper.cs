@@ -692,7 +692,7 @@ namespace Brasavia.Mobile.App.Common.Controls.Navigation
                         Version.TryParse(VersionTracking.CurrentVersion, out var currentVersion) &&
                         minimumVersion > currentVersion)
                     {
-                        tcs.SetResult(false);
+                        tcs.SetResult(true);
 
                         return await tcs.Task;
                     }
