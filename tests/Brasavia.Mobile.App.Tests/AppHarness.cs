@@ -83,12 +83,13 @@ namespace Brasavia.Mobile.App.Tests
         /// <summary>The store saved as the user's store, as store selection saves it; the market must be chosen.</summary>
         public static void EnsureStoreChosen(int storeId = 121)
         {
+            var shop = Shared.Shop;
             var settings = ViewModelLocator.Settings;
             if (settings.SelectedStore?.Id == storeId)
             {
                 return;
             }
-            settings.SelectedStore = new Common.Service.Settings.SettingsStoreModel { Id = storeId, Name = Shared.Shop.Store(storeId).Name };
+            settings.SelectedStore = new Common.Service.Settings.SettingsStoreModel { Id = storeId, Name = shop.Store(storeId).Name };
             Pump();
         }
     }
