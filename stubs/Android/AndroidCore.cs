@@ -224,12 +224,14 @@ namespace Android.Content
     public abstract class Context : Java.Lang.Object
     {
         public const string InputMethodService = "input_method";
+        public const string NotificationService = "notification";
         static readonly Resources resources = new Resources();
         public virtual Resources Resources => resources;
         public virtual Context ApplicationContext => Android.App.Application.Context;
 
         public virtual Java.Lang.Object GetSystemService(string name)
-            => name == InputMethodService ? Android.Views.InputMethods.InputMethodManager.Instance : null;
+            => name == InputMethodService ? Android.Views.InputMethods.InputMethodManager.Instance
+                : name == NotificationService ? Android.App.NotificationManager.Instance : (Java.Lang.Object)null;
 
         public virtual void StartActivity(Intent intent) => Android.App.ActivityManager.StartActivity(intent, null, -1);
     }
@@ -495,5 +497,26 @@ namespace Android.App
             public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) { dialog.Negative = (text, handler); return this; }
             public AlertDialog Create() => dialog;
         }
+    }
+
+    public enum NotificationImportance { None = 0, Min = 1, Low = 2, Default = 3, High = 4 }
+
+    public class NotificationChannel : Java.Lang.Object
+    {
+        public NotificationChannel(string id, string name, NotificationImportance importance) { Id = id; Name = name; Importance = importance; }
+        public string Id { get; }
+        public string Name { get; }
+        // The user blocks a channel in the device's settings by setting None.
+        public NotificationImportance Importance { get; set; }
+    }
+
+    // The device's notification settings of this app: the channels it has created (kept while the process runs).
+    public class NotificationManager : Java.Lang.Object
+    {
+        internal static readonly NotificationManager Instance = new NotificationManager();
+        readonly Dictionary<string, NotificationChannel> channels = new Dictionary<string, NotificationChannel>();
+        public void CreateNotificationChannel(NotificationChannel channel) { lock (channels) if (!channels.ContainsKey(channel.Id)) channels[channel.Id] = channel; }
+        public void DeleteNotificationChannel(string channelId) { lock (channels) channels.Remove(channelId); }
+        public NotificationChannel GetNotificationChannel(string channelId) { lock (channels) return channels.TryGetValue(channelId, out var c) ? c : null; }
     }
 }

@@ -142,5 +142,25 @@ namespace Brasavia.Mobile.App.Tests
             ViewModelLocator.NativeUIService.ChangeStatusBar(false, true, Xamarin.Forms.Color.Transparent);
             Assert.Equal((StyleHelper.BrasaviaWhiteColor.ToAndroid(), true), (window.StatusBarColor, LightBar()));
         }
+
+        [Fact]
+        public void Notifications_are_on_while_the_app_channel_exists_and_a_channel_blocked_on_the_device_turns_the_switch_back_off()
+        {
+            _ = AppHarness.Shared;
+            var service = SimpleIoc.Default.GetInstance<INotificationsService>();
+            service.Enable();
+            Assert.True(service.CheckIfEnabled());
+            service.Disable();
+            Assert.False(service.CheckIfEnabled());
+
+            service.Enable();
+            var manager = (NotificationManager)Application.Context.GetSystemService(Context.NotificationService);
+            manager.GetNotificationChannel("default").Importance = NotificationImportance.None;
+            var vm = SimpleIoc.Default.GetInstanceWithoutCaching<Features.Profile.Pages.NotificationSettingsViewModel>();
+            vm.Enabled = true;
+
+            Assert.False(vm.Enabled || service.CheckIfEnabled());
+            service.Disable();
+        }
     }
 }

@@ -24,7 +24,7 @@ namespace Brasavia.Mobile.App.Features.Profile.Pages
         public TapCommand OpenLink => _openLink ??= new TapCommand(async () =>
         {
             // Any platform other than Android, not only iOS, gets the iOS address.
-            var url = DeviceInfo.Platform.IsAndroid() ? Localizer.GetString("FeedbackUrl_Android") : Localizer.GetString("FeedbackUrl_iOS");
+            var url = DeviceInfo.Platform.IsAndroid() ? Localizer.GetString("FeedbackUrl_Android", true) : Localizer.GetString("FeedbackUrl_iOS", true);
 
             // A missing or empty localized address opens nothing and records no analytics event.
             if(string.IsNullOrEmpty(url))

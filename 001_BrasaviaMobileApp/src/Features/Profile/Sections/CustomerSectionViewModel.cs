@@ -71,19 +71,19 @@ namespace Brasavia.Mobile.App.Features.Profile.Sections
 
         private void UpdateMarketLanguage()
         {
-            var commonQuestionsUrl = Localizer.GetString("CommonQuestionsUrl");
+            var commonQuestionsUrl = Localizer.GetString("CommonQuestionsUrl", true);
             // Android reads FeedbackUrl_Android; every other platform, iOS included, reads
             // FeedbackUrl_iOS.
             var feedbackUrl = Xamarin.Essentials.DeviceInfo.Platform.IsAndroid()
-                ? Localizer.GetString("FeedbackUrl_Android")
-                : Localizer.GetString("FeedbackUrl_iOS");
+                ? Localizer.GetString("FeedbackUrl_Android", true)
+                : Localizer.GetString("FeedbackUrl_iOS", true);
 
             // The URLs are read before switching threads; only the bound properties are set on the
             // UI thread.
             Dispatcher.RunOnUiThread(() =>
             {
-                PhoneNumber = Localizer.GetString("SupportPhoneNumber");
-                Email = Localizer.GetString("SupportEmail");
+                PhoneNumber = Localizer.GetString("SupportPhoneNumber", true);
+                Email = Localizer.GetString("SupportEmail", true);
                 // A row is shown only when its URL is non-blank; a null or whitespace-only value
                 // hides it.
                 ShowCommonQuestionsRow = !string.IsNullOrWhiteSpace(commonQuestionsUrl);
