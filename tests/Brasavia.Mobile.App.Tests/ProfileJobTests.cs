@@ -176,11 +176,17 @@ namespace Brasavia.Mobile.App.Tests
             AccountJobTests.Go(() => NavigationHelper.NavigateBackAsync());
 
             AppHarness.SignIn("anna");
-            AppHarness.Tap(tile.Select);
-            var qr = (QRCodePopupViewModel)PopupNavigation.Instance.PopupStack.Last().BindingContext;
-            Assert.Equal("1000123", qr.CustomerNumber);
-            Assert.StartsWith("iVBOR", qr.QrCode);
-            PopupNavigation.Instance.PopAllAsync(false);
+            var profile = (ProfileViewModel)StoreHomeJobTests.ToTabRoot<ProfileView>(NavigationHelper.ProfileTabUrl).BindingContext;
+            AppHarness.Until(() => profile.MyBrasavia.IsLoggedIn);
+            foreach (var show in new[] { tile.Select, profile.MyBrasavia.ShowQrCode })
+            {
+                AppHarness.Tap(show);
+                var qr = (QRCodePopupViewModel)PopupNavigation.Instance.PopupStack.Last().BindingContext;
+                Assert.Equal("1000123", qr.CustomerNumber);
+                Assert.StartsWith("iVBOR", qr.QrCode);
+                PopupNavigation.Instance.PopAllAsync(false);
+                AppHarness.Pump();
+            }
             areas.SetSelectedTileKeysAsync(before).Wait();
             AppHarness.Pump();
         }
