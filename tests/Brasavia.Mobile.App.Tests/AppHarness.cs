@@ -66,12 +66,16 @@ namespace Brasavia.Mobile.App.Tests
         /// <summary>Runs the main thread until the condition holds; fails after the timeout.</summary>
         public static void Until(Func<bool> condition, int seconds = 20)
         {
+            // The app's fire-and-forget work must not queue on the test runner's context, which
+            // nothing pumps; it runs on the stand-in's main thread and the pool instead.
+            System.Threading.SynchronizationContext.SetSynchronizationContext(null);
             Assert.True(MainLooper.PumpUntil(condition, TimeSpan.FromSeconds(seconds), TimeSpan.FromSeconds(seconds)), "timed out");
         }
 
         /// <summary>Runs the main thread until nothing has happened for a moment.</summary>
         public static void Pump(double quietSeconds = 0.5)
         {
+            System.Threading.SynchronizationContext.SetSynchronizationContext(null);
             MainLooper.PumpUntilIdle(TimeSpan.FromSeconds(quietSeconds), TimeSpan.FromSeconds(30));
         }
 
