@@ -275,8 +275,8 @@ namespace Brasavia.Mobile.App.Features.Product
 		protected override async Task RefreshAsync(object parameter)
 		{
 			var cancellationToken = CancellationToken.None;
-			// An unparsable ProductId is sent to the backend as product 0.
-			var productId = int.TryParse(ProductId, out var id) ? id : 0;
+			// A missing or zero ProductId (a preset page) falls back to the preset model's id.
+			var productId = int.TryParse(ProductId, out var id) && id != 0 ? id : Model is null ? 0 : Model.Id;
 			// With no store selected, stock is fetched for store 92.
 			int storeId = Settings.SelectedStore?.Id ?? 92;
 
@@ -298,6 +298,13 @@ namespace Brasavia.Mobile.App.Features.Product
 			// The Id is read after UpdateModel, so it reflects SetStore and not the earlier
 			// storeId of the fetch.
 			storeId = StockAndStore.StorePicker.Value.Id;
+			if (model is not null)
+			{
+				DescriptionSection.RefreshData(model.Description);
+				await DocumentsSection.RefreshDataAsync(model, cancellationToken).ConfigureAwait(false);
+				if (model.IsSingleArticle)
+					await UpdateStockForProductSingleArticle(storeId, model.FirstArticleChild, cancellationToken).ConfigureAwait(false);
+			}
 			await DoRefreshAsync(model, storeId, documents, cancellationToken);
 		}
 

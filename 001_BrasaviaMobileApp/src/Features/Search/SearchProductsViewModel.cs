@@ -471,7 +471,7 @@ namespace Brasavia.Mobile.App.Features.Search
                 return;
             }
 
-            await InternalRefreshAsync(searchString).ConfigureAwait(false);
+            await InternalRefreshAsync(searchString, false).ConfigureAwait(false);
         }
 
         private async Task FilterAsync()

@@ -139,6 +139,12 @@ namespace Brasavia.Mobile.App.Business.Common.Extensions
                 TestInformation = product.TestInformation,
             };
 
+            // The content service gives discounts per article; a single article's are the product's.
+            if (model.IsSingleArticle)
+            {
+                model.Discounts = model.Articles.FirstOrDefault(a => a.ArticleId == articleId)?.Discounts;
+            }
+
             // The previous price comes from the first article, and only when there is exactly one
             // article and it is reduced. For multi-article products PreviousPrice stays unset.
             if (model.IsPriceReduced && model.IsSingleArticle)

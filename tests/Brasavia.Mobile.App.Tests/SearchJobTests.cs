@@ -1,0 +1,126 @@
+using System.Linq;
+using System.Threading;
+using Brasavia.Mobile.App.Common.Service.Settings;
+using Brasavia.Mobile.App.Features.Car.Find;
+using Brasavia.Mobile.App.Features.Home;
+using Brasavia.Mobile.App.Features.Product;
+using Brasavia.Mobile.App.Features.Product.Item;
+using Brasavia.Mobile.App.Features.Search;
+using Brasavia.Mobile.App.Features.Search.ListHeader.Popup;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Brasavia.Mobile.App.Tests
+{
+    public class SearchJobTests
+    {
+        /// <summary>Market 1 in English with store 121 chosen, on the home tab.</summary>
+        internal static HomeView ToHome()
+        {
+            // The app's fire-and-forget work must not hold the test open, as nothing waits for it on a phone.
+            SynchronizationContext.SetSynchronizationContext(null);
+            _ = AppHarness.Shared;
+            var settings = ViewModelLocator.Settings;
+            if (settings.SelectedMarket != 1 || settings.SelectedStore?.Id != 121 || settings.SelectedLanguageCode != "en")
+            {
+                settings.SelectedMarket = 1;
+                settings.SelectedLanguageCode = "en";
+                settings.SelectedStore = new SettingsStoreModel { Id = 121, Name = "Store 121" };
+                ViewModelLocator.MarketLanguageService.SetMarketLanguage("en");
+            }
+            while (PopupNavigation.Instance.PopupStack.Count > 0)
+            {
+                PopupNavigation.Instance.PopAsync(false);
+                AppHarness.Pump(0.2);
+            }
+            if (App.AppShell.InBoarding)
+            {
+                App.AppShell.LeaveBoardingAsync().Wait();
+            }
+            else
+            {
+                Device.BeginInvokeOnMainThread(() => Shell.Current.GoToAsync("//main_shellitem/home_shelltab/home"));
+            }
+            AppHarness.Until(() => AppHarness.CurrentPage is HomeView);
+            AppHarness.Pump();
+            return (HomeView)AppHarness.CurrentPage;
+        }
+
+        internal static SearchProductsViewModel OpenSearch()
+        {
+            AppHarness.Tap(ToHome().ViewModel.Search);
+            return AppHarness.WaitForPage<SearchProductsView>().ViewModel;
+        }
+
+        private static string[] Titles(SearchProductsViewModel vm) => vm.Items.OfType<ProductItemViewModel>().Select(p => p.Title).ToArray();
+
+        [Fact]
+        public void Typing_gives_suggestions_then_the_full_list_and_a_recent_search()
+        {
+            var vm = OpenSearch();
+
+            vm.SearchCommand.Execute("bra");
+            AppHarness.Until(() => vm.ShowListIsVisible);
+            Assert.True(vm.TypeAheadIsVisible);
+            Assert.Contains("brake", vm.Suggestions.Select(s => s.Text));
+            Assert.Equal(new[] { "Front brake pads", "Front brake discs, 2-pack" }, Titles(vm));
+
+            AppHarness.Tap(vm.ShowFullList);
+            Assert.True(vm.FullListIsVisible);
+            Assert.Equal("3 Products", vm.ResultInfoText, ignoreCase: true);
+
+            vm.SearchCommand.Execute("");
+            AppHarness.Until(() => vm.RecentSearchesViewIsVisible && vm.RecentSearches.Items.Any(r => r.Text == "bra"));
+            Assert.Empty(vm.Items);
+        }
+
+        [Fact]
+        public void A_query_under_three_characters_is_not_sent_and_clears_the_list()
+        {
+            var vm = OpenSearch();
+            vm.SearchCommand.Execute("oil");
+            AppHarness.Until(() => vm.Items.Count > 0);
+
+            vm.SearchCommand.Execute("oi");
+            AppHarness.Pump();
+            Assert.Empty(vm.Items);
+            Assert.Equal(0, vm.TotalCount);
+            Assert.True(vm.TypeAheadIsVisible);
+        }
+
+        [Fact]
+        public void Filter_and_sort_narrow_and_order_the_list()
+        {
+            var vm = OpenSearch();
+            AppHarness.Tap(vm.ForceSearch, "brake");
+            AppHarness.Until(() => vm.FullListIsVisible && Titles(vm).Length == 2);
+
+            AppHarness.Tap(vm.Header.FilterPicker.Select);
+            var popup = (SearchPopupViewModel)PopupNavigation.Instance.PopupStack.Last().BindingContext;
+            AppHarness.Until(() => popup.Items.Any(g => g.Id == "Others"));
+            AppHarness.Tap(popup.Select, popup.Items.First(g => g.Id == "Others").First(v => v.Id == "IsReducedPrice"));
+            AppHarness.Tap(popup.SortBy.Select, popup.SortBy.Items.First(s => s.Id == "SORT_PRICE_DESC"));
+            PopupNavigation.Instance.PopAsync();
+            AppHarness.Until(() => Titles(vm).Length == 1);
+            Assert.Equal("SORT_PRICE_DESC", vm.Header.FilterPicker.Value.SortKey);
+        }
+
+        [Fact]
+        public void An_article_number_opens_its_product_page()
+        {
+            var vm = OpenSearch();
+            AppHarness.Tap(vm.ForceSearch, "6789012");
+            var page = AppHarness.WaitForPage<ProductView>();
+            AppHarness.Until(() => page.ViewModel.ProductInfoHeader.Title == "Cordless drill 18 V");
+        }
+
+        [Fact]
+        public void A_licence_plate_opens_the_car_parts_finder()
+        {
+            var vm = OpenSearch();
+            AppHarness.Tap(vm.ForceSearch, "ABC123");
+            AppHarness.WaitForPage<CarPartsFindView>();
+        }
+    }
+}
