@@ -20,30 +20,9 @@ namespace Brasavia.Mobile.App.Tests
         /// <summary>Market 1 in English with store 121 chosen, on the home tab.</summary>
         internal static HomeView ToHome()
         {
-            // The app's fire-and-forget work must not hold the test open, as nothing waits for it on a phone.
-            SynchronizationContext.SetSynchronizationContext(null);
-            _ = AppHarness.Shared;
-            var settings = ViewModelLocator.Settings;
-            if (settings.SelectedMarket != 1 || settings.SelectedStore?.Id != 121 || settings.SelectedLanguageCode != "en")
-            {
-                settings.SelectedMarket = 1;
-                settings.SelectedLanguageCode = "en";
-                settings.SelectedStore = new SettingsStoreModel { Id = 121, Name = "Store 121" };
-                ViewModelLocator.MarketLanguageService.SetMarketLanguage("en");
-            }
-            while (PopupNavigation.Instance.PopupStack.Count > 0)
-            {
-                PopupNavigation.Instance.PopAsync(false);
-                AppHarness.Pump(0.2);
-            }
-            if (App.AppShell.InBoarding)
-            {
-                App.AppShell.LeaveBoardingAsync().Wait();
-            }
-            else
-            {
-                Device.BeginInvokeOnMainThread(() => Shell.Current.GoToAsync("//main_shellitem/home_shelltab/home"));
-            }
+            AppHarness.EnsureMarketChosen(1, "en");
+            AppHarness.EnsureStoreChosen(121);
+            Device.BeginInvokeOnMainThread(() => Shell.Current.GoToAsync("//main_shellitem/home_shelltab/home"));
             AppHarness.Until(() => AppHarness.CurrentPage is HomeView);
             AppHarness.Pump();
             return (HomeView)AppHarness.CurrentPage;
