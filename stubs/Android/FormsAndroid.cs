@@ -417,6 +417,8 @@ namespace Xamarin.Forms.Platform.Android
             current?.Dispose();
             current = CreateShellItemRenderer(item);
             current.ShellItem = item;
+            // A tab tapped in the bottom bar shows its section's content.
+            item.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(ShellItem.CurrentItem) && item == Shell.CurrentItem) ShowContent(); };
             current.Fragment.CreateView(AndroidContext);
             ShowContent();
         }

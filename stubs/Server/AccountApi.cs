@@ -372,6 +372,8 @@ namespace Brasavia.Stub.Server
             return sum % 10 == 0;
         }
 
+        static string ChangeToken(Order o) => Convert.ToHexString(SHA256.HashData(System.Text.Encoding.UTF8.GetBytes("change|" + o.Token)))[..16].ToLowerInvariant();
+
         static bool Owns(Order o, UserData user) => o.Username == user.Username || (o.Username == null && Same(o.Email, user.Email));
 
         /// <summary>Orders (#52, #53), the track-order page, and wish lists (#59-#62).</summary>
@@ -388,6 +390,24 @@ namespace Brasavia.Stub.Server
                     var o = shop.Orders.FirstOrDefault(x => x.Token == token && x.MarketId == market);
                     return o == null ? Results.NotFound() : Http.Page($"Order {o.Id}",
                         $"<p>{Http.Esc(o.Status)}</p><p>{Http.Esc(shop.Store(o.StoreId)?.Name)} {o.Ready:yyyy-MM-dd HH:mm}</p><p>{Http.Esc(Shop.Money(o.Prices.Total, o.Prices.Market))}</p>");
+                }
+            });
+
+            // Changing the pickup person on the track-order site: a form, then the order keeps the name and phone sent.
+            app.MapGet("/trackorder/{market:int}/{lang}/{token}/{change}/editpickupperson", (HttpContext ctx, int market, string lang, string token, string change) =>
+                shop.Orders.FirstOrDefault(x => x.Token == token && x.MarketId == market && ChangeToken(x) == change) is not { } o ? Results.NotFound()
+                    : Http.Page($"Order {o.Id}", $"<form method=\"get\" action=\"{Http.Base(ctx)}{ctx.Request.Path}/save\"><input name=\"name\"><input name=\"phone\"><button type=\"submit\">Save</button></form>"));
+            app.MapGet("/trackorder/{market:int}/{lang}/{token}/{change}/editpickupperson/save", (int market, string token, string change, string name, string phone) =>
+            {
+                lock (shop.Gate)
+                {
+                    var o = shop.Orders.FirstOrDefault(x => x.Token == token && x.MarketId == market && ChangeToken(x) == change);
+                    if (o == null)
+                        return Results.NotFound();
+                    if (string.IsNullOrWhiteSpace(name))
+                        return Results.BadRequest("name missing");
+                    (o.PickupName, o.PickupPhone) = (name.Trim(), string.IsNullOrWhiteSpace(phone) ? null : phone.Trim());
+                    return Http.Page($"Order {o.Id}", $"<p>{Http.Esc(o.PickupName)}</p>");
                 }
             });
 
@@ -444,13 +464,13 @@ namespace Brasavia.Stub.Server
             var m = p.Market;
             return new
             {
-                o.Id, o.Token, DeliveryChangeToken = (string)null, o.MarketId, o.Status, CreatedDate = o.Created,
+                o.Id, o.Token, DeliveryChangeToken = o.Status is "DELIVERED" or "CANCELLED" ? null : ChangeToken(o), o.MarketId, o.Status, CreatedDate = o.Created,
                 CreatedDateFriendly = o.Created.ToString("d MMMM HH:mm", culture),
                 Delivery = new
                 {
                     o.StoreId, StoreName = shop.Store(o.StoreId)?.Name, o.DeliveryType, PreliminaryDeliveryDate = (DateTime?)o.Ready,
-                    CustomerName = o.Name, CustomerPhone = o.Phone, CustomerEmail = o.Email, HasOtherPickupPerson = false,
-                    PickupName = (string)null, PickupPhone = (string)null, PickupEmail = (string)null,
+                    CustomerName = o.Name, CustomerPhone = o.Phone, CustomerEmail = o.Email, HasOtherPickupPerson = o.PickupName != null,
+                    o.PickupName, o.PickupPhone, PickupEmail = (string)null,
                     PreliminaryPickupTime = o.Ready.ToString("HH:mm"), PreliminaryPickupDayAndDate = o.Ready.ToString("dddd d MMMM", culture)
                 },
                 Payment = new { PaymentParts = new[] { new { PaymentMethod = "CARD" } } }, PreferredLanguage = o.Language, StoreboxReceiptId = (string)null,

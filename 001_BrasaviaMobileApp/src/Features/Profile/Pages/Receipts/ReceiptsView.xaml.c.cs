@@ -164,6 +164,17 @@ namespace Brasavia.Mobile.App.Features.Profile.Pages.Receipts
             var navigationBar = new FakeNavigationBar();
             navigationBar.SetValue(FakeNavigationBar.BodyContentProperty, new ContentView { Content = rootGrid });
 
+            // The way to the add-receipt page, shown to a logged-in user.
+            var addReceiptButton = new CustomButton
+            {
+                Style = (Style)Application.Current.Resources["ToolCustomButtonStyle"],
+                Text = AppResources.ProfileView_ReceiptsView_AddReceipt,
+                CommandParameter = NavigationHelper.AddReceiptUrl
+            };
+            addReceiptButton.SetBinding(CustomButton.CommandProperty, new Binding(nameof(ReceiptsViewModel.NavigateToUrl)));
+            addReceiptButton.SetBinding(IsVisibleProperty, new Binding(nameof(ReceiptsViewModel.IsLoggedIn)));
+            navigationBar.SetValue(FakeNavigationBar.ToolbarContentProperty, addReceiptButton);
+
             Content = navigationBar;
         }
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using Brasavia.Mobile.App.Business.Common.Helpers;
 using Brasavia.Mobile.App.Business.Common.Service.Customer;
 using Brasavia.Mobile.App.Business.Startup.Market;
 using Brasavia.Mobile.App.Common;
@@ -30,7 +31,7 @@ namespace Brasavia.Mobile.App.Features.Profile.Pages.Orders.Sections
         {
             // The host is built once from the market selected at construction; a later market
             // change does not update it.
-            _trackOrderBaseUrl = $"https://trackorder.{MarketLanguageService.GetShortWebsiteForMarket(Settings.SelectedMarket)}";
+            _trackOrderBaseUrl = BrasaviaApiHelper.GetHostUrl("trackorder", $"https://trackorder.{MarketLanguageService.GetShortWebsiteForMarket(Settings.SelectedMarket)}");
             Items = new ObservableRangeCollection<SimpleCustomerModel>();
         }
 

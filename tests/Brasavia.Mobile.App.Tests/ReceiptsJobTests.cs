@@ -1,0 +1,165 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using Brasavia.Mobile.App.Common.Controls;
+using Brasavia.Mobile.App.Common.Controls.Navigation;
+using Brasavia.Mobile.App.Common.Service.Localization;
+using Brasavia.Mobile.App.Features.Profile;
+using Brasavia.Mobile.App.Features.Profile.Controls.PaymentsDetails;
+using Brasavia.Mobile.App.Features.Profile.Pages;
+using Brasavia.Mobile.App.Features.Profile.Pages.Receipts;
+using Brasavia.Mobile.App.Features.Profile.Sections;
+using Brasavia.Stub.Packages;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xunit;
+
+namespace Brasavia.Mobile.App.Tests
+{
+    /// <summary>Receipts, adding a receipt, the Storebox account and payment cards (jobs 39-42), as anna.</summary>
+    public class ReceiptsJobTests
+    {
+        /// <summary>Market 1 (English) chosen through the settings the app reads, and the main tabs shown.</summary>
+        internal static void OnMainTabs()
+        {
+            _ = AppHarness.Shared;
+            var settings = ViewModelLocator.Settings;
+            if (settings.SelectedMarket != 1)
+            {
+                settings.SelectedMarket = 1;
+                settings.SelectedLanguageCode = "en";
+                ViewModelLocator.MarketLanguageService.SetMarketLanguage("en");
+            }
+            _ = App.AppShell.InBoarding ? App.AppShell.LeaveBoardingAsync() : NavigationHelper.NavigateToAsync(NavigationHelper.MainUrlFullsUrl, false);
+            AppHarness.Until(() => !App.AppShell.InBoarding && AppHarness.Location?.StartsWith("//" + NavigationHelper.MainShellItemUrl) == true);
+            AppHarness.Pump();
+        }
+
+        /// <summary>
+        /// Anna signed in through the sign-in page's idsrv button (the browser stand-in follows the server's redirects), her
+        /// customer linked to the given Storebox user on the server and in the app's stored customer, on the profile tab.
+        /// </summary>
+        internal static MyBrasaviaSectionViewModel SignedInAsAnna(string storeboxUserId = "sb-1001")
+        {
+            OnMainTabs();
+            var settings = ViewModelLocator.Settings;
+            AppHarness.Shared.Shop.Customers.First(c => c.Username == "anna").StoreboxUserId = storeboxUserId;
+            if (settings.GetIdentityAsync().Result?.Username != "anna" || settings.GetCustomerAsync().Result == null)
+            {
+                AppHarness.Shared.Shop.SignInUser = "anna";
+                _ = NavigationHelper.LogInAsync();
+                AppHarness.Tap(AppHarness.WaitForPage<SignInView>().ViewModel.SignInIdSrv);
+                AppHarness.Until(() => settings.GetCustomerAsync().Result != null && !(AppHarness.CurrentPage is SignInView), 30);
+            }
+            settings.SetCustomerAsync(ViewModelLocator.CustomerService.GetBrasaviaCustomerByUsernameAsync().Result).Wait();
+            _ = App.AppShell.GoToAsync("//" + NavigationHelper.MainShellItemUrl + "/" + NavigationHelper.ProfileTabUrl + "/" + NavigationHelper.ProfileUrl, false);
+            return AppHarness.WaitForPage<ProfileView>().ViewModel.MyBrasavia;
+        }
+
+        /// <summary>As the user taps "My receipts" in My Brasavia.</summary>
+        private static ReceiptsViewModel OpenReceipts(string storeboxUserId = "sb-1001")
+        {
+            AppHarness.Tap(SignedInAsAnna(storeboxUserId).NavigateToUrl, NavigationHelper.ReceiptsFullUrl);
+            var vm = AppHarness.WaitForPage<ReceiptsView>().ViewModel;
+            AppHarness.Until(() => vm.IsLoaded && vm.Items.Any(i => i.RowLineType == ReceiptDummyRowLineType.PaymentDetailsFooter));
+            return vm;
+        }
+
+        /// <summary>As the user taps the receipts page's "add receipt" button.</summary>
+        private static AddReceiptViewModel OpenAddReceipt()
+        {
+            OpenReceipts();
+            var button = (CustomButton)((FakeNavigationBar)((ContentPage)AppHarness.CurrentPage).Content).ToolbarContent;
+            Assert.True(button.IsVisible);
+            AppHarness.Tap(button.Command, button.CommandParameter);
+            return AppHarness.WaitForPage<AddReceiptView>().ViewModel;
+        }
+
+        /// <summary>The Storebox sign-up page, reached from the receipts page's card footer when no Storebox user is linked.</summary>
+        private static CreateStoreboxAccountViewModel OpenCreateStorebox()
+        {
+            var receipts = OpenReceipts(null);
+            Assert.False(receipts.PaymentDetails.StoreBoxIsConnected);
+            AppHarness.Tap(receipts.PaymentDetails.NavigateToUrl, NavigationHelper.CreateStoreBoxAccountUrl);
+            var vm = AppHarness.WaitForPage<CreateStoreboxAccountView>().ViewModel;
+            AppHarness.Until(() => vm.IsLoaded && vm.Email == "anna@mail.example");
+            return vm;
+        }
+
+        private static T Descendant<T>(Element root) where T : Element =>
+            root as T ?? ((IElementController)root).LogicalChildren.Select(Descendant<T>).FirstOrDefault(e => e != null);
+
+        [Fact]
+        public void Receipts_list_shows_cards_and_receipts_and_a_receipt_opens_with_its_lines_and_pdf()
+        {
+            var vm = OpenReceipts();
+
+            Assert.True(vm.IsLoggedIn);
+            Assert.Equal(new[] { "400000XXXXXX1234", "510000XXXXXX9876" }, vm.Items.OfType<PaymentCardControlViewModel>().Select(c => c.Number));
+            Assert.Equal(new[] { "R-1002", "R-1001" }, vm.Items.OfType<ReceiptListItemViewModel>().Select(r => r.ReceiptId));
+
+            AppHarness.Tap(vm.SelectListItem, vm.Items.OfType<ReceiptListItemViewModel>().Last());
+            var receipt = AppHarness.WaitForPage<ReceiptView>().ViewModel;
+            AppHarness.Until(() => receipt.Receipt != null && receipt.Lines.Count > 0);
+            Assert.Equal("R-1001", receipt.Receipt.ReceiptNumber);
+            Assert.Equal(2, receipt.Lines.Count);
+
+            var shared = Recorded.DeviceRequests.Count;
+            AppHarness.Tap(receipt.SavePdf);
+            AppHarness.Until(() => Recorded.DeviceRequests.Count > shared);
+            var request = Recorded.DeviceRequests.Last();
+            Assert.Equal("Share", request.Kind);
+            Assert.EndsWith("Brasavia-Receipt-R-1001.pdf", request.Target);
+            Assert.StartsWith("%PDF", File.ReadAllText(request.Target));
+        }
+
+        [Fact]
+        public void Add_receipt_by_scanned_number_and_sum_links_it_and_the_list_says_so()
+        {
+            AppHarness.Shared.Shop.Receipts.First(r => r.ReceiptId == "R-2001").Owner = null;
+            var vm = OpenAddReceipt();
+
+            AppHarness.Tap(vm.Scan);
+            var scan = AppHarness.WaitForPage<Brasavia.Mobile.App.Common.Scan.GenericScanView>().ViewModel;
+            scan.Refresh.Execute("R-2001"); // the camera reads the receipt's barcode
+            AppHarness.Until(() => AppHarness.CurrentPage is AddReceiptView && vm.Barcode == "R-2001");
+            vm.Sum = "237,00";
+            Assert.True(vm.AllowAdd);
+            AppHarness.Tap(vm.Add);
+
+            var receipts = AppHarness.WaitForPage<ReceiptsView>().ViewModel;
+            AppHarness.Until(() => receipts.Items.OfType<ReceiptListItemViewModel>().Any(r => r.ReceiptId == "R-2001"));
+            Assert.Equal(AppResources.ReceiptView_Notification_ReceiptAdded, receipts.ConfirmationMessage);
+            Assert.Equal("anna", AppHarness.Shared.Shop.Receipts.First(r => r.ReceiptId == "R-2001").Owner);
+        }
+
+        [Theory]
+        [InlineData("", "10", false)]
+        [InlineData("R-2001", "12.5.0", false)]
+        [InlineData("R-2001", "12,50", true)]
+        public void Add_receipt_needs_a_number_and_a_sum_that_parses(string number, string sum, bool allowed)
+        {
+            var vm = OpenAddReceipt();
+            vm.Barcode = number;
+            vm.Sum = sum;
+            Assert.Equal(allowed, vm.AllowAdd);
+        }
+
+        [Theory]
+        [InlineData("R-9999", "10", nameof(AppResources.AddReceiptView_CustomerOrReceiptNotFound))]
+        [InlineData("R-1001", "10", nameof(AppResources.AddReceiptView_IsAlreadyClaimed))]
+        [InlineData("R-2001", "1", nameof(AppResources.AddReceiptView_NotSamePrice))]
+        public void Add_receipt_shows_what_the_server_refuses(string number, string sum, string warningKey)
+        {
+            AppHarness.Shared.Shop.Receipts.First(r => r.ReceiptId == "R-2001").Owner = null;
+            var vm = OpenAddReceipt();
+            vm.Barcode = number;
+            vm.Sum = sum;
+            AppHarness.Tap(vm.Add);
+            AppHarness.Until(() => !string.IsNullOrEmpty(vm.WarningMessage));
+            Assert.Equal(typeof(AppResources).GetProperty(warningKey).GetValue(null), vm.WarningMessage);
+            Assert.IsType<AddReceiptView>(AppHarness.CurrentPage);
+        }
+    }
+}
