@@ -209,6 +209,9 @@ namespace Xamarin.Forms.Platform.Android
             var renderer = Registrar.Registered.GetHandlerForObject<IVisualElementRenderer>(element, context)
                 ?? (element is Shell ? new ShellRenderer(context) : null);
             renderer?.SetElement(element);
+            // As a renderer does: the page now has a platform, so its alerts and action sheets are sent (Page.AlertSignalName ...).
+            if (renderer != null)
+                element.IsPlatformEnabled = true;
             return renderer;
         }
     }

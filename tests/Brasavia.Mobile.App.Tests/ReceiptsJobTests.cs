@@ -161,5 +161,115 @@ namespace Brasavia.Mobile.App.Tests
             Assert.Equal(typeof(AppResources).GetProperty(warningKey).GetValue(null), vm.WarningMessage);
             Assert.IsType<AddReceiptView>(AppHarness.CurrentPage);
         }
+
+        [Fact]
+        public void Storebox_account_connects_an_existing_one_with_the_emailed_code_and_goes_on_to_add_a_card()
+        {
+            var create = OpenCreateStorebox();
+            AppHarness.Tap(create.NavigateToUrl, NavigationHelper.ConnectStoreBoxAccountUrl);
+            var vm = AppHarness.WaitForPage<ConnectStoreboxAccountView>().ViewModel;
+            AppHarness.Until(() => vm.IsLoaded && vm.Email == "anna@mail.example");
+            AppHarness.Tap(vm.AcceptStoreboxConditionsCommand);
+            AppHarness.Tap(vm.AcceptStoreboxPersonalConditionsCommand);
+            Assert.True(vm.IsValid);
+            AppHarness.Tap(vm.GoToNextStepCommand);
+
+            var code = AppHarness.WaitForPage<CreateStoreboxAccountValidationView>().ViewModel;
+            Assert.Equal("anna@mail.example", code.Email);
+            code.Code = "000000";
+            AppHarness.Tap(code.CompleteCommand);
+            AppHarness.Until(() => code.WarningMessage == AppResources.CreateStoreboxAccountValidationView_WrongCodeWarningMessage);
+            code.Code = " ";
+            Assert.False(code.IsValid);
+            code.Code = "111111";
+            System.Threading.Thread.Sleep(1000); // the button ignores a second tap within a second
+            AppHarness.Tap(code.CompleteCommand);
+
+            Assert.True(AppHarness.WaitForPage<AddCardView>().ViewModel.InWizard);
+            Assert.Equal("sb-1001", ViewModelLocator.Settings.GetCustomerAsync().Result.StoreboxUserId);
+        }
+
+        [Fact]
+        public void Storebox_account_is_created_for_a_new_email_and_goes_on_to_add_a_card()
+        {
+            var vm = OpenCreateStorebox();
+            vm.Email = "anna.new" + Guid.NewGuid().ToString("N").Substring(0, 6) + "@mail.example";
+            vm.Phone = "+46 70 555 12 34";
+            vm.AcceptStoreboxConditions = vm.AcceptStoreboxPersonalConditions = true;
+            Assert.True(vm.IsValid);
+            AppHarness.Tap(vm.GoToNextStepCommand);
+
+            var addCard = AppHarness.WaitForPage<AddCardView>().ViewModel;
+            var id = ViewModelLocator.Settings.GetCustomerAsync().Result.StoreboxUserId;
+            Assert.True(addCard.InWizard);
+            Assert.Equal(vm.Email, AppHarness.Shared.Shop.StoreboxAccounts.Single(a => a.UserId == id).Email);
+        }
+
+        [Theory]
+        [InlineData("12345", "anna@mail.example", true, nameof(AppResources.Validation_NoPhone))]
+        [InlineData("123456789012345", "anna@mail.example", true, nameof(AppResources.Validation_NoPhone))]
+        [InlineData("0701234567", "anna.mail.example", true, nameof(AppResources.Validation_InvalidEmail))]
+        [InlineData("0701234567", "", true, nameof(AppResources.Validation_NoEmail))]
+        [InlineData("0701234567", "anna@mail.example", false, null)]
+        public void Storebox_account_needs_a_phone_of_6_to_14_digits_a_valid_email_and_both_conditions(string phone, string email, bool accepted, string errorKey)
+        {
+            var vm = OpenCreateStorebox();
+            vm.Phone = phone;
+            vm.Email = email;
+            vm.AcceptStoreboxConditions = true;
+            vm.AcceptStoreboxPersonalConditions = accepted;
+            Assert.False(vm.IsValid);
+            Assert.Equal(errorKey == null ? "" : typeof(AppResources).GetProperty(errorKey).GetValue(null), vm.ErrorMessage);
+        }
+
+        [Fact]
+        public void Payment_card_is_added_through_the_storebox_frame_and_shows_in_the_list()
+        {
+            var receipts = OpenReceipts();
+            AppHarness.Tap(receipts.PaymentDetails.NavigateToUrl, NavigationHelper.AddCardUrl);
+            var page = AppHarness.WaitForPage<AddCardView>();
+            AppHarness.Until(() => !string.IsNullOrEmpty(page.ViewModel.Url));
+            Assert.False(page.ViewModel.InWizard);
+
+            // The user types the card number in the frame and saves; the frame sends the app's callback address.
+            using var http = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
+            Assert.Contains("cardNumber", http.GetStringAsync(page.ViewModel.Url).Result);
+            var callback = http.GetAsync(page.ViewModel.Url + "/save?cardNumber=4111111111111111").Result.Headers.Location.ToString();
+            var webView = Descendant<WebView>(page);
+            var navigating = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, new UrlWebViewSource { Url = callback }, callback);
+            ((IWebViewController)webView).SendNavigating(navigating);
+            Assert.True(navigating.Cancel);
+
+            AppHarness.Until(() => AppHarness.CurrentPage is ReceiptsView && receipts.Items.OfType<PaymentCardControlViewModel>().Count() == 3, 30);
+            Assert.Equal(AppResources.ReceiptView_Notification_CardAdded, receipts.ConfirmationMessage);
+            Assert.Contains("411111XXXXXX1111", receipts.Items.OfType<PaymentCardControlViewModel>().Select(c => c.Number));
+            AppHarness.Shared.Shop.Account("sb-1001").Cards.RemoveAll(c => c.Masked == "411111XXXXXX1111");
+        }
+
+        [Fact]
+        public void Payment_card_is_removed_only_after_the_user_confirms()
+        {
+            var account = AppHarness.Shared.Shop.Account("sb-1001");
+            account.Cards.Add(new Brasavia.Stub.Server.CardData { CardId = "card-x", Masked = "370000XXXXX0002" });
+            var vm = OpenReceipts();
+            var card = vm.Items.OfType<PaymentCardControlViewModel>().Single(c => c.CardId == "card-x");
+            var answer = "";
+            var asked = new object();
+            MessagingCenter.Subscribe<Page, ActionSheetArguments>(asked, Page.ActionSheetSignalName, (p, a) => a.SetResult(answer == "remove" ? a.Destruction : a.Cancel));
+            try
+            {
+                AppHarness.Tap(vm.RemoveCard, card);
+                Assert.Contains(card, vm.Items);
+                answer = "remove";
+                System.Threading.Thread.Sleep(1000); // the button ignores a second tap within a second
+                AppHarness.Tap(vm.RemoveCard, card);
+                AppHarness.Until(() => !vm.Items.Contains(card));
+            }
+            finally
+            {
+                MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(asked, Page.ActionSheetSignalName);
+            }
+            Assert.DoesNotContain(account.Cards, c => c.CardId == "card-x");
+        }
     }
 }
