@@ -209,6 +209,9 @@ namespace Xamarin.Forms.Platform.Android
             var renderer = Registrar.Registered.GetHandlerForObject<IVisualElementRenderer>(element, context)
                 ?? (element is Shell ? new ShellRenderer(context) : null);
             renderer?.SetElement(element);
+            // As a renderer does: the page now has a platform, so its alerts and action sheets are sent (Page.AlertSignalName ...).
+            if (renderer != null)
+                element.IsPlatformEnabled = true;
             return renderer;
         }
     }
@@ -420,8 +423,6 @@ namespace Xamarin.Forms.Platform.Android
             // A tab switched to gets its page made, as the bottom navigation shows the tab's fragment.
             item.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(ShellItem.CurrentItem) && Shell.CurrentItem == item) ShowContent(); };
             current.Fragment.CreateView(AndroidContext);
-            // A tab switch shows the new section's content, as the item renderer does.
-            item.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(ShellItem.CurrentItem) && s == Shell.CurrentItem) ShowContent(); };
             ShowContent();
         }
 
