@@ -181,14 +181,25 @@ namespace Brasavia.Mobile.App.Features.Cart
 
         public TapCommand SaveAsList => _saveAsList ?? (_saveAsList = new TapCommand(async () =>
         {
-            WishListModel list = await CartDialogHelper.DisplayCreateWishListPromptAsync().ConfigureAwait(false);
-            if (list == null)
-                return;
-
-            CartModel cart = await _cartService.GetCartAsync(CancellationToken.None).ConfigureAwait(false);
-            foreach (CartItemModel item in cart.Items)
+            WishListModel list;
+            try
             {
-                await _wishListService.AddOrUpdateItemAsync(list.ListId, item.ArticleId, item.Quantity, CancellationToken.None).ConfigureAwait(false);
+                list = await CartDialogHelper.DisplayCreateWishListPromptAsync().ConfigureAwait(false);
+                if (list == null)
+                    return;
+
+                CartModel cart = await _cartService.GetCartAsync(CancellationToken.None).ConfigureAwait(false);
+                foreach (CartItemModel item in cart.Items)
+                {
+                    await _wishListService.AddOrUpdateItemAsync(list.ListId, item.ArticleId, item.Quantity, CancellationToken.None).ConfigureAwait(false);
+                }
+            }
+            catch (Exception ex)
+            {
+                // Lists belong to a signed-in customer; without one the list cannot be made.
+                Logger.TrackError(ex);
+                await App.ShowErrorAlertAsync(string.Empty, string.Empty);
+                return;
             }
 
             Dispatcher.RunOnUiThread(() =>
