@@ -234,10 +234,17 @@ namespace Com.Google.Android.Play.Core.Review
     {
         public static IReviewManager Create(Context context) => new StoreReviewManager();
 
+        /// <summary>How many times the app asked the store for a review.</summary>
+        public static int ReviewFlowsRequested { get; private set; }
+
         // The store of this machine: it has no review to show, so the request fails.
         sealed class StoreReviewManager : Java.Lang.Object, IReviewManager
         {
-            public Task RequestReviewFlow() => new Task(false, null);
+            public Task RequestReviewFlow()
+            {
+                ReviewFlowsRequested++;
+                return new Task(false, null);
+            }
             public Task LaunchReviewFlow(global::Android.App.Activity activity, ReviewInfo reviewInfo) => new Task(true, null);
         }
     }

@@ -19,7 +19,8 @@ namespace Brasavia.Stub.Server
             public List<LineIn> CheckoutOrderLines; public CheckoutDelivery Delivery;
         }
         class CheckoutDelivery { public string ToPostalCode; public OptionRef SelectedDeliveryOption; public int DispatchingStoreId; }
-        class OptionRef { public string Identifier; }
+        class OptionRef { public string Identifier; public List<ModuleIn> DeliverySpecificModules; }
+        class ModuleIn { public string Module; public Dictionary<string, string> Data; }
         class FinalizeRequest { public string Token; }
 
         static UserData U(HttpContext ctx) => (UserData)ctx.Items["user"];
@@ -549,6 +550,10 @@ namespace Brasavia.Stub.Server
                         DeliveryType = data.Delivery.SelectedDeliveryOption?.Identifier ?? "BRASAVIA_STORE", MarketId = store.MarketId, StoreId = store.StoreId,
                         Created = now, Ready = shop.ReadyTime(store, now, priced), Prices = priced
                     };
+                    // Another person picks up the order when the option's module carries a name.
+                    var pickup = data.Delivery.SelectedDeliveryOption?.DeliverySpecificModules?.FirstOrDefault(x => x.Module == "MODULE_OTHER_PICKUP_PERSON")?.Data;
+                    if (pickup != null && pickup.TryGetValue("MODULE_DATA_FIRSTNAME", out var first))
+                        (order.PickupName, order.PickupPhone) = ($"{first} {pickup.GetValueOrDefault("MODULE_DATA_LASTNAME")}", pickup.GetValueOrDefault("MODULE_DATA_TELEPHONE"));
                     order.History.Add(("DRAFT", now));
                     shop.Orders.Add(order);
                 }
@@ -630,7 +635,7 @@ namespace Brasavia.Stub.Server
                 return new
                 {
                     Identifier = id, Key = $"{id}_{store.StoreId}", Provider = "STORE", DeliveryType = id,
-                    Modules = new[] { "MODULE_OTHER_PICKUP_PERSON", "MODULE_OTHER_INFORMATION" }, DeliverySpecificModules = Array.Empty<object>(),
+                    Modules = new[] { "MODULE_OTHER_PICKUP_PERSON", "MODULE_OTHER_INFORMATION" }, DeliverySpecificModules = new[] { new { Module = "MODULE_OTHER_PICKUP_PERSON", DataKeys = new Dictionary<string, string>(), Data = (Dictionary<string, string>)null } },
                     DisplayName = name, Description = $"{store.Name}, {store.Address}", PriceWithVAT = 0m, PriceWithoutVAT = 0m, Vat = 0m,
                     CutOffTime = today is { } t ? (t.Close - TimeSpan.FromMinutes(30)).ToString(@"hh\:mm") : null,
                     ExpectedDeliveryDate = (DateTime?)ready, FriendlyExpectedDeliveryDate = ready.ToString("dddd d MMMM", culture),

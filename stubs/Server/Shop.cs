@@ -121,7 +121,7 @@ namespace Brasavia.Stub.Server
 
     public class Order
     {
-        public string Id, Token, Status, Language, Username, Name, Email, Phone, DeliveryType; public int MarketId, StoreId;
+        public string Id, Token, Status, Language, Username, Name, Email, Phone, DeliveryType, PickupName, PickupPhone; public int MarketId, StoreId;
         public DateTime Created, Ready; public PriceResult Prices; public List<(string Status, DateTime At)> History = new();
     }
 

@@ -17,8 +17,8 @@ namespace Brasavia.Mobile.App.Tests
     /// <summary>Job 23: the cart tab.</summary>
     public class CartJobTests
     {
-        /// <summary>Market 1 (English), the store, the cart holding the given articles, then the cart tab opened from Home.</summary>
-        internal static CartViewModel OpenCart(int storeId, params (string id, int quantity)[] articles)
+        /// <summary>Market 1 (English) and the store chosen, the main tabs shown, no dialog open.</summary>
+        internal static void Ready(int storeId)
         {
             var shop = AppHarness.Shared.Shop;
             foreach (var open in Android.App.Dialog.Showing.OfType<PageDialog>().ToList())
@@ -31,6 +31,12 @@ namespace Brasavia.Mobile.App.Tests
             if (App.AppShell.InBoarding)
                 App.AppShell.LeaveBoardingAsync().Wait();
             AppHarness.Until(() => !App.AppShell.InBoarding && AppHarness.Location.StartsWith("//main_shellitem"));
+        }
+
+        /// <summary>The cart holding the given articles, then the cart tab opened from Home.</summary>
+        internal static CartViewModel OpenCart(int storeId, params (string id, int quantity)[] articles)
+        {
+            Ready(storeId);
             Shell.Current.GoToAsync("///" + NavigationHelper.HomeTabUrl);
             AppHarness.Pump();
             var cart = ViewModelLocator.CartService;
@@ -47,6 +53,7 @@ namespace Brasavia.Mobile.App.Tests
         /// <summary>Signs anna in through the sign-in page's identity-server button (the browser stand-in follows the redirects).</summary>
         internal static void SignIn()
         {
+            Ready(121);
             var settings = ViewModelLocator.Settings;
             if (settings.GetIdentityAsync().Result?.Username == "anna")
                 return;
@@ -69,9 +76,9 @@ namespace Brasavia.Mobile.App.Tests
             return dialog;
         }
 
-        private static string CartBadge => Badge.GetText(App.AppShell.CurrentItem.Items.First(t => t.Route == NavigationHelper.CartTabUrl));
+        internal static string CartBadge => Badge.GetText(App.AppShell.CurrentItem.Items.First(t => t.Route == NavigationHelper.CartTabUrl));
 
-        private static string Lines() => string.Join(",", ViewModelLocator.CartService.GetCartAsync(CancellationToken.None).Result.Items
+        internal static string Lines() => string.Join(",", ViewModelLocator.CartService.GetCartAsync(CancellationToken.None).Result.Items
             .Select(x => $"{x.ArticleId}x{x.Quantity}" + string.Concat((x.SelectedServices ?? new()).Select(s => "+" + s.ServiceId))));
 
         [Fact]

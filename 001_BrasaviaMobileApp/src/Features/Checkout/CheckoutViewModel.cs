@@ -37,6 +37,7 @@ namespace Brasavia.Mobile.App.Features.Checkout
 
         private CheckoutListModel _checkoutList;
         private ShoppingListPriceDto _price;
+        private ValidationModel _validation;
         private List<OrderLineModel> _orderLines = new List<OrderLineModel>();
         private bool _isNotLoggedIn;
         private string _servicesPriceText;
@@ -56,7 +57,7 @@ namespace Brasavia.Mobile.App.Features.Checkout
             Items = new ObservableRangeCollection<CheckoutArticleItemViewModel>();
             Delivery = new DeliverySectionViewModel(checkoutService);
 
-            Messenger.Register<DeliveryGroupSelectionChangedMessage>(this, m => Dispatcher.RunOnUiThread(() => Delivery.SelectedDeliveryGroup = m.DeliveryGroup), true);
+            Messenger.Register<DeliveryGroupSelectionChangedMessage>(this, OnDeliveryGroupChanged, true);
             Messenger.Register<DeliveryOptionSelectionChangedMessage>(this, OnDeliveryOptionChanged, true);
             Messenger.Register<StoreSelectionRequestMessage>(this, OnStoreSelected, true);
         }
@@ -160,14 +161,9 @@ namespace Brasavia.Mobile.App.Features.Checkout
 
             Dispatcher.RunOnUiThread(() =>
             {
-                foreach (CheckoutArticleItemViewModel row in rows)
-                {
-                    row.Violations.ClearAndAdd(validation?.ValidationErrors?.Where(e => e.ArticleId == row.ArticleId)
-                        .Select(e => new ViolatingArticleViewModel(new ValidationErrorPopupViewModel(e.Error).WarningMessage ?? e.Error))
-                        ?? Enumerable.Empty<ViolatingArticleViewModel>());
-                }
-
+                _validation = validation;
                 Items.ClearAndAdd(rows);
+                SetViolations(Delivery.SelectedDeliveryOption?.Model);
                 _price = price;
                 SetPrices(price);
             });
@@ -201,23 +197,45 @@ namespace Brasavia.Mobile.App.Features.Checkout
             TotalPriceText = price == null ? null : (price.TotalAmount + delivery).ToPriceString(currency);
         }
 
+        private void OnDeliveryGroupChanged(DeliveryGroupSelectionChangedMessage message)
+        {
+            Dispatcher.RunOnUiThread(() =>
+            {
+                Delivery.SelectedDeliveryGroup = message.DeliveryGroup;
+                foreach (DeliveryGroupViewModel group in Delivery.DeliveryGroups)
+                    group.IsSelected = group == message.DeliveryGroup;
+            });
+        }
+
         private void OnDeliveryOptionChanged(DeliveryOptionSelectionChangedMessage message)
         {
             DeliveryOptionModel option = message.DeliveryOption?.Model;
             Dispatcher.RunOnUiThread(() =>
             {
+                foreach (DeliveryOptionViewModel other in Delivery.DeliveryGroups.SelectMany(x => x.DeliveryOptions))
+                    other.IsSelected = other == message.DeliveryOption;
                 Delivery.SelectedDeliveryOption = message.DeliveryOption;
                 Delivery.Modules = option?.Modules;
 
-                // The option's own violations are shown on the articles it names.
-                foreach (CheckoutArticleItemViewModel row in Items)
-                {
-                    IEnumerable<string> codes = option?.ViolatingArticles?.FirstOrDefault(x => x.ArticleId == row.ArticleId)?.Violations ?? Enumerable.Empty<string>();
-                    row.Violations.ClearAndAdd(codes.Select(x => new ViolatingArticleViewModel(new ViolationPopupViewModel(x, option?.Identifier).WarningMessage ?? x)));
-                }
-
+                SetViolations(option);
                 SetPrices(_price);
             });
+        }
+
+        /// <summary>
+        /// Each article shows what the cart validation rejected and, after those, what the chosen
+        /// option rejects.
+        /// </summary>
+        private void SetViolations(DeliveryOptionModel option)
+        {
+            foreach (CheckoutArticleItemViewModel row in Items)
+            {
+                IEnumerable<string> errors = _validation?.ValidationErrors?.Where(e => e.ArticleId == row.ArticleId)
+                    .Select(e => new ValidationErrorPopupViewModel(e.Error).WarningMessage ?? e.Error) ?? Enumerable.Empty<string>();
+                IEnumerable<string> codes = option?.ViolatingArticles?.FirstOrDefault(x => x.ArticleId == row.ArticleId)?.Violations ?? Enumerable.Empty<string>();
+                row.Violations.ClearAndAdd(errors.Concat(codes.Select(x => new ViolationPopupViewModel(x, option?.Identifier).WarningMessage ?? x))
+                    .Select(x => new ViolatingArticleViewModel(null) { Violation = x }));
+            }
         }
 
         private void OnStoreSelected(StoreSelectionRequestMessage message)

@@ -1,0 +1,134 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Brasavia.Mobile.App.Common.Controls;
+using Brasavia.Mobile.App.Common.Controls.Navigation;
+using Brasavia.Mobile.App.Common.Service.Localization;
+using Brasavia.Mobile.App.Features.Checkout;
+using Brasavia.Mobile.App.Features.Lists.Popup;
+using Brasavia.Stub.Packages;
+using Com.Google.Android.Play.Core.Review;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Brasavia.Mobile.App.Tests
+{
+    /// <summary>Jobs 24-26: checkout from the cart, the payment page and the confirmation.</summary>
+    public class CheckoutJobTests
+    {
+        /// <summary>Signed in as anna, the cart at store 121 holding the articles, "Pay and collect" chosen in the cart.</summary>
+        private static CheckoutViewModel OpenCheckout(params (string id, int quantity)[] articles)
+        {
+            CartJobTests.SignIn();
+            var cart = CartJobTests.OpenCart(121, articles);
+            AppHarness.Tap(cart.SelectCheckoutType);
+            AppHarness.Until(() => PopupNavigation.Instance.PopupStack.Any());
+            var popup = (SelectCheckoutTypePopupViewModel)PopupNavigation.Instance.PopupStack.Last().BindingContext;
+            Assert.True(popup.ShowPayAndCollect);
+            AppHarness.Tap(popup.PayAndCollect);
+            var vm = (CheckoutViewModel)AppHarness.WaitForPage<CheckoutView>().BindingContext;
+            AppHarness.Until(() => vm.Delivery.HasDeliveryGroups && vm.Items.Count == articles.Length);
+            AppHarness.Pump();
+            return vm;
+        }
+
+        /// <summary>Pickup in the store chosen, another pickup person given, "Next" tapped: the payment page.</summary>
+        private static CheckoutOverviewAndPayView OpenPayment()
+        {
+            var vm = OpenCheckout(("1234567", 1), ("3456789", 2));
+            AppHarness.Tap(vm.Delivery.DeliveryGroups[0].DeliveryOptions.Single(o => o.Identifier == "BRASAVIA_STORE").Select);
+            var person = vm.Delivery.OtherPickupPerson;
+            person.UseOtherPickupPerson = true;
+            person.OtherPickupPersonFirstName = "Bo";
+            person.OtherPickupPersonLastName = "Ek";
+            AppHarness.Tap(vm.NextStepCommand);
+            var page = AppHarness.WaitForPage<CheckoutOverviewAndPayView>();
+            AppHarness.Until(() => WebView(page)?.Html != null);
+            return page;
+        }
+
+        private static CustomWebView WebView(Page page) => (CustomWebView)((ContentView)page.FindByName("WebViewContainer")).Content;
+
+        /// <summary>The user taps a link in the web view: the platform reports the navigation to the page.</summary>
+        private static void TapLink(CustomWebView web, string url) =>
+            ((IWebViewController)web).SendNavigating(new WebNavigatingEventArgs(WebNavigationEvent.NewPage, new UrlWebViewSource { Url = url }, url));
+
+        [Fact]
+        public void Checkout_shows_the_cart_with_its_totals_and_the_pickup_options_of_the_store()
+        {
+            var vm = OpenCheckout(("1234567", 1), ("3456789", 3));
+
+            Assert.Equal(new[] { "1234567", "3456789" }, vm.Items.Select(x => x.ArticleId));
+            Assert.Equal("1,798:-", vm.TotalPriceText);
+            Assert.Equal("-88:-", vm.DiscountPriceText);
+            Assert.False(vm.IsNotLoggedIn);
+            var group = vm.Delivery.DeliveryGroups.Single();
+            Assert.True(group.IsSelected);
+            var option = group.DeliveryOptions.Single();
+            Assert.Equal("Helsingborg, Exempelgatan 1", option.Description);
+
+            AppHarness.Tap(option.Select);
+            Assert.True(option.IsSelected);
+            Assert.Same(option, vm.Delivery.SelectedDeliveryOption);
+            Assert.True(vm.Delivery.OtherPickupPerson.IsLoaded && vm.Delivery.OtherInformation.IsLoaded);
+        }
+
+        [Theory]
+        [InlineData("2345679", "Bo")]
+        [InlineData("2345678", "")]
+        public void Checkout_stops_on_a_line_the_server_rejects_or_a_pickup_person_without_name(string article, string firstName)
+        {
+            var vm = OpenCheckout(("1234567", 1), (article, 1));
+            int orders = AppHarness.Shared.Shop.Orders.Count;
+            AppHarness.Tap(vm.Delivery.DeliveryGroups[0].DeliveryOptions[0].Select);
+            vm.Delivery.OtherPickupPerson.UseOtherPickupPerson = true;
+            vm.Delivery.OtherPickupPerson.OtherPickupPersonFirstName = firstName;
+            vm.Delivery.OtherPickupPerson.OtherPickupPersonLastName = "Ek";
+
+            AppHarness.Tap(vm.NextStepCommand);
+
+            var alert = CartJobTests.Answer(AppResources.Alert_OK);
+            Assert.Equal(AppResources.Checkout_DeliveryOptionIsNotAvailable, alert.Message);
+            Assert.Equal(article == "2345679" ? AppResources.Checkout_CartErrorHasZeroStockQuantity : null, vm.Items[1].Violations.SingleOrDefault()?.Violation);
+            Assert.Equal(firstName != "", vm.Delivery.OtherPickupPerson.Validate());
+            Assert.IsType<CheckoutView>(AppHarness.CurrentPage);
+            Assert.Equal(orders, AppHarness.Shared.Shop.Orders.Count);
+        }
+
+        [Fact]
+        public void Payment_page_shows_the_new_order_and_opens_its_terms_in_the_browser()
+        {
+            var page = OpenPayment();
+            var order = AppHarness.Shared.Shop.Orders.Last();
+
+            Assert.Equal(("DRAFT", "Bo Ek", "BRASAVIA_STORE"), (order.Status, order.PickupName, order.DeliveryType));
+            Assert.Contains($"<h2>Order {order.Id}</h2>", WebView(page).Html);
+
+            Recorded.DeviceRequests.Clear();
+            TapLink(WebView(page), Regex.Match(WebView(page).Html, "href=\"([^\"]+/terms)\"").Groups[1].Value);
+            AppHarness.Until(() => Recorded.DeviceRequests.Any());
+            AppHarness.Pump();
+            Assert.EndsWith("/checkout/terms", Recorded.DeviceRequests.Single().Target);
+            Assert.Same(page, AppHarness.CurrentPage);
+        }
+
+        [Fact]
+        public void Paying_finalises_the_order_clears_the_cart_shows_the_order_and_asks_for_a_review_on_leaving()
+        {
+            var page = OpenPayment();
+            var order = AppHarness.Shared.Shop.Orders.Last();
+            int reviews = ReviewManagerFactory.ReviewFlowsRequested;
+
+            TapLink(WebView(page), Regex.Match(WebView(page).Html, "id=\"pay\" href=\"([^\"]+)\"").Groups[1].Value);
+
+            var vm = (CheckoutConfirmationViewModel)AppHarness.WaitForPage<CheckoutConfirmationView>().BindingContext;
+            AppHarness.Until(() => order.Status == "NEW" && vm.ConfirmationSection.OrderId == order.Id);
+            AppHarness.Until(() => vm.ConfirmationSection.Email == "anna@mail.example" && CartJobTests.CartBadge == null);
+            Assert.Equal("", CartJobTests.Lines());
+
+            Shell.Current.GoToAsync("///" + NavigationHelper.HomeTabUrl);
+            AppHarness.Until(() => ReviewManagerFactory.ReviewFlowsRequested == reviews + 1);
+            AppHarness.Pump();
+        }
+    }
+}
