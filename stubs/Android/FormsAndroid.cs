@@ -40,6 +40,7 @@ namespace Xamarin.Forms
             {
                 DependencyService.Register<ISystemResourcesProvider, ResourcesProvider>();
                 Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute), typeof(ExportImageSourceHandlerAttribute), typeof(ExportFontAttribute) });
+                PageDialog.Subscribe();
             }
             IsInitialized = true;
         }
@@ -209,6 +210,8 @@ namespace Xamarin.Forms.Platform.Android
             var renderer = Registrar.Registered.GetHandlerForObject<IVisualElementRenderer>(element, context)
                 ?? (element is Shell ? new ShellRenderer(context) : null);
             renderer?.SetElement(element);
+            // As the platform's Renderer property does: an element with a renderer is platform-enabled (its alerts are shown).
+            element.IsPlatformEnabled = renderer != null;
             return renderer;
         }
     }
@@ -527,6 +530,64 @@ namespace Xamarin.Forms.Platform.Android
                 application.SendSleep();
             if (state == State.Resume)
                 ShowPage();
+        }
+    }
+}
+
+namespace Xamarin.Forms.Platform.Android
+{
+    /// <summary>
+    /// An alert, action sheet or prompt that a platform-enabled page asks for (DisplayAlert, DisplayActionSheet, DisplayPromptAsync),
+    /// shown as a dialog as the platform's popup manager does. The user types into Text (prompts) and taps a button
+    /// with Choose; back (Cancel) answers as the cancel button.
+    /// </summary>
+    public sealed class PageDialog : global::Android.App.Dialog, global::Android.Content.IDialogInterfaceOnCancelListener
+    {
+        readonly Action<string> answer;
+
+        PageDialog(string title, string message, string cancel, IEnumerable<string> buttons, string text, Action<string> answer) : base(Forms.Context)
+        {
+            Title = title;
+            Message = message;
+            CancelText = cancel;
+            Buttons = buttons.Where(b => b != null).ToList();
+            Text = text;
+            this.answer = answer;
+            SetOnCancelListener(this);
+            Show();
+        }
+
+        public string Title { get; }
+        public string Message { get; }
+        public string CancelText { get; }
+        public IReadOnlyList<string> Buttons { get; }
+        /// <summary>The prompt's entry (null for alerts and action sheets).</summary>
+        public string Text { get; set; }
+
+        public void Choose(string button)
+        {
+            if (!Buttons.Contains(button))
+                throw new ArgumentException("no such button: " + button);
+            Dismiss();
+            answer(button);
+        }
+
+        void global::Android.Content.IDialogInterfaceOnCancelListener.OnCancel(global::Android.Content.IDialogInterface dialog) => answer(CancelText);
+
+        // MessagingCenter holds subscribers weakly: this one lives as long as the process.
+        static readonly object subscriber = new object();
+
+        internal static void Subscribe()
+        {
+            MessagingCenter.Subscribe<Page, AlertArguments>(subscriber, Page.AlertSignalName, (p, a) =>
+                new PageDialog(a.Title, a.Message, a.Cancel, new[] { a.Accept, a.Cancel }, null, b => a.SetResult(b != null && b == a.Accept)));
+            MessagingCenter.Subscribe<Page, ActionSheetArguments>(subscriber, Page.ActionSheetSignalName, (p, a) =>
+                new PageDialog(a.Title, null, a.Cancel, (a.Buttons ?? Enumerable.Empty<string>()).Concat(new[] { a.Destruction, a.Cancel }), null, b => a.SetResult(b)));
+            MessagingCenter.Subscribe<Page, PromptArguments>(subscriber, Page.PromptSignalName, (p, a) =>
+            {
+                PageDialog d = null;
+                d = new PageDialog(a.Title, a.Message, a.Cancel, new[] { a.Accept, a.Cancel }, a.InitialValue ?? string.Empty, b => a.SetResult(b == a.Accept ? d.Text : null));
+            });
         }
     }
 }

@@ -665,7 +665,7 @@ namespace Brasavia.Stub.Server
             c.FuelTypeId, c.Engine, c.Cylinders, CylinderVolumeCc = c.Cc, CylinderVolumeLiters = Math.Round(c.Cc / 1000m, 1), c.MotorCodes, VinNumber = c.Vin, c.ModelYear
         });
 
-        /// <summary>Root → the categories of the car's parts → the products (leaves, with their fitting articles).</summary>
+        /// <summary>Root → the main categories → the categories of the car's parts → the products (leaves, with their fitting articles).</summary>
         static IResult PartTree(Shop shop, CarData c, int market, string lang)
         {
             if (c == null)
@@ -674,10 +674,14 @@ namespace Brasavia.Stub.Server
             return Results.Json(new
             {
                 Id = 1, Name = "root", Articles = (object)null,
-                Children = products.GroupBy(g => g.Key.CategoryId).Select(cg => new
+                Children = products.GroupBy(g => shop.Category(g.Key.CategoryId)).GroupBy(cg => cg.Key.Parent ?? cg.Key).Select(mg => new
                 {
-                    Id = cg.Key, Name = shop.Category(cg.Key).Name.In(lang), Articles = (object)null,
-                    Children = cg.Select(pg => new { Id = pg.Key.ProductId, Name = pg.Key.Name.In(lang), Articles = pg.Select(a => new { Id = a.ArticleId }).ToList(), Children = (object)null }).ToList()
+                    mg.Key.Id, Name = mg.Key.Name.In(lang), Articles = (object)null,
+                    Children = mg.Select(cg => new
+                    {
+                        cg.Key.Id, Name = cg.Key.Name.In(lang), Articles = (object)null,
+                        Children = cg.Select(pg => new { Id = pg.Key.ProductId, Name = pg.Key.Name.In(lang), Articles = pg.Select(a => new { Id = a.ArticleId }).ToList(), Children = (object)null }).ToList()
+                    }).ToList()
                 }).ToList()
             });
         }

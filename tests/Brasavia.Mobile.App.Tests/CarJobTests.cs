@@ -1,0 +1,246 @@
+using System.Collections.Generic;
+using System.Linq;
+using Brasavia.Mobile.App.Common.Controls.Navigation;
+using Brasavia.Mobile.App.Common.Service.Cache.User;
+using Brasavia.Mobile.App.Common.Service.Localization;
+using Brasavia.Mobile.App.Common.Service.Settings;
+using Brasavia.Mobile.App.Features.Car;
+using Brasavia.Mobile.App.Features.Car.Find;
+using Brasavia.Mobile.App.Features.Car.Find.Models;
+using Brasavia.Mobile.App.Features.Car.Product;
+using Brasavia.Mobile.App.Features.Profile.Pages.Cars;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using Xunit;
+
+namespace Brasavia.Mobile.App.Tests
+{
+    /// <summary>Jobs 15-20: car selector, car-parts categories, product list, car info, car-part page, saved cars.</summary>
+    public class CarJobTests
+    {
+        /// <summary>Market 1 (English) and store 121 chosen, the home tab shown.</summary>
+        internal static void EnsureStore()
+        {
+            // The app's async-void handlers must not hold the test open (xunit waits for those started under its context).
+            System.Threading.SynchronizationContext.SetSynchronizationContext(null);
+            _ = AppHarness.Shared;
+            var settings = ViewModelLocator.Settings;
+            if (settings.SelectedMarket != 1 || settings.SelectedStoreId != 121)
+            {
+                settings.SelectedMarket = 1;
+                settings.SelectedLanguageCode = "en";
+                settings.SelectedStore = new SettingsStoreModel { Id = 121, Name = "Store 121" };
+                ViewModelLocator.MarketLanguageService.SetMarketLanguage("en");
+            }
+            if (App.AppShell.InBoarding)
+            {
+                _ = App.AppShell.LeaveBoardingAsync();
+                AppHarness.Until(() => !App.AppShell.InBoarding);
+            }
+            AppHarness.Pump();
+            foreach (var d in Android.App.Dialog.Showing.ToList())
+                d.Cancel();
+            Go(NavigationHelper.HomeTabFullUrl);
+        }
+
+        internal static void Go(string url)
+        {
+            _ = NavigationHelper.NavigateToAsync(url, false);
+            AppHarness.Pump();
+        }
+
+        /// <summary>The alert, action sheet or prompt on screen.</summary>
+        internal static PageDialog Dialog()
+        {
+            AppHarness.Until(() => Android.App.Dialog.Showing.OfType<PageDialog>().Any());
+            return Android.App.Dialog.Showing.OfType<PageDialog>().First();
+        }
+
+        /// <summary>The user types into the prompt (if any) and taps the button.</summary>
+        internal static void Answer(string button, string text = null)
+        {
+            var dialog = Dialog();
+            if (text != null)
+                dialog.Text = text;
+            dialog.Choose(button);
+            AppHarness.Pump();
+        }
+
+        internal static T Vm<T>() => (T)AppHarness.CurrentPage.BindingContext;
+
+        static IEnumerable<T> Find<T>(Element e)
+        {
+            foreach (var c in ((IElementController)e).LogicalChildren)
+            {
+                if (c is T t)
+                    yield return t;
+                foreach (var d in Find<T>(c))
+                    yield return d;
+            }
+        }
+
+        static CarSelectorViewModel OpenSelector()
+        {
+            EnsureStore();
+            Go(NavigationHelper.LorderenSelectCarUrl);
+            AppHarness.WaitForPage<CarSelectorView>();
+            return Vm<CarSelectorViewModel>();
+        }
+
+        static CarPartsFindViewModel FindParts(string plate)
+        {
+            AppHarness.Tap(OpenSelector().SearchCar, plate);
+            AppHarness.WaitForPage<CarPartsFindView>();
+            var vm = Vm<CarPartsFindViewModel>();
+            AppHarness.Until(() => vm.Items.Any() && vm.CarInfo.ExtendedCarInfo != null);
+            return vm;
+        }
+
+        static void ForgetSavedCars()
+        {
+            EnsureStore();
+            var cache = GalaSoft.MvvmLight.Ioc.SimpleIoc.Default.GetInstance<IUserAccountCache>();
+            var cars = cache.GetAsync(CarCacheItem.CacheKey, CarCacheItem.Create);
+            AppHarness.Until(() => cars.IsCompleted);
+            cars.Result.Cars.Clear();
+            var saved = cache.SetAsync(CarCacheItem.CacheKey, cars.Result);
+            AppHarness.Until(() => saved.IsCompleted);
+        }
+
+        [Fact]
+        public void Plate_search_shows_the_cars_part_categories_and_saves_the_car()
+        {
+            ForgetSavedCars();
+            var vm = FindParts("abc 123");
+
+            Assert.True(vm.IsMainView);
+            Assert.Equal("Car", vm.Items.OfType<CarPartsCategoryViewModel>().Single().Name);
+            Assert.Equal("abc123", vm.CarInfo.LicensePlateNo);
+            Assert.True(vm.CarInfo.CarCanBeSaved);
+
+            AppHarness.Tap(vm.CarInfo.SaveCar);
+
+            Assert.False(vm.CarInfo.CarCanBeSaved);
+            Assert.Equal(string.Format(AppResources.Lorderen_CarAddedToSavedCars, "abc123"), vm.ConfirmationMessage);
+            AppHarness.Tap(OpenSelector().CarList.Refresh);
+            Assert.Equal("abc123", Vm<CarSelectorViewModel>().CarList.Items.Single().LicensePlate);
+        }
+
+        [Theory]
+        [InlineData("ZZZ 999")]
+        [InlineData("not a plate")]
+        public void A_plate_without_a_car_shows_the_warning(string plate)
+        {
+            var vm = OpenSelector();
+
+            AppHarness.Tap(vm.SearchCar, plate);
+
+            Assert.Equal(AppResources.CarSelectorView_NoSearchResult, vm.WarningMessage);
+            Assert.IsType<CarSelectorView>(AppHarness.CurrentPage);
+            AppHarness.Tap(vm.SearchCar, "");
+            Assert.Null(vm.WarningMessage);
+        }
+
+        [Fact]
+        public void Make_model_and_type_are_chosen_step_by_step()
+        {
+            var vm = OpenSelector();
+            AppHarness.Until(() => vm.Brands.Count == 2);
+            var pickers = Find<Picker>(AppHarness.CurrentPage).ToList();
+            Assert.False(vm.IsModelsEnabled);
+
+            pickers[0].SelectedItem = vm.Brands.Single(b => b.Name == "Volvo");
+            AppHarness.Until(() => vm.IsModelsEnabled);
+            Assert.False(vm.IsTypesEnabled);
+            pickers[1].SelectedIndex = 0;
+            AppHarness.Until(() => vm.IsTypesEnabled);
+            Assert.Equal("2.0 (145 hk)", vm.Types.Single().Name);
+            pickers[2].SelectedIndex = 0;
+
+            AppHarness.WaitForPage<CarPartsFindView>();
+            var find = Vm<CarPartsFindViewModel>();
+            AppHarness.Until(() => find.Items.Any());
+            Assert.Equal("Car", find.Items.OfType<CarPartsCategoryViewModel>().Single().Name);
+            Assert.False(find.CarInfo.HasLicensePlateNo);
+        }
+
+        [Fact]
+        public void A_category_leads_to_the_fitting_parts_and_a_parts_page()
+        {
+            var vm = FindParts("ABC123");
+
+            AppHarness.Tap(vm.Select, vm.Items.OfType<CarPartsCategoryViewModel>().Single());
+            AppHarness.Until(() => AppHarness.Location.EndsWith("/sub"));
+            var sub = Vm<CarPartsFindViewModel>();
+            AppHarness.Until(() => sub.Items.Any());
+            Assert.True(sub.IsSubView);
+            Assert.Equal(new[] { "Brakes", "Car care", "Filters" }, sub.Items.OfType<CarPartsCategoryItemViewModel>().Select(c => c.Name).OrderBy(n => n));
+
+            AppHarness.Tap(sub.Select, sub.Items.OfType<CarPartsCategoryItemViewModel>().Single(c => c.Name == "Brakes"));
+            AppHarness.WaitForPage<CarPartsProductListView>();
+            var list = Vm<CarPartsProductListViewModel>();
+            AppHarness.Until(() => list.Items.Any());
+            Assert.Equal("To ABC123", list.ForCarText);
+            var parts = list.Items.OfType<LorderenProductItemViewModel>().ToList();
+            Assert.Equal(new[] { "Front brake pads", "Front brake discs, 2-pack" }, parts.Select(p => p.Product.Title));
+            Assert.Equal("399:-", parts[0].Product.Prices.IntText);
+            Assert.Contains("5+", parts[0].Product.StockAndStore.StockIndicator.AmountText);
+
+            AppHarness.Tap(list.SelectItem, parts[0]);
+            AppHarness.WaitForPage<CarPartsProductView>();
+            var part = Vm<CarPartsProductViewModel>();
+            AppHarness.Until(() => part.CarPartInfo.ArticleAttributes.Any());
+            Assert.Equal("Front brake pads", part.ProductInfoHeader.Title);
+            Assert.Equal("399:-", part.ProductInfoHeader.Prices.IntText);
+            Assert.Contains("5+", part.StockAndStore.StockIndicator.AmountText);
+            Assert.Contains("ABC123", part.CarPartInfo.ImportantForLicensePlateNumber);
+            Assert.Contains(part.CarPartInfo.ArticleAttributes, a => a.Name == "Engine code" && a.Value == "B4204S3");
+        }
+
+        [Fact]
+        public void Car_info_shows_the_cars_details()
+        {
+            var vm = FindParts("XYZ 78A");
+
+            AppHarness.Tap(vm.CarInfo.ShowCarInfo);
+
+            AppHarness.WaitForPage<CarInfoView>();
+            var info = Vm<CarInfoViewModel>();
+            Assert.Equal("XYZ78A", info.Car.LicensePlate);
+            Assert.Contains(info.CarDetails.Items, i => i.Column1?.Text == "WVWZZZAUZFW000002" || i.Column2?.Text == "WVWZZZAUZFW000002");
+        }
+
+        [Fact]
+        public void Saved_cars_are_added_by_plate_opened_and_removed()
+        {
+            ForgetSavedCars();
+            Go(NavigationHelper.CarsUrl);
+            var cars = Vm<CarsViewModel>();
+
+            AppHarness.Tap(cars.AddCar);
+            Answer(AppResources.Alert_OK, "");
+            Assert.Empty(cars.CarList.Items);
+            AppHarness.Tap(cars.AddCar);
+            Answer(AppResources.Alert_OK, "ZZZ 999");
+            Assert.Equal(AppResources.CarsView_Dialog_NoSearchResult, Dialog().Message);
+            Answer(AppResources.Alert_Cancel);
+            AppHarness.Tap(cars.AddCar);
+            Answer(AppResources.Alert_OK, "ABC 123");
+            Assert.Equal("ABC123", cars.CarList.Items.Single().LicensePlate);
+            AppHarness.Tap(cars.AddCar);
+            Answer(AppResources.Alert_OK, "ABC123");
+            Assert.Equal(AppResources.CarsView_Dialog_CarAlreadyAdded, Dialog().Message);
+            Answer(AppResources.Alert_OK);
+
+            AppHarness.Tap(cars.CarList.NavigateToCar, cars.CarList.Items.Single());
+            AppHarness.WaitForPage<CarView>();
+            var car = Vm<CarViewModel>();
+            Assert.Equal("ABC123", car.Title);
+            AppHarness.Tap(car.RemoveCar);
+            Answer(AppResources.Alert_OK);
+            AppHarness.WaitForPage<CarsView>();
+            AppHarness.Tap(cars.CarList.Refresh);
+            Assert.Empty(cars.CarList.Items);
+        }
+    }
+}
