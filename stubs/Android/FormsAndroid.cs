@@ -210,9 +210,8 @@ namespace Xamarin.Forms.Platform.Android
             var renderer = Registrar.Registered.GetHandlerForObject<IVisualElementRenderer>(element, context)
                 ?? (element is Shell ? new ShellRenderer(context) : null);
             renderer?.SetElement(element);
-            // As a renderer does: the page now has a platform, so its alerts and action sheets are sent (Page.AlertSignalName ...).
-            if (renderer != null)
-                element.IsPlatformEnabled = true;
+            // As the platform's Renderer property does: an element with a renderer is platform-enabled (its alerts are shown).
+            element.IsPlatformEnabled = renderer != null;
             return renderer;
         }
     }
@@ -424,8 +423,6 @@ namespace Xamarin.Forms.Platform.Android
             // A tab switched to gets its page made, as the bottom navigation shows the tab's fragment.
             item.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(ShellItem.CurrentItem) && Shell.CurrentItem == item) ShowContent(); };
             current.Fragment.CreateView(AndroidContext);
-            // A tab switch shows the new section's content, as the item renderer does.
-            item.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(ShellItem.CurrentItem) && s == Shell.CurrentItem) ShowContent(); };
             ShowContent();
         }
 
@@ -544,7 +541,7 @@ namespace Xamarin.Forms.Platform.Android
 namespace Xamarin.Forms.Platform.Android
 {
     /// <summary>
-    /// An alert, action sheet or prompt that a page asks for (DisplayAlert, DisplayActionSheet, DisplayPromptAsync),
+    /// An alert, action sheet or prompt that a platform-enabled page asks for (DisplayAlert, DisplayActionSheet, DisplayPromptAsync),
     /// shown as a dialog as the platform's popup manager does. The user types into Text (prompts) and taps a button
     /// with Choose; back (Cancel) answers as the cancel button.
     /// </summary>
@@ -581,13 +578,16 @@ namespace Xamarin.Forms.Platform.Android
 
         void global::Android.Content.IDialogInterfaceOnCancelListener.OnCancel(global::Android.Content.IDialogInterface dialog) => answer(CancelText);
 
+        // MessagingCenter holds subscribers weakly: this one lives as long as the process.
+        static readonly object subscriber = new object();
+
         internal static void Subscribe()
         {
-            MessagingCenter.Subscribe<Page, AlertArguments>(Forms.Context, Page.AlertSignalName, (p, a) =>
+            MessagingCenter.Subscribe<Page, AlertArguments>(subscriber, Page.AlertSignalName, (p, a) =>
                 new PageDialog(a.Title, a.Message, a.Cancel, new[] { a.Accept, a.Cancel }, null, b => a.SetResult(b != null && b == a.Accept)));
-            MessagingCenter.Subscribe<Page, ActionSheetArguments>(Forms.Context, Page.ActionSheetSignalName, (p, a) =>
+            MessagingCenter.Subscribe<Page, ActionSheetArguments>(subscriber, Page.ActionSheetSignalName, (p, a) =>
                 new PageDialog(a.Title, null, a.Cancel, (a.Buttons ?? Enumerable.Empty<string>()).Concat(new[] { a.Destruction, a.Cancel }), null, b => a.SetResult(b)));
-            MessagingCenter.Subscribe<Page, PromptArguments>(Forms.Context, Page.PromptSignalName, (p, a) =>
+            MessagingCenter.Subscribe<Page, PromptArguments>(subscriber, Page.PromptSignalName, (p, a) =>
             {
                 PageDialog d = null;
                 d = new PageDialog(a.Title, a.Message, a.Cancel, new[] { a.Accept, a.Cancel }, a.InitialValue ?? string.Empty, b => a.SetResult(b == a.Accept ? d.Text : null));

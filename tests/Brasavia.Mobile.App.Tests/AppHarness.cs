@@ -16,6 +16,7 @@ using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
 using Xunit.Abstractions;
 using Xunit.Sdk;
@@ -185,6 +186,23 @@ namespace Brasavia.Mobile.App.Tests
             Tap(new Command(async () => await Shell.Current.GoToAsync("//" + NavigationHelper.ProfileTabUrl)));
             Tap(WaitForPage<ProfileView>().ViewModel.MyBrasavia.LogOut);
             Until(() => ViewModelLocator.Settings.GetIdentityAsync().Result == null);
+        }
+
+        /// <summary>The alert, action sheet or prompt on screen (the device stand-in's PageDialog).</summary>
+        public static PageDialog Dialog()
+        {
+            Until(() => Android.App.Dialog.Showing.OfType<PageDialog>().Any());
+            return Android.App.Dialog.Showing.OfType<PageDialog>().First();
+        }
+
+        /// <summary>The user types into the prompt (if any) and taps the button of the dialog on screen.</summary>
+        public static PageDialog Answer(string button, string text = null)
+        {
+            var dialog = Dialog();
+            dialog.Text = text ?? dialog.Text;
+            dialog.Choose(button);
+            Pump();
+            return dialog;
         }
 
         /// <summary>The store saved as the user's store, as store selection saves it; the market must be chosen.</summary>

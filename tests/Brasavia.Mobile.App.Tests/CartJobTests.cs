@@ -66,16 +66,6 @@ namespace Brasavia.Mobile.App.Tests
         }
 
         /// <summary>The dialog on screen (alert, action sheet or prompt): types the text, taps the button.</summary>
-        internal static PageDialog Answer(string button, string text = null)
-        {
-            AppHarness.Until(() => Android.App.Dialog.Showing.OfType<PageDialog>().Any());
-            var dialog = Android.App.Dialog.Showing.OfType<PageDialog>().First();
-            dialog.Text = text ?? dialog.Text;
-            dialog.Choose(button);
-            AppHarness.Pump();
-            return dialog;
-        }
-
         internal static string CartBadge => Badge.GetText(App.AppShell.CurrentItem.Items.First(t => t.Route == NavigationHelper.CartTabUrl));
 
         internal static string Lines() => string.Join(",", ViewModelLocator.CartService.GetCartAsync(CancellationToken.None).Result.Items
@@ -124,8 +114,8 @@ namespace Brasavia.Mobile.App.Tests
             var row = vm.Items[0];
 
             AppHarness.Tap(row.AdditionalActions, row);
-            Answer(AppResources.Common_Remove);
-            Answer(confirm ? AppResources.Common_Remove : AppResources.Alert_Cancel);
+            AppHarness.Answer(AppResources.Common_Remove);
+            AppHarness.Answer(confirm ? AppResources.Common_Remove : AppResources.Alert_Cancel);
             AppHarness.Pump();
 
             Assert.Equal(confirm ? "3456789x2" : "1234567x1,3456789x2", Lines());
@@ -141,7 +131,7 @@ namespace Brasavia.Mobile.App.Tests
             var vm = OpenCart(121, ("1234567", 1), ("3456789", 2));
 
             AppHarness.Tap(vm.Clear);
-            Answer(ok ? AppResources.Alert_OK : AppResources.Alert_Cancel);
+            AppHarness.Answer(ok ? AppResources.Alert_OK : AppResources.Alert_Cancel);
 
             Assert.Equal(ok ? "" : "1234567x1,3456789x2", Lines());
             Assert.Equal(!ok, vm.HasItems);
@@ -174,7 +164,7 @@ namespace Brasavia.Mobile.App.Tests
             shop.WishLists.Clear();
 
             AppHarness.Tap(vm.SaveAsList);
-            Answer(AppResources.Alert_OK, name);
+            AppHarness.Answer(AppResources.Alert_OK, name);
 
             if (name == "")
             {

@@ -87,7 +87,7 @@ namespace Brasavia.Mobile.App.Tests
 
             AppHarness.Tap(vm.NextStepCommand);
 
-            var alert = CartJobTests.Answer(AppResources.Alert_OK);
+            var alert = AppHarness.Answer(AppResources.Alert_OK);
             Assert.Equal(AppResources.Checkout_DeliveryOptionIsNotAvailable, alert.Message);
             Assert.Equal(article == "2345679" ? AppResources.Checkout_CartErrorHasZeroStockQuantity : null, vm.Items[1].Violations.SingleOrDefault()?.Violation);
             Assert.Equal(firstName != "", vm.Delivery.OtherPickupPerson.Validate());

@@ -240,22 +240,14 @@ namespace Brasavia.Mobile.App.Tests
             account.Cards.Add(new Brasavia.Stub.Server.CardData { CardId = "card-x", Masked = "370000XXXXX0002" });
             var vm = OpenReceipts();
             var card = vm.Items.OfType<PaymentCardControlViewModel>().Single(c => c.CardId == "card-x");
-            var answer = "";
-            var asked = new object();
-            MessagingCenter.Subscribe<Page, ActionSheetArguments>(asked, Page.ActionSheetSignalName, (p, a) => a.SetResult(answer == "remove" ? a.Destruction : a.Cancel));
-            try
-            {
-                AppHarness.Tap(vm.RemoveCard, card);
-                Assert.Contains(card, vm.Items);
-                answer = "remove";
-                System.Threading.Thread.Sleep(1000); // the button ignores a second tap within a second
-                AppHarness.Tap(vm.RemoveCard, card);
-                AppHarness.Until(() => !vm.Items.Contains(card));
-            }
-            finally
-            {
-                MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(asked, Page.ActionSheetSignalName);
-            }
+            AppHarness.Tap(vm.RemoveCard, card);
+            AppHarness.Answer(AppHarness.Dialog().CancelText);
+            Assert.Contains(card, vm.Items);
+            System.Threading.Thread.Sleep(1000); // the button ignores a second tap within a second
+            AppHarness.Tap(vm.RemoveCard, card);
+            var sheet = AppHarness.Dialog();
+            AppHarness.Answer(sheet.Buttons.First(b => b != sheet.CancelText));
+            AppHarness.Until(() => !vm.Items.Contains(card));
             Assert.DoesNotContain(account.Cards, c => c.CardId == "card-x");
         }
     }

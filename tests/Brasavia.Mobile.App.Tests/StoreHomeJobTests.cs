@@ -180,22 +180,25 @@ namespace Brasavia.Mobile.App.Tests
         {
             var home = OnHome();
             var limitations = AppHarness.Shared.Shop.Market(1).Limitations;
-            var alerts = new System.Collections.Generic.List<string>();
             var cache = GalaSoft.MvvmLight.Ioc.SimpleIoc.Default.GetInstance<Common.Service.Cache.ILocalMachineCache>();
             limitations.Add(new Stub.Server.LimitationData { Identifier = "discover", IsBlocked = blocked, IsWarning = warning, MinimumVersion = minimumVersion, Title = { ["sv"] = "Upptäck" } });
-            MessagingCenter.Subscribe<Page, Xamarin.Forms.Internals.AlertArguments>(alerts, Page.AlertSignalName, (_, a) => { alerts.Add(a.Title); a.SetResult(answer); });
             try
             {
                 cache.ClearAsync().Wait();
                 AppHarness.Tap(Tile(home, StartPageTileTypeEnum.Discover).Select);
                 AppHarness.Pump(1);
+                var alert = Android.App.Dialog.Showing.OfType<Xamarin.Forms.Platform.Android.PageDialog>().FirstOrDefault();
+                Assert.Equal(blocked || warning ? "Upptäck" : null, alert?.Title);
+                if (alert != null)
+                {
+                    AppHarness.Answer(answer ? alert.Buttons.FirstOrDefault(b => b != alert.CancelText) ?? alert.CancelText : alert.CancelText);
+                    AppHarness.Pump(1);
+                }
 
-                Assert.Equal(blocked || warning ? new[] { "Upptäck" } : new string[0], alerts);
                 Assert.Equal(opens, AppHarness.CurrentPage is Features.Discover.DiscoverView);
             }
             finally
             {
-                MessagingCenter.Unsubscribe<Page, Xamarin.Forms.Internals.AlertArguments>(alerts, Page.AlertSignalName);
                 limitations.Clear();
                 cache.ClearAsync().Wait();
             }
