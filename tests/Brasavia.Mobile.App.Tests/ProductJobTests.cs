@@ -1,21 +1,34 @@
 using System;
 using System.Linq;
+using System.Text.Json;
 using Brasavia.Mobile.App.Business.Common.Service.Cart;
+using Brasavia.Mobile.App.Common.Controls.Login;
+using Brasavia.Mobile.App.Common.Controls.Popup;
+using Brasavia.Mobile.App.Common.Enums;
+using Brasavia.Mobile.App.Common.Service.Localization;
 using Brasavia.Mobile.App.Features.AppShell;
+using Brasavia.Mobile.App.Features.Lists;
 using Brasavia.Mobile.App.Features.Product;
 using Brasavia.Mobile.App.Features.Product.Item.Controls;
+using Brasavia.Mobile.App.Features.Search;
 using Brasavia.Stub.Packages;
+using Brasavia.Stub.Server;
 using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xunit;
 
 namespace Brasavia.Mobile.App.Tests
 {
     public class ProductJobTests
     {
-        /// <summary>Searches the article number and waits for its product page to be filled.</summary>
-        internal static ProductViewModel OpenProduct(string articleId, string title)
+        /// <summary>Searches the article number and waits for its product page to be filled (in the store given).</summary>
+        internal static ProductViewModel OpenProduct(string articleId, string title, int store = 121)
         {
-            var search = SearchJobTests.OpenSearch();
+            var home = SearchJobTests.ToHome();
+            AppHarness.EnsureStoreChosen(store);
+            AppHarness.Tap(home.ViewModel.Search);
+            var search = AppHarness.WaitForPage<SearchProductsView>().ViewModel;
             AppHarness.Tap(search.ForceSearch, articleId);
             var vm = AppHarness.WaitForPage<ProductView>().ViewModel;
             AppHarness.Until(() => vm.ProductInfoHeader.Title == title && vm.StockAndStore.StockLoaded);
@@ -64,6 +77,161 @@ namespace Brasavia.Mobile.App.Tests
             Assert.Equal(("3456789", 3), (item.ArticleId, item.Quantity));
             var cartTab = App.AppShell.Items.SelectMany(i => i.Items).First(t => t.Route == "cart_shelltab");
             AppHarness.Until(() => Badge.GetText(cartTab) == "3");
+        }
+
+        private static T Popup<T>() where T : PopUpPageBaseViewModel
+        {
+            AppHarness.Until(() => PopupNavigation.Instance.PopupStack.LastOrDefault()?.BindingContext is T p && p.IsLoaded);
+            return (T)PopupNavigation.Instance.PopupStack.Last().BindingContext;
+        }
+
+        private static Shop Shop => AppHarness.Shared.Shop;
+
+        private static WishList[] AnnasLists()
+        {
+            var anna = Shop.Customers.Single(c => c.Username == "anna").CustomerId;
+            lock (Shop.Gate)
+                return Shop.WishLists.Values.Where(w => w.CustomerId == anna).ToArray();
+        }
+
+        [Fact]
+        public void Add_to_wish_list_puts_the_article_in_the_chosen_list_and_shows_the_banner()
+        {
+            AppHarness.EnsureMarketChosen(1, "en");
+            AppHarness.SignIn("anna");
+            var list = new WishList { ListId = Guid.NewGuid(), CustomerId = Shop.Customers.Single(c => c.Username == "anna").CustomerId, Name = "Workshop" };
+            lock (Shop.Gate)
+                Shop.WishLists[list.ListId.Value] = list;
+            var vm = OpenProduct("3456789", "Oil filter");
+            AppHarness.Pump(1);
+
+            AppHarness.Tap(vm.AddToWishList.Add);
+            var popup = Popup<SelectWishListPopupViewModel>();
+            AppHarness.Tap(popup.Select, popup.Lists.Single(l => l.Title == "Workshop"));
+
+            AppHarness.Until(() => vm.ConfirmationMessage == string.Format(AppResources.WishList_HasBeenAddedToShoppingList, "OIL FILTER", "WORKSHOP"));
+            Assert.Empty(PopupNavigation.Instance.PopupStack);
+            var item = Assert.Single(Shop.WishLists[list.ListId.Value].Items);
+            Assert.Equal(("3456789", 1), (item.ArticleId, item.Quantity));
+        }
+
+        [Theory]
+        [InlineData("Garage")]
+        [InlineData("  ")]
+        public void Creating_a_wish_list_in_the_popup_adds_it_by_name_and_ignores_an_empty_name(string name)
+        {
+            AppHarness.EnsureMarketChosen(1, "en");
+            AppHarness.SignIn("anna");
+            var vm = OpenProduct("3456789", "Oil filter");
+            AppHarness.Tap(vm.AddToWishList.Add);
+            var popup = Popup<SelectWishListPopupViewModel>();
+            var before = (popup.Lists.Count, AnnasLists().Length);
+            MessagingCenter.Subscribe<Page, PromptArguments>(this, Page.PromptSignalName, (_, a) => a.SetResult(name));
+            try
+            {
+                AppHarness.Tap(popup.Create);
+            }
+            finally
+            {
+                MessagingCenter.Unsubscribe<Page, PromptArguments>(this, Page.PromptSignalName);
+            }
+
+            var added = string.IsNullOrWhiteSpace(name) ? 0 : 1;
+            AppHarness.Until(() => popup.Lists.Count == before.Count + added);
+            Assert.Equal(before.Length + added, AnnasLists().Length);
+            Assert.Equal(added, popup.Lists.Count(l => l.Title == name));
+        }
+
+        [Fact]
+        public void Add_to_wish_list_when_signed_out_asks_to_log_in()
+        {
+            AppHarness.EnsureMarketChosen(1, "en");
+            AppHarness.SignOut();
+            var vm = OpenProduct("3456789", "Oil filter");
+            AppHarness.Tap(vm.AddToWishList.Add);
+
+            var login = (LoginToEnablePopup)PopupNavigation.Instance.PopupStack.Last();
+            Assert.Equal(AppResources.WishListsView_LogInToMyBrasavia, login.Description);
+        }
+
+        /// <summary>The tent in store 118, where it is out of stock, with the notify popup open.</summary>
+        private static (ProductViewModel Page, NotifyEmptyStockPopupViewModel Popup) NotifyAboutTent()
+        {
+            var vm = OpenProduct("7890123", "Tent for 3 people", 118);
+            AppHarness.Until(() => vm.NotifyEmptyStock.IsLoaded);
+            AppHarness.Tap(vm.NotifyEmptyStock.Observe);
+            return (vm, Popup<NotifyEmptyStockPopupViewModel>());
+        }
+
+        private static string Alerts()
+        {
+            lock (Shop.Gate)
+                return JsonSerializer.Serialize(Shop.RestockAlerts, new JsonSerializerOptions { IncludeFields = true });
+        }
+
+        [Fact]
+        public void Notify_me_registers_the_alert_with_my_e_mail_for_the_store_and_shows_the_banner()
+        {
+            AppHarness.EnsureMarketChosen(1, "en");
+            AppHarness.SignIn("anna");
+            var (vm, popup) = NotifyAboutTent();
+            AppHarness.Until(() => popup.Email == "anna@mail.example");
+            var before = Shop.RestockAlerts.Count;
+            AppHarness.Tap(popup.Send);
+
+            AppHarness.Until(() => vm.ConfirmationMessage == string.Format(AppResources.NotifyEmptyStock_IsObservingArticle, "TENT FOR 3 PEOPLE"));
+            Assert.Empty(PopupNavigation.Instance.PopupStack);
+            Assert.Equal(before + 1, Shop.RestockAlerts.Count);
+            Assert.Contains("\"AlertEmail\":\"anna@mail.example\",\"ArticleId\":\"7890123\",\"LanguageId\":\"en\"", Alerts());
+            Assert.Contains("\"StoreId\":118,\"MinQuantity\":1", Alerts());
+        }
+
+        [Theory]
+        [InlineData("")]
+        [InlineData("kim at example.com")]
+        public void Notify_me_refuses_an_empty_or_invalid_e_mail(string email)
+        {
+            AppHarness.EnsureMarketChosen(1, "en");
+            AppHarness.SignOut();
+            var (vm, popup) = NotifyAboutTent();
+            var before = Shop.RestockAlerts.Count;
+            popup.Email = email;
+            AppHarness.Tap(popup.Send);
+
+            Assert.Equal(ValidationState.Invalid, popup.EmailValidation);
+            Assert.Same(popup, PopupNavigation.Instance.PopupStack.Single().BindingContext);
+            Assert.Equal(before, Shop.RestockAlerts.Count);
+            Assert.Null(vm.ConfirmationMessage);
+        }
+
+        [Fact]
+        public void Notify_me_refused_by_the_server_shows_the_error_and_no_banner()
+        {
+            AppHarness.EnsureMarketChosen(1, "en");
+            AppHarness.SignOut();
+            var (vm, popup) = NotifyAboutTent();
+            popup.Email = "kim@example.com";
+            string alert = null;
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (_, a) => { alert = a.Message; a.SetResult(true); });
+            var store = Shop.Store(118);
+            lock (Shop.Gate)
+                Shop.Stores.Remove(store);
+            try
+            {
+                AppHarness.Tap(popup.Send);
+                AppHarness.Until(() => alert != null);
+                AppHarness.Pump();
+            }
+            finally
+            {
+                lock (Shop.Gate)
+                    Shop.Stores.Add(store);
+                MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
+            }
+
+            Assert.Equal(AppResources.BasePageViewModel_WeAreCurrentlyExperiencesTechnicalDifficultiesPleaseTryAgainShortly, alert);
+            Assert.Null(vm.ConfirmationMessage);
+            Assert.Same(popup, PopupNavigation.Instance.PopupStack.Single().BindingContext);
         }
 
         private static ICartService Cart => ViewModelLocator.CartService;

@@ -22,7 +22,12 @@ namespace Brasavia.Mobile.App.Tests
         {
             AppHarness.EnsureMarketChosen(1, "en");
             AppHarness.EnsureStoreChosen(121);
-            Device.BeginInvokeOnMainThread(() => Shell.Current.GoToAsync("//main_shellitem/home_shelltab/home"));
+            // Coming from another tab, the route switches to the home tab but keeps its pushed pages: pop them as well.
+            Device.BeginInvokeOnMainThread(async () =>
+            {
+                await Shell.Current.GoToAsync("//main_shellitem/home_shelltab/home");
+                await Shell.Current.CurrentItem.CurrentItem.Navigation.PopToRootAsync(false);
+            });
             AppHarness.Until(() => AppHarness.CurrentPage is HomeView);
             AppHarness.Pump();
             return (HomeView)AppHarness.CurrentPage;

@@ -303,7 +303,11 @@ namespace Brasavia.Mobile.App.Features.Product
 				DescriptionSection.RefreshData(model.Description);
 				await DocumentsSection.RefreshDataAsync(model, cancellationToken).ConfigureAwait(false);
 				if (model.IsSingleArticle)
+				{
 					await UpdateStockForProductSingleArticle(storeId, model.FirstArticleChild, cancellationToken).ConfigureAwait(false);
+					// The out-of-stock alert follows the fetched stock, which the UI thread shows first.
+					Dispatcher.RunOnUiThread(() => NotifyEmptyStock.Refresh(StockAndStore.StockIndicator.ShowError || StockAndStore.IsComingSoon));
+				}
 			}
 			await DoRefreshAsync(model, storeId, documents, cancellationToken);
 		}

@@ -160,13 +160,14 @@ namespace Brasavia.Mobile.App.Features.Product.Item.Controls
                 }
                 catch (FlurlHttpException e)
                 {
-                    // After either error alert the popup still closes and the confirmation message
-                    // is still sent.
+                    // After either error alert the popup stays open and no confirmation is sent.
                     await App.ShowWebServiceExceptionMessage();
+                    return;
                 }
                 catch (Exception e)
                 {
                     await App.ShowErrorAlertAsync(string.Empty, string.Empty);
+                    return;
                 }
 
                 // This runs after ConfigureAwait(false), so Accept and the message may run off the
