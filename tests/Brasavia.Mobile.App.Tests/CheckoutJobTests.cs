@@ -1,9 +1,12 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Brasavia.Mobile.App.Common.Controls;
 using Brasavia.Mobile.App.Common.Controls.Navigation;
 using Brasavia.Mobile.App.Common.Service.Localization;
+using Brasavia.Mobile.App.Common.Enums;
 using Brasavia.Mobile.App.Features.Checkout;
+using Brasavia.Mobile.App.Features.Checkout.Popup;
 using Brasavia.Mobile.App.Features.Lists.Popup;
 using Brasavia.Stub.Packages;
 using Com.Google.Android.Play.Core.Review;
@@ -53,6 +56,9 @@ namespace Brasavia.Mobile.App.Tests
         private static void TapLink(CustomWebView web, string url) =>
             ((IWebViewController)web).SendNavigating(new WebNavigatingEventArgs(WebNavigationEvent.NewPage, new UrlWebViewSource { Url = url }, url));
 
+        private static IEnumerable<Element> Descendants(Element e) =>
+            new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Descendants));
+
         [Fact]
         public void Checkout_shows_the_cart_with_its_totals_and_the_pickup_options_of_the_store()
         {
@@ -71,6 +77,36 @@ namespace Brasavia.Mobile.App.Tests
             Assert.True(option.IsSelected);
             Assert.Same(option, vm.Delivery.SelectedDeliveryOption);
             Assert.True(vm.Delivery.OtherPickupPerson.IsLoaded && vm.Delivery.OtherInformation.IsLoaded);
+        }
+
+        [Fact]
+        public void Redeem_code_from_the_checkout_footer_is_valid_only_as_valid_and_changes_nothing_on_close()
+        {
+            var vm = OpenCheckout(("1234567", 1));
+            string total = vm.TotalPriceText;
+            var body = (ContentView)((FakeNavigationBar)((ContentPage)AppHarness.CurrentPage).Content).BodyContent;
+            var list = (CollectionView)((Grid)body.Content).Children[0];
+            var footer = (Element)list.Footer;
+            footer.BindingContext = list.BindingContext; // as the platform's list renderer binds its footer
+            var button = Descendants(footer).OfType<CustomButton>().Single(b => b.Text == AppResources.Checkout_OrDoYouHaveARedeemCode);
+            Assert.Same(vm.AddRedeemCode, button.Command);
+
+            AppHarness.Tap(button.Command);
+            AppHarness.Until(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is AddRedeemCodePopup);
+            var popup = (AddRedeemCodePopupViewModel)PopupNavigation.Instance.PopupStack.Last().BindingContext;
+            AppHarness.Until(() => popup.IsLoaded);
+            popup.RedeemCode = "SUMMER10";
+            Assert.Equal((ValidationState.Invalid, false), (popup.RedeemCodeValidation, popup.FormIsValid));
+            popup.RedeemCode = "Valid";
+            Assert.Equal((ValidationState.Valid, true), (popup.RedeemCodeValidation, popup.FormIsValid));
+            AppHarness.Tap(popup.ValidateRedeemCode);
+            Assert.True(popup.IsValidating);
+            AppHarness.Until(() => !popup.IsValidating);
+
+            AppHarness.Tap(popup.Close);
+            Assert.Empty(PopupNavigation.Instance.PopupStack);
+            Assert.IsType<CheckoutView>(AppHarness.CurrentPage);
+            Assert.Equal(total, vm.TotalPriceText);
         }
 
         [Theory]

@@ -196,6 +196,10 @@ namespace Brasavia.Mobile.App.Features.Checkout
 
             sectionLayout.Children.Add(checkoutGrid);
 
+            var redeemCode = new CustomButton { BackgroundColor = Color.Transparent, Style = GetResource("CustomButtonStyle") as Style, Text = Translate("Checkout_OrDoYouHaveARedeemCode") };
+            redeemCode.SetBinding(CustomButton.CommandProperty, new TemplateBinding("BindingContext.AddRedeemCode"));
+            sectionLayout.Children.Add(redeemCode);
+
 
             var editCheckout = new CustomButton
             {

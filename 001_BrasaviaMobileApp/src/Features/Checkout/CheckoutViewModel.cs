@@ -46,6 +46,7 @@ namespace Brasavia.Mobile.App.Features.Checkout
         private string _totalPriceText;
         private TapCommand _editCart;
         private TapCommand _nextStepCommand;
+        private TapCommand _addRedeemCode;
 
         public CheckoutViewModel(ICheckoutService checkoutService, IArticleService articleService, IWishListService wishListService)
         {
@@ -109,6 +110,14 @@ namespace Brasavia.Mobile.App.Features.Checkout
         public TapCommand NextStepCommand => _nextStepCommand ?? (_nextStepCommand = new TapCommand(async () =>
         {
             await GoToNextStepAsync().ConfigureAwait(false);
+        }));
+
+        /// <summary>
+        /// Opens the redeem code popup; it returns when the popup is closed.
+        /// </summary>
+        public TapCommand AddRedeemCode => _addRedeemCode ?? (_addRedeemCode = new TapCommand(async () =>
+        {
+            await NavigationHelper.ShowAddRedeemCodePopupAsync(new AddRedeemCodePopupViewModel(_checkoutService)).ConfigureAwait(false);
         }));
 
         protected override void UseNavigationCache(string cachedJson)
