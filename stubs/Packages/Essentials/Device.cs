@@ -67,9 +67,10 @@ namespace Xamarin.Essentials
 
     public static class Connectivity
     {
-        /// <summary>Internet when a network interface other than loopback is up, else None.</summary>
+        /// <summary>Internet when a network interface other than loopback is up, else None; BRASAVIA_OFFLINE=1
+        /// stands for a device whose network is off (airplane mode).</summary>
         public static NetworkAccess NetworkAccess =>
-            NetworkInterface.GetAllNetworkInterfaces().Any(n => n.OperationalStatus == OperationalStatus.Up && n.NetworkInterfaceType != NetworkInterfaceType.Loopback)
+            Environment.GetEnvironmentVariable("BRASAVIA_OFFLINE") != "1" && NetworkInterface.GetAllNetworkInterfaces().Any(n => n.OperationalStatus == OperationalStatus.Up && n.NetworkInterfaceType != NetworkInterfaceType.Loopback)
                 ? NetworkAccess.Internet
                 : NetworkAccess.None;
     }
