@@ -15,6 +15,7 @@ using Brasavia.Mobile.App.Common.Controls.Stock;
 using Brasavia.Mobile.App.Common.Service.Localization;
 using Brasavia.Mobile.App.Features.Cart;
 using Brasavia.Mobile.App.Features.Find.ListHeader;
+using Brasavia.Mobile.App.Features.Lists.Dialog;
 using Brasavia.Mobile.App.Features.Lists.Popup;
 using GalaSoft.MvvmLight.Helpers;
 using Newtonsoft.Json;
@@ -104,9 +105,7 @@ namespace Brasavia.Mobile.App.Features.Lists
 
         public TapCommand Clear => _clear ?? (_clear = new TapCommand(async () =>
         {
-            string ok = AppResources.Alert_OK;
-            string answer = await Application.Current.MainPage.DisplayActionSheet(AppResources.WishListsView_ClearListQuestion, AppResources.Alert_Cancel, ok).ConfigureAwait(false);
-            if (answer != ok)
+            if (!await WishListDialogHelper.DisplayClearListActionSheet().ConfigureAwait(false))
                 return;
 
             await _wishListService.ClearListAsync(_listId, CancellationToken.None).ConfigureAwait(false);
@@ -279,8 +278,9 @@ namespace Brasavia.Mobile.App.Features.Lists
                 if (clearCart)
                     await _cartService.ClearCartAsync(CancellationToken.None).ConfigureAwait(false);
 
+                // Kept cart lines get the list's amounts added to theirs.
                 List<(string articleId, int quantity)> items = Items.Select(x => (x.ArticleId, x.Quantity)).ToList();
-                await _cartService.AddOrUpdateItemsAsync(items, CancellationToken.None).ConfigureAwait(false);
+                await _cartService.AddItemsAsync(items, CancellationToken.None).ConfigureAwait(false);
 
                 Dispatcher.RunOnUiThread(() => ConfirmationMessage = AppResources.WishList_ProductsAddedToCart);
             }

@@ -168,7 +168,8 @@ namespace Brasavia.Mobile.App.Features.Lists
 			// Only a server-side list that the fetched lists don't already contain by exact,
 			// case-sensitive name is merged in. This covers a list that was just created but is
 			// not yet returned by the fetch.
-			if (parameter is WishListModel newlyAddedWishListModel && !newlyAddedWishListModel.IsLocal && !lists.Any(x => x.Name.Equals(newlyAddedWishListModel.Name)))
+			WishListModel newlyAddedWishListModel = parameter as WishListModel;
+			if (newlyAddedWishListModel != null && !newlyAddedWishListModel.IsLocal && !lists.Any(x => x.Name.Equals(newlyAddedWishListModel.Name)))
 			{
 				List<WishListModel> wishLists = lists.ToList();
 				if (!wishLists.Contains(newlyAddedWishListModel))
@@ -180,7 +181,11 @@ namespace Brasavia.Mobile.App.Features.Lists
 				// Local lists sort first, then by name, ignoring case under the current culture.
 				// Only a merged result is re-sorted; otherwise the service order is kept.
 				lists = wishLists.OrderByDescending(x => x.IsLocal).ThenBy(x => x.Name, comparer);
+			}
 
+			// A list just created is announced whether or not the fetch already returned it.
+			if (newlyAddedWishListModel != null && !newlyAddedWishListModel.IsLocal)
+			{
 				// The list name is upper-cased and the resource text lower-cased, e.g. "party"
 				// gives "PARTY " followed by the lowered message.
 				confirmationMessage = newlyAddedWishListModel.Name.ToUpperInvariant() + " " + AppResources.WishlistsView_CreateNewList_ConfirmationMessage.ToLowerInvariant();
