@@ -116,7 +116,7 @@ namespace Brasavia.Mobile.App.Tests
         }
 
         [Theory]
-        [InlineData("Garage")]
+        [InlineData("Attic")]
         [InlineData("  ")]
         public void Creating_a_wish_list_in_the_popup_adds_it_by_name_and_ignores_an_empty_name(string name)
         {
@@ -126,15 +126,8 @@ namespace Brasavia.Mobile.App.Tests
             AppHarness.Tap(vm.AddToWishList.Add);
             var popup = Popup<SelectWishListPopupViewModel>();
             var before = (popup.Lists.Count, AnnasLists().Length);
-            MessagingCenter.Subscribe<Page, PromptArguments>(this, Page.PromptSignalName, (_, a) => a.SetResult(name));
-            try
-            {
-                AppHarness.Tap(popup.Create);
-            }
-            finally
-            {
-                MessagingCenter.Unsubscribe<Page, PromptArguments>(this, Page.PromptSignalName);
-            }
+            AppHarness.Tap(popup.Create);
+            AppHarness.Answer(AppHarness.Dialog().Buttons[0], name);
 
             var added = string.IsNullOrWhiteSpace(name) ? 0 : 1;
             AppHarness.Until(() => popup.Lists.Count == before.Count + added);
@@ -211,22 +204,21 @@ namespace Brasavia.Mobile.App.Tests
             AppHarness.SignOut();
             var (vm, popup) = NotifyAboutTent();
             popup.Email = "kim@example.com";
-            string alert = null;
-            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (_, a) => { alert = a.Message; a.SetResult(true); });
             var store = Shop.Store(118);
             lock (Shop.Gate)
                 Shop.Stores.Remove(store);
+            string alert;
             try
             {
                 AppHarness.Tap(popup.Send);
-                AppHarness.Until(() => alert != null);
-                AppHarness.Pump();
+                var dialog = AppHarness.Dialog();
+                alert = dialog.Message;
+                AppHarness.Answer(dialog.CancelText);
             }
             finally
             {
                 lock (Shop.Gate)
                     Shop.Stores.Add(store);
-                MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
             }
 
             Assert.Equal(AppResources.BasePageViewModel_WeAreCurrentlyExperiencesTechnicalDifficultiesPleaseTryAgainShortly, alert);
