@@ -11,6 +11,7 @@ using Brasavia.Mobile.App.Features.Lists;
 using Brasavia.Mobile.App.Features.Product;
 using Brasavia.Mobile.App.Features.Product.Item.Controls;
 using Brasavia.Mobile.App.Features.Search;
+using Brasavia.Mobile.App.Features.Store.Popup;
 using Brasavia.Stub.Packages;
 using Brasavia.Stub.Server;
 using Rg.Plugins.Popup.Services;
@@ -49,6 +50,26 @@ namespace Brasavia.Mobile.App.Tests
             Assert.Equal(121, vm.StockAndStore.StorePicker.Value.Id);
             Assert.Contains("C01", vm.StockAndStore.Location.Text);
             Assert.Contains("Oil filter for petrol and diesel engines.", vm.DescriptionSection.Description);
+        }
+
+        [Fact]
+        public void Changing_the_store_on_the_product_page_shows_that_store_s_stock()
+        {
+            var vm = OpenProduct("7890123", "Tent for 3 people", 121);
+            Assert.False(vm.StockAndStore.StockIndicator.ShowError);
+            try
+            {
+                AppHarness.Tap(vm.StockAndStore.StorePicker.Select);
+                var popup = (SelectStorePopupViewModel)PopupNavigation.Instance.PopupStack.Last().BindingContext;
+                AppHarness.Until(() => popup.Stores.Any(s => s.Model?.Id == 118));
+                AppHarness.Tap(popup.SelectStore, popup.Stores.First(s => s.Model?.Id == 118));
+
+                AppHarness.Until(() => vm.StockAndStore.StorePicker.Value.Id == 118 && vm.StockAndStore.StockIndicator.ShowError);
+            }
+            finally
+            {
+                AppHarness.EnsureStoreChosen(121);
+            }
         }
 
         [Fact]
