@@ -115,7 +115,7 @@ namespace Brasavia.Mobile.App.Tests
         }
 
         /// <summary>
-        /// From any state: closes popups, then walks the first-start pages (market and language, store
+        /// From any state: closes dialogs and popups, then walks the first-start pages (market and language, store
         /// skipped, boarding skipped, continue without an account) or, on the main tabs, changes a
         /// different market or language through the Profile pickers; ends on the main tabs.
         /// </summary>
@@ -123,6 +123,10 @@ namespace Brasavia.Mobile.App.Tests
         {
             _ = Shared;
             Pump(0.2);
+            foreach (var dialog in Android.App.Dialog.Showing.OfType<PageDialog>().ToList())
+            {
+                dialog.Cancel();
+            }
             if (PopupNavigation.Instance.PopupStack.Any())
             {
                 PopupNavigation.Instance.PopAllAsync(false);

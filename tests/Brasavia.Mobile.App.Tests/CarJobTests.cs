@@ -21,25 +21,8 @@ namespace Brasavia.Mobile.App.Tests
         /// <summary>Market 1 (English) and store 121 chosen, the home tab shown.</summary>
         internal static void EnsureStore()
         {
-            // The app's async-void handlers must not hold the test open (xunit waits for those started under its context).
-            System.Threading.SynchronizationContext.SetSynchronizationContext(null);
-            _ = AppHarness.Shared;
-            var settings = ViewModelLocator.Settings;
-            if (settings.SelectedMarket != 1 || settings.SelectedStoreId != 121)
-            {
-                settings.SelectedMarket = 1;
-                settings.SelectedLanguageCode = "en";
-                settings.SelectedStore = new SettingsStoreModel { Id = 121, Name = "Store 121" };
-                ViewModelLocator.MarketLanguageService.SetMarketLanguage("en");
-            }
-            if (App.AppShell.InBoarding)
-            {
-                _ = App.AppShell.LeaveBoardingAsync();
-                AppHarness.Until(() => !App.AppShell.InBoarding);
-            }
-            AppHarness.Pump();
-            foreach (var d in Android.App.Dialog.Showing.ToList())
-                d.Cancel();
+            AppHarness.EnsureMarketChosen(1, "en");
+            AppHarness.EnsureStoreChosen(121);
             Go(NavigationHelper.HomeTabFullUrl);
         }
 

@@ -20,17 +20,8 @@ namespace Brasavia.Mobile.App.Tests
         /// <summary>Market 1 (English) and the store chosen, the main tabs shown, no dialog open.</summary>
         internal static void Ready(int storeId)
         {
-            var shop = AppHarness.Shared.Shop;
-            foreach (var open in Android.App.Dialog.Showing.OfType<PageDialog>().ToList())
-                open.Cancel();
-            var settings = ViewModelLocator.Settings;
-            settings.SelectedMarket = 1;
-            settings.SelectedLanguageCode = "en";
-            settings.SelectedStore = new SettingsStoreModel { Id = storeId, Name = shop.Store(storeId).Name };
-            ViewModelLocator.MarketLanguageService.SetMarketLanguage("en");
-            if (App.AppShell.InBoarding)
-                App.AppShell.LeaveBoardingAsync().Wait();
-            AppHarness.Until(() => !App.AppShell.InBoarding && AppHarness.Location.StartsWith("//main_shellitem"));
+            AppHarness.EnsureMarketChosen(1, "en");
+            AppHarness.EnsureStoreChosen(storeId);
         }
 
         /// <summary>The cart holding the given articles, then the cart tab opened from Home.</summary>
