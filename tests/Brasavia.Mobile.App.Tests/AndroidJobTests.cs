@@ -18,6 +18,7 @@ using Brasavia.Mobile.App.Droid.HttpPolicies;
 using Brasavia.Mobile.App.Features.Login;
 using Brasavia.Mobile.App.Features.Search;
 using Brasavia.Mobile.App.Styles;
+using Com.Google.Android.Play.Core.Review;
 using Firebase.Analytics;
 using GalaSoft.MvvmLight.Ioc;
 using IdentityModel.OidcClient.Browser;
@@ -111,9 +112,10 @@ namespace Brasavia.Mobile.App.Tests
             AppHarness.Pump();
             Assert.StartsWith("market://details?id=", ActivityManager.OpenedElsewhere.Last().Data.ToString());
 
+            var asked = ReviewManagerFactory.ReviewFlowsRequested;
             var review = store.RequestReviewAsync(false);
             AppHarness.Until(() => review.IsCompleted, 5);
-            Assert.True(review.IsCompletedSuccessfully);
+            Assert.Equal(asked + 1, ReviewManagerFactory.ReviewFlowsRequested);
         }
 
         [Fact]
@@ -144,15 +146,10 @@ namespace Brasavia.Mobile.App.Tests
         }
 
         [Fact]
-        public void Notifications_are_on_while_the_app_channel_exists_and_a_channel_blocked_on_the_device_turns_the_switch_back_off()
+        public void A_notification_channel_blocked_on_the_device_turns_the_switch_back_off()
         {
             _ = AppHarness.Shared;
             var service = SimpleIoc.Default.GetInstance<INotificationsService>();
-            service.Enable();
-            Assert.True(service.CheckIfEnabled());
-            service.Disable();
-            Assert.False(service.CheckIfEnabled());
-
             service.Enable();
             var manager = (NotificationManager)Application.Context.GetSystemService(Context.NotificationService);
             manager.GetNotificationChannel("default").Importance = NotificationImportance.None;

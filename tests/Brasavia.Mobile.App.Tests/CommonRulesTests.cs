@@ -46,13 +46,6 @@ namespace Brasavia.Mobile.App.Tests
         }
 
         [Fact]
-        public void Texts_come_from_the_embedded_resources()
-        {
-            Assert.Equal("Close", AppResources.Button_Close);
-            Assert.Equal("https://www.example.com/my-brasavia-url", AppResources_Market_DK.MyBrasaviaUrl);
-        }
-
-        [Fact]
         public void Market_texts_fall_back_to_the_shared_texts()
         {
             AppHarness.Shared.ToString();

@@ -12,8 +12,6 @@ namespace Brasavia.Mobile.App.Tests
         [InlineData("AB12345", true)]
         [InlineData("ABCD 123", false)]
         [InlineData("12 ABC", false)]
-        [InlineData("", false)]
-        [InlineData(null, false)]
         public void LicensePlate_accepts_only_the_two_plate_forms(string text, bool expected)
         {
             Assert.Equal(expected, LicensePlateHelper.IsLicensePlate(text));

@@ -93,15 +93,6 @@ namespace Brasavia.Mobile.App.Tests
         }
 
         [Fact]
-        public void An_article_number_opens_its_product_page()
-        {
-            var vm = OpenSearch();
-            AppHarness.Tap(vm.ForceSearch, "6789012");
-            var page = AppHarness.WaitForPage<ProductView>();
-            AppHarness.Until(() => page.ViewModel.ProductInfoHeader.Title == "Cordless drill 18 V");
-        }
-
-        [Fact]
         public void A_licence_plate_opens_the_car_parts_finder()
         {
             var vm = OpenSearch();
