@@ -171,6 +171,7 @@ namespace Android.Views
         public ViewGroup(Context context) : base(context) { }
         public readonly List<View> Children = new List<View>();
         public void AddView(View child) { Children.Add(child); child.Parent = this; }
+        public void RemoveAllViews() { Children.ForEach(c => c.Parent = null); Children.Clear(); }
         public int ChildCount => Children.Count;
         public View GetChildAt(int index) => index >= 0 && index < Children.Count ? Children[index] : null;
         public override View FindViewById(int id) => base.FindViewById(id) ?? Children.Select(c => c.FindViewById(id)).FirstOrDefault(v => v != null);
@@ -400,9 +401,26 @@ namespace AndroidX.Browser.CustomTabs
 
 namespace Google.Android.Material.BottomNavigation
 {
+    /// <summary>The tab bar: each tab (a menu item id) may carry a badge.</summary>
     public class BottomNavigationView : global::Android.Widget.FrameLayout
     {
+        readonly Dictionary<int, global::Google.Android.Material.Badge.BadgeDrawable> badges = new Dictionary<int, global::Google.Android.Material.Badge.BadgeDrawable>();
         public BottomNavigationView(Context context) : base(context) { }
+        public global::Google.Android.Material.Badge.BadgeDrawable GetBadge(int menuItemId) => badges.TryGetValue(menuItemId, out var badge) ? badge : null;
+        public global::Google.Android.Material.Badge.BadgeDrawable GetOrCreateBadge(int menuItemId)
+            => GetBadge(menuItemId) ?? (badges[menuItemId] = new global::Google.Android.Material.Badge.BadgeDrawable());
+        public void RemoveBadge(int menuItemId) => badges.Remove(menuItemId);
+    }
+}
+
+namespace Google.Android.Material.Badge
+{
+    /// <summary>A tab's badge: its text and colours.</summary>
+    public class BadgeDrawable : global::Android.Graphics.Drawables.Drawable
+    {
+        public string Text { get; set; }
+        public int BackgroundColor { get; set; }
+        public int BadgeTextColor { get; set; }
     }
 }
 

@@ -212,7 +212,43 @@ namespace Xamarin.Forms.Platform.Android
             renderer?.SetElement(element);
             // As the platform's Renderer property does: an element with a renderer is platform-enabled (its alerts are shown).
             element.IsPlatformEnabled = renderer != null;
+            SetRenderer(element, renderer);
             return renderer;
+        }
+
+        static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Page, object> shown = new System.Runtime.CompilerServices.ConditionalWeakTable<Page, object>();
+
+        public static readonly BindableProperty RendererProperty = BindableProperty.CreateAttached("Renderer", typeof(IVisualElementRenderer), typeof(Platform), null);
+        public static IVisualElementRenderer GetRenderer(VisualElement bindable) => (IVisualElementRenderer)bindable.GetValue(RendererProperty);
+        public static void SetRenderer(VisualElement bindable, IVisualElementRenderer value) => bindable.SetValue(RendererProperty, value);
+
+        /// <summary>As the renderers' packagers do for a shown page: each view the page holds, and each view added to it
+        /// later, gets its registered renderer (views with none registered get none). Pages within it get theirs when shown.</summary>
+        internal static void RenderViews(Page page, Context context)
+        {
+            if (!shown.TryGetValue(page, out _))
+            {
+                shown.Add(page, null);
+                page.DescendantAdded += (s, e) => { if (PageOf(e.Element) == page) RenderViews(page, e.Element, context); };
+            }
+            RenderViews(page, page, context);
+        }
+
+        static void RenderViews(Page page, Element element, Context context)
+        {
+            if (element is Page && element != page)
+                return;
+            if (element is VisualElement view && !(element is Page) && GetRenderer(view) == null)
+                CreateRendererWithContext(view, context);
+            foreach (var child in ((IElementController)element).LogicalChildren)
+                RenderViews(page, child, context);
+        }
+
+        static Page PageOf(Element element)
+        {
+            while (element != null && !(element is Page))
+                element = element.Parent;
+            return (Page)element;
         }
     }
 
@@ -422,7 +458,8 @@ namespace Xamarin.Forms.Platform.Android
             current.ShellItem = item;
             // A tab switched to gets its page made, as the bottom navigation shows the tab's fragment.
             item.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(ShellItem.CurrentItem) && Shell.CurrentItem == item) ShowContent(); };
-            current.Fragment.CreateView(AndroidContext);
+            root.RemoveAllViews();
+            root.AddView(current.Fragment.CreateView(AndroidContext));
             ShowContent();
         }
 
@@ -430,9 +467,9 @@ namespace Xamarin.Forms.Platform.Android
         {
             var content = Shell.CurrentItem?.CurrentItem?.CurrentItem;
             if (content != null)
-                FormsAppCompatActivity.LayOut(((IShellContentController)content).GetOrCreateContent());
+                FormsAppCompatActivity.LayOut(((IShellContentController)content).GetOrCreateContent(), AndroidContext);
             if (Shell.CurrentPage != null)
-                FormsAppCompatActivity.LayOut(Shell.CurrentPage);
+                FormsAppCompatActivity.LayOut(Shell.CurrentPage, AndroidContext);
         }
 
         protected virtual IShellItemRenderer CreateShellItemRenderer(ShellItem shellItem) => new ShellItemRenderer(this);
@@ -486,7 +523,7 @@ namespace Xamarin.Forms.Platform.Android
             if (page == null || Renderer?.Element == page)
                 return;
             Renderer = Platform.CreateRendererWithContext(page, this);
-            LayOut(page);
+            LayOut(page, this);
             if (state == State.Resume)
                 ShowPage();
         }
@@ -501,12 +538,13 @@ namespace Xamarin.Forms.Platform.Android
             page.SendAppearing();
         }
 
-        // The page fills the screen below the status bar.
-        internal static void LayOut(Page page)
+        // The page fills the screen below the status bar; its views are drawn by their renderers.
+        internal static void LayOut(Page page, Context context)
         {
             var size = Device.Info.ScaledScreenSize;
             // A rendered page is on the platform: its alerts and action sheets are sent, not kept pending.
             page.IsPlatformEnabled = true;
+            Platform.RenderViews(page, context);
             page.Layout(new Rectangle(0, 0, size.Width, size.Height));
         }
 

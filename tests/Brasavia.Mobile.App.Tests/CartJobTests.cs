@@ -1,10 +1,14 @@
 using System.IO;
 using System.Linq;
 using System.Threading;
+using Brasavia.Mobile.App.Common.Controls;
+using Brasavia.Mobile.App.Common.Controls.List;
 using Brasavia.Mobile.App.Common.Controls.Navigation;
 using Brasavia.Mobile.App.Common.Service.Localization;
 using Brasavia.Mobile.App.Common.Service.Settings;
+using Brasavia.Mobile.App.Droid.Renderers;
 using Brasavia.Mobile.App.Features.AppShell;
+using Brasavia.Mobile.App.Features.Car;
 using Brasavia.Mobile.App.Features.Cart;
 using Brasavia.Mobile.App.Features.Profile;
 using Brasavia.Stub.Packages;
@@ -82,6 +86,22 @@ namespace Brasavia.Mobile.App.Tests
             AppHarness.Until(() => vm.SumText == "2,097:-");
             Assert.Equal("299:-", vm.ServiceText);
             Assert.Equal("1234567x1+S1,3456789x3", Lines());
+        }
+
+        [Fact]
+        public void Head_renderers_draw_the_cart_badge_the_cart_list_and_the_plate_entry()
+        {
+            OpenCart(121, ("1234567", 1), ("3456789", 2));
+
+            var bar = ProfileJobTests.Views(Platform.GetRenderer(Shell.Current).View).OfType<Google.Android.Material.BottomNavigation.BottomNavigationView>().Single();
+            var tabs = Shell.Current.CurrentItem.Items;
+            Assert.Equal("3", bar.GetBadge(tabs.IndexOf(tabs.First(t => t.Route == NavigationHelper.CartTabUrl))).Text);
+            var list = (CustomListViewRenderer)Platform.GetRenderer(ProfileJobTests.All(AppHarness.CurrentPage).OfType<PickableList>().Single());
+            Assert.NotNull(list.Control);
+
+            CarJobTests.Go(NavigationHelper.LorderenSelectCarUrl);
+            var entry = ProfileJobTests.All(AppHarness.WaitForPage<CarSelectorView>()).OfType<CustomEntry>().Single();
+            Assert.IsType<Android.Graphics.Drawables.GradientDrawable>(((CustomEntryRenderer)Platform.GetRenderer(entry)).Control.Background);
         }
 
         [Fact]

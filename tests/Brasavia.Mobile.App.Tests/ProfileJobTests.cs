@@ -24,6 +24,9 @@ namespace Brasavia.Mobile.App.Tests
     {
         internal static IEnumerable<Element> All(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(All));
 
+        /// <summary>A native view and the views it holds.</summary>
+        internal static IEnumerable<Android.Views.View> Views(Android.Views.View v) => new[] { v }.Concat((v as Android.Views.ViewGroup)?.Children.SelectMany(Views) ?? Enumerable.Empty<Android.Views.View>());
+
         /// <summary>The Profile tab of market/language, scrolled to the row showing the text, tapped as a user taps it.</summary>
         internal static void TapRow(string text, int market = 1, string language = "en")
         {

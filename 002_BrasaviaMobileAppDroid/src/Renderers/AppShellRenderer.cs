@@ -5,6 +5,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(AppShell), typeof(Brasavia.Mobile.App.Droid.Renderers.AppShellRenderer))]
+
 namespace Brasavia.Mobile.App.Droid.Renderers
 {
     [Preserve(AllMembers = true)]

@@ -15,6 +15,17 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using View = Android.Views.View;
 
+[assembly: ExportRenderer(typeof(CustomEntry), typeof(Brasavia.Mobile.App.Droid.Renderers.CustomEntryRenderer))]
+[assembly: ExportRenderer(typeof(CustomListView), typeof(Brasavia.Mobile.App.Droid.Renderers.CustomListViewRenderer))]
+[assembly: ExportRenderer(typeof(CustomPicker), typeof(Brasavia.Mobile.App.Droid.Renderers.CustomPickerRenderer))]
+[assembly: ExportRenderer(typeof(CustomScrollView), typeof(Brasavia.Mobile.App.Droid.Renderers.CustomScrollViewRenderer))]
+[assembly: ExportRenderer(typeof(CustomWebView), typeof(Brasavia.Mobile.App.Droid.Renderers.CustomWebViewRenderer))]
+[assembly: ExportRenderer(typeof(GradientControl), typeof(Brasavia.Mobile.App.Droid.Renderers.GradientControlRenderer))]
+[assembly: ExportRenderer(typeof(HtmlLabelControl), typeof(Brasavia.Mobile.App.Droid.Renderers.HtmlLabelControlRenderer))]
+[assembly: ExportRenderer(typeof(MediaElement), typeof(Brasavia.Mobile.App.Droid.Renderers.CustomMediaElementRenderer))]
+[assembly: ExportRenderer(typeof(Xamarin.Forms.Button), typeof(Brasavia.Mobile.App.Droid.Renderers.ButtonRenderer))]
+[assembly: ExportRenderer(typeof(CustomGradientView), typeof(Brasavia.Mobile.App.Droid.Renderers.CustomGradientViewRenderer))]
+
 namespace Brasavia.Mobile.App.Droid.Renderers
 {
     /// <summary>
