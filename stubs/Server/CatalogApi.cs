@@ -68,7 +68,7 @@ namespace Brasavia.Stub.Server
                 {
                     c.EpiId, LanguageName = LanguageName(lang), c.MarketId, LanguageId = lang, Name = c.Name.In(lang), Header = c.Header.In(lang),
                     Description = c.Description.In(lang), AppName = (string)null, AppHeader = (string)null, AppDescription = (string)null,
-                    CreatedDate = c.Created, ExpireDate = c.Expire, Image = Img(ctx, $"campaign_{c.EpiId}.png"), ReadMoreUrl = $"{Http.Base(ctx)}/web/campaign/{c.EpiId}"
+                    CreatedDate = c.Created, ExpireDate = c.Expire, Image = Img(ctx, $"campaign_{c.EpiId}.png"), ReadMoreUrl = c.ReadMore ? $"{Http.Base(ctx)}/web/campaign/{c.EpiId}" : null
                 }).ToList()));
 
             // Category tree (#13).
@@ -648,7 +648,8 @@ namespace Brasavia.Stub.Server
             cars.MapGet("/Manufacturers/{id:int}/ModelSeries/{modelId:int}/Variants", (int id, int modelId, int market) => Results.Json(shop.Cars
                 .Where(c => c.MarketId == market && c.ManufacturerId == id && c.ModelSeriesId == modelId)
                 .Select(c => new { c.VariantId, c.VariantName }).ToList()));
-            cars.MapGet("/VehicleInformation/LicensePlate/{plate}", (string plate, int market) => Vehicle(ByPlate(plate, market)));
+            cars.MapGet("/VehicleInformation/LicensePlate/{plate?}", (string plate, int market) =>
+                ByPlate(plate ?? "", market) is { } car ? Vehicle(car) : Results.Text("null", "application/json")); // an unknown (or empty) plate: no vehicle
             cars.MapGet("/VehicleInformation/Variant/{variant:int}", (int variant, int market) => Vehicle(ByVariant(variant, market)));
             cars.MapGet("/Categories/LicensePlate/{plate}", (string plate, int market, string language) => PartTree(shop, ByPlate(plate, market), market, language?.ToLowerInvariant()));
             cars.MapGet("/Categories/Variant/{variant:int}", (int variant, int market, string language) => PartTree(shop, ByVariant(variant, market), market, language?.ToLowerInvariant()));

@@ -59,7 +59,7 @@ namespace Brasavia.Stub.Server
     public class ServiceData { public string ServiceId; public bool AffectsPickupTime; public Texts Name = new(), Description = new(); public Dictionary<int, decimal> Prices = new(); }
     public class ChemicalData { public string Type; public Texts SignalWord = new(); public List<string> Images = new(); public List<PhraseData> Phrases = new(); }
     public class PhraseData { public string Type, Code; public Texts Text = new(); }
-    public class CampaignData { public int EpiId, MarketId; public DateTime Created; public DateTime? Expire; public Texts Name = new(), Header = new(), Description = new(); }
+    public class CampaignData { public int EpiId, MarketId; public bool ReadMore; public DateTime Created; public DateTime? Expire; public Texts Name = new(), Header = new(), Description = new(); }
     public class InterestData { public int Id; public Texts Name = new(); }
 
     public class CarData

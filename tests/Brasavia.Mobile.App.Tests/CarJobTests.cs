@@ -103,6 +103,7 @@ namespace Brasavia.Mobile.App.Tests
             AppHarness.Tap(vm.SearchCar, plate);
 
             Assert.Equal(AppResources.CarSelectorView_NoSearchResult, vm.WarningMessage);
+            Assert.Empty(Android.App.Dialog.Showing.OfType<PageDialog>());
             Assert.IsType<CarSelectorView>(AppHarness.CurrentPage);
             AppHarness.Tap(vm.SearchCar, "");
             Assert.Null(vm.WarningMessage);
@@ -189,7 +190,7 @@ namespace Brasavia.Mobile.App.Tests
             Assert.Empty(cars.CarList.Items);
             AppHarness.Tap(cars.AddCar);
             AppHarness.Answer(AppResources.Alert_OK, "ZZZ 999");
-            Assert.Equal(AppResources.CarsView_Dialog_NoSearchResult, AppHarness.Dialog().Message);
+            Assert.Equal(AppResources.CarsView_Dialog_NoSearchResult, Assert.Single(Android.App.Dialog.Showing.OfType<PageDialog>()).Message);
             AppHarness.Answer(AppResources.Alert_Cancel);
             AppHarness.Tap(cars.AddCar);
             AppHarness.Answer(AppResources.Alert_OK, "ABC 123");

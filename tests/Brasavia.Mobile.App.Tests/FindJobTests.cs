@@ -68,14 +68,22 @@ namespace Brasavia.Mobile.App.Tests
             AppHarness.Until(() => home.AppAreas.Any(t => t.TileType == Business.Startup.AppAreas.StartPageTileTypeEnum.Discover));
             AppHarness.Tap(home.AppAreas.First(t => t.TileType == Business.Startup.AppAreas.StartPageTileTypeEnum.Discover).Select);
             var discover = (DiscoverViewModel)AppHarness.WaitForPage<DiscoverView>().BindingContext;
-            AppHarness.Until(() => discover.Posts.Count == 3);
+            AppHarness.Until(() => discover.Posts.Count == 4);
+
+            AppHarness.Tap(discover.SelectListItem, discover.Posts.First(p => p.Model.Id == "19"));
+            Assert.EndsWith("/web/campaign/19", Stub.Packages.Recorded.DeviceRequests.Last().Target);
+            System.Threading.Thread.Sleep(1000);
 
             AppHarness.Tap(discover.SelectListItem, discover.Posts.First(p => p.Model.Id == "17"));
-            Assert.EndsWith("/web/campaign/17", Stub.Packages.Recorded.DeviceRequests.Last().Target);
+            var list = (DiscoverProductListViewModel)AppHarness.WaitForPage<DiscoverProductListView>().BindingContext;
+            AppHarness.Until(() => list.Items.Count > 0);
+            Assert.Equal(new[] { "Cykel 28\" enväxlad", "Oljefilter", "LED-lampa E27 806 lm" }, Titles(list.Items));
+            AccountJobTests.Go(() => NavigationHelper.NavigateBackAsync());
             System.Threading.Thread.Sleep(1000);
 
             AppHarness.Tap(discover.SelectListItem, discover.Posts.First(p => p.Model.Id == "New"));
-            var list = (DiscoverProductListViewModel)AppHarness.WaitForPage<DiscoverProductListView>().BindingContext;
+            AppHarness.Until(() => AppHarness.CurrentPage is DiscoverProductListView && AppHarness.CurrentPage.BindingContext != list);
+            list = (DiscoverProductListViewModel)AppHarness.CurrentPage.BindingContext;
             AppHarness.Until(() => list.Items.Count > 0);
             Assert.Equal(new[] { "Cykel 28\" enväxlad" }, Titles(list.Items));
 

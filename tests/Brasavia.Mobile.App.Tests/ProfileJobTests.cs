@@ -169,8 +169,9 @@ namespace Brasavia.Mobile.App.Tests
             AppHarness.Tap(tile.Select);
             var login = (LoginToEnablePopup)PopupNavigation.Instance.PopupStack.Last();
             Assert.Equal(AppResources.LoginToViewDiscountCodeView_Description, login.Description);
-            foreach (var view in All(login).OfType<View>().Where(v => v.GestureRecognizers.Any()).Reverse())
-                ((TapGestureRecognizer)view.GestureRecognizers[0]).SendTapped(view);
+            var card = All(login).OfType<View>().Last(v => v.GestureRecognizers.Any()); // the innermost: the one a tap reaches
+            foreach (TapGestureRecognizer tap in card.GestureRecognizers)
+                tap.SendTapped(card);
             AppHarness.WaitForPage<SignInView>();
             Assert.Empty(PopupNavigation.Instance.PopupStack);
             AccountJobTests.Go(() => NavigationHelper.NavigateBackAsync());

@@ -48,6 +48,14 @@ namespace Brasavia.Mobile.App.Tests
             return list;
         }
 
+        /// <summary>Whether the café heading and text and the café images show.</summary>
+        private static bool[] CafeShown(Page page)
+        {
+            var images = page.FindByName<View>("CafeImagesControl");
+            var layout = (StackLayout)images.Parent;
+            return new[] { layout.Children[layout.Children.IndexOf(images) - 1].IsVisible, images.IsVisible };
+        }
+
         [Fact]
         public void Select_my_store_filters_the_market_stores_and_saves_the_tapped_one()
         {
@@ -61,8 +69,10 @@ namespace Brasavia.Mobile.App.Tests
             AppHarness.Tap(list.SaveStore);
 
             Assert.Equal(146, ViewModelLocator.Settings.SelectedStoreId);
-            var myStore = (MyStoreViewModel)AppHarness.WaitForPage<MyStoreView>().BindingContext;
-            AppHarness.Until(() => myStore.StoreName == "Brasavia Lund");
+            var page = AppHarness.WaitForPage<MyStoreView>();
+            AppHarness.Until(() => ((MyStoreViewModel)page.BindingContext).StoreName == "Brasavia Lund");
+            AppHarness.Pump();
+            Assert.Equal(new[] { false, false }, CafeShown(page));
         }
 
         [Fact]
@@ -107,6 +117,7 @@ namespace Brasavia.Mobile.App.Tests
             Assert.Equal("Vårt varuhus vid hamnen.", vm.StoreDescription);
             Assert.Equal("Kaffe och bullar hela dagen.", vm.CafeText);
             Assert.Single(vm.CafeImages);
+            Assert.Equal(new[] { true, true }, CafeShown(page));
             Assert.Equal(56.0788008, Assert.Single(vm.MapPins).Position.Latitude, 5);
             Assert.Equal("måndag-fredag 08.00 - 20.00", vm.Store.OpeningHours.Select(o => o.Name + " " + o.Hours).First());
             Assert.Equal(5, ((StackLayout)page.FindByName("OpeningHoursLayout")).Children.Count);

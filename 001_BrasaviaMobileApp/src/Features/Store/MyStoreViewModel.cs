@@ -188,13 +188,13 @@ namespace Brasavia.Mobile.App.Features.Store
 
             // From here result is used without a null check, so the service must return a store
             // whenever it does not throw.
+            // For the language code "en" the café is never shown, whatever the service reports;
+            // this must run before Store is set, as the page's café binding reads HasCafe then.
+            if (Settings.SelectedLanguageCode.Equals("en"))
+                result.HasCafe = false;
+
             Store = result;
             StoreName = $"Brasavia {result.Name}";
-
-            // For the language code "en" the café is never shown, whatever the service reports;
-            // this must run before the UI block reads HasCafe.
-            if (Settings.SelectedLanguageCode.Equals("en"))
-                Store.HasCafe = false;
 
             // Bound properties and collections are changed on the UI thread because the awaited
             // call above resumes off it (ConfigureAwait(false)).

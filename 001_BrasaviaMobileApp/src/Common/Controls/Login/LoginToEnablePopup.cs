@@ -15,7 +15,8 @@ namespace Brasavia.Mobile.App.Common.Controls.Login
         {
             var closeOnTap = new TapGestureRecognizer();
             closeOnTap.Tapped += async (s, e) => await PopupNavigation.Instance.RemovePageAsync(this);
-            _control.GestureRecognizers.Add(closeOnTap);
+            // On the card, beside its own sign-in recognizer: the card takes the tap, not the control around it.
+            ((View)_control.Content).GestureRecognizers.Add(closeOnTap);
             Content = new Frame { Content = _control, Margin = new Thickness(16), VerticalOptions = LayoutOptions.Center };
         }
 
