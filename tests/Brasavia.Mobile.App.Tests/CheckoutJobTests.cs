@@ -2,12 +2,16 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Brasavia.Mobile.App.Common.Controls;
+using Brasavia.Mobile.App.Common.Controls.Login;
 using Brasavia.Mobile.App.Common.Controls.Navigation;
 using Brasavia.Mobile.App.Common.Service.Localization;
 using Brasavia.Mobile.App.Common.Enums;
+using Brasavia.Mobile.App.Features.Cart;
 using Brasavia.Mobile.App.Features.Checkout;
 using Brasavia.Mobile.App.Features.Checkout.Popup;
 using Brasavia.Mobile.App.Features.Lists.Popup;
+using Brasavia.Mobile.App.Features.Profile;
+using Brasavia.Mobile.App.Features.Store.Popup;
 using Brasavia.Stub.Packages;
 using Com.Google.Android.Play.Core.Review;
 using Rg.Plugins.Popup.Services;
@@ -23,14 +27,19 @@ namespace Brasavia.Mobile.App.Tests
         private static CheckoutViewModel OpenCheckout(params (string id, int quantity)[] articles)
         {
             CartJobTests.SignIn();
-            var cart = CartJobTests.OpenCart(121, articles);
+            return Checkout(CartJobTests.OpenCart(121, articles));
+        }
+
+        /// <summary>"Pay and collect" chosen in the cart shown: the checkout page.</summary>
+        private static CheckoutViewModel Checkout(CartViewModel cart)
+        {
             AppHarness.Tap(cart.SelectCheckoutType);
             AppHarness.Until(() => PopupNavigation.Instance.PopupStack.Any());
             var popup = (SelectCheckoutTypePopupViewModel)PopupNavigation.Instance.PopupStack.Last().BindingContext;
             Assert.True(popup.ShowPayAndCollect);
             AppHarness.Tap(popup.PayAndCollect);
             var vm = (CheckoutViewModel)AppHarness.WaitForPage<CheckoutView>().BindingContext;
-            AppHarness.Until(() => vm.Delivery.HasDeliveryGroups && vm.Items.Count == articles.Length);
+            AppHarness.Until(() => vm.Delivery.HasDeliveryGroups && vm.Items.Count == cart.Items.Count);
             AppHarness.Pump();
             return vm;
         }
@@ -59,6 +68,16 @@ namespace Brasavia.Mobile.App.Tests
         private static IEnumerable<Element> Descendants(Element e) =>
             new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Descendants));
 
+        /// <summary>The checkout list's footer (totals, redeem code, log-in card, delivery, next step).</summary>
+        private static Element Footer()
+        {
+            var body = (ContentView)((FakeNavigationBar)((ContentPage)AppHarness.CurrentPage).Content).BodyContent;
+            var list = (CollectionView)((Grid)body.Content).Children[0];
+            var footer = (Element)list.Footer;
+            footer.BindingContext = list.BindingContext; // as the platform's list renderer binds its footer
+            return footer;
+        }
+
         [Fact]
         public void Checkout_shows_the_cart_with_its_totals_and_the_pickup_options_of_the_store()
         {
@@ -80,15 +99,55 @@ namespace Brasavia.Mobile.App.Tests
         }
 
         [Fact]
+        public void Cart_and_checkout_agree_on_a_members_total()
+        {
+            CartJobTests.SignIn();
+            var cart = CartJobTests.OpenCart(121, ("4567890", 2));
+            var vm = Checkout(cart);
+
+            Assert.Equal(("138:-", "138:-"), (cart.SumText, vm.TotalPriceText));
+        }
+
+        [Fact]
+        public void Changing_the_pickup_store_offers_only_its_options_and_checks_the_lines_against_its_stock()
+        {
+            var vm = OpenCheckout(("5678901", 1), ("2345679", 1));
+            var group = vm.Delivery.DeliveryGroups.Single();
+            AppHarness.Tap(group.DeliveryOptions.Single().Select);
+            Assert.Equal(new[] { 0, 1 }, vm.Items.Select(x => x.Violations.Count));
+
+            AppHarness.Tap(group.StoreSelector.SelectStore);
+            var popup = (SelectStorePopupV2ViewModel)PopupNavigation.Instance.PopupStack.Last().BindingContext;
+            AppHarness.Until(() => popup.Stores.Any(s => s.Id == 118));
+            AppHarness.Tap(popup.SelectStore, popup.Stores.Single(s => s.Id == 118));
+
+            AppHarness.Until(() => vm.Delivery.SelectedStore.Id == 118 && vm.Items[0].Violations.Any());
+            Assert.Null(vm.Delivery.SelectedDeliveryOption);
+            Assert.Equal(new[] { "BRASAVIA_STORE_118", "BRASAVIA_DRIVE_IN_118" }, vm.Delivery.DeliveryGroups.Single().DeliveryOptions.Select(o => o.Key));
+            Assert.Equal(new[] { 1, 0 }, vm.Items.Select(x => x.Violations.Count));
+        }
+
+        [Fact]
+        public void Signed_out_the_log_in_card_of_the_checkout_opens_sign_in()
+        {
+            CartJobTests.Ready(121);
+            AppHarness.SignOut();
+            Checkout(CartJobTests.OpenCart(121, ("1234567", 1)));
+
+            var card = Descendants(Footer()).OfType<LoginToEnableControl>().Single();
+            Assert.True(card.IsVisible);
+            AppHarness.Tap(Descendants(card).OfType<CustomButton>().Single(b => Grid.GetColumn(b) == 2).Command);
+            AppHarness.WaitForPage<SignInView>();
+            Shell.Current.GoToAsync("..");
+            AppHarness.WaitForPage<CheckoutView>();
+        }
+
+        [Fact]
         public void Redeem_code_from_the_checkout_footer_is_valid_only_as_valid_and_changes_nothing_on_close()
         {
             var vm = OpenCheckout(("1234567", 1));
             string total = vm.TotalPriceText;
-            var body = (ContentView)((FakeNavigationBar)((ContentPage)AppHarness.CurrentPage).Content).BodyContent;
-            var list = (CollectionView)((Grid)body.Content).Children[0];
-            var footer = (Element)list.Footer;
-            footer.BindingContext = list.BindingContext; // as the platform's list renderer binds its footer
-            var button = Descendants(footer).OfType<CustomButton>().Single(b => b.Text == AppResources.Checkout_OrDoYouHaveARedeemCode);
+            var button = Descendants(Footer()).OfType<CustomButton>().Single(b => b.Text == AppResources.Checkout_OrDoYouHaveARedeemCode);
             Assert.Same(vm.AddRedeemCode, button.Command);
 
             AppHarness.Tap(button.Command);

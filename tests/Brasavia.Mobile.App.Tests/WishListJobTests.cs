@@ -82,7 +82,7 @@ namespace Brasavia.Mobile.App.Tests
         /// <summary>The first list opened from the wish lists tab.</summary>
         static WishListViewModel OpenList(params (string id, int qty)[] items)
         {
-            var lists = items == null ? Back() : OpenLists(("Garage", items));
+            var lists = items == null ? Back() : OpenLists(("Tools & more", items));
             var row = lists.Items[0];
             WishListViewModel vm = null;
             AppHarness.TapUntil(new Command(() => lists.SelectedItem.Execute(row)),
@@ -105,7 +105,7 @@ namespace Brasavia.Mobile.App.Tests
         public void List_shows_priced_rows_that_are_changed_picked_restored_removed_and_shared()
         {
             var vm = OpenList(("1234567", 2), ("3456789", 1));
-            Assert.Equal("Garage", vm.Title);
+            Assert.Equal("Tools & more", vm.Title);
             Assert.Equal(new[] { "2 x 1,499.00:-", "1 x 129.00:-" }, vm.Items.Select(x => x.AmountText));
 
             var row = vm.Items[0];
@@ -135,7 +135,9 @@ namespace Brasavia.Mobile.App.Tests
             AppHarness.Until(() => Recorded.DeviceRequests.Any());
             var request = Recorded.DeviceRequests.Single();
             Assert.Equal("Share", request.Kind);
-            Assert.Contains("3 x", File.ReadAllText(request.Target));
+            var pdf = File.ReadAllText(request.Target);
+            Assert.Contains("3 x", pdf);
+            Assert.DoesNotContain("3456789", pdf);
 
             ViewModelLocator.CartService.ClearCartAsync(CancellationToken.None).Wait();
             AppHarness.Tap(vm.AddProductsToCart);

@@ -377,7 +377,7 @@ namespace Brasavia.Mobile.App.Features.Cart
                 return;
             }
 
-            ShoppingListPriceDto price = await _wishListService.GetPriceAsync(cart.Items.Cast<ShoppingListRequest>(), Settings.SelectedMarket, Settings.SelectedLanguageCode, CancellationToken.None).ConfigureAwait(false);
+            ShoppingListPriceDto price = await _wishListService.GetPriceAsync(CreateCheckoutList(cart).Items, Settings.SelectedMarket, Settings.SelectedLanguageCode, CancellationToken.None).ConfigureAwait(false);
             string currency = MarketLanguageService.GetShortCurrencyCodeForMarket(Settings.SelectedMarket);
 
             Dispatcher.RunOnUiThread(() =>

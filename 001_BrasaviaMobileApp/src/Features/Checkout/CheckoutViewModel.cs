@@ -165,7 +165,7 @@ namespace Brasavia.Mobile.App.Features.Checkout
             List<CheckoutArticleItemViewModel> rows = _orderLines.Where(x => byId.ContainsKey(x.ArticleId))
                 .Select(x => new CheckoutArticleItemViewModel(byId[x.ArticleId], x.Quantity, x.SelectedServices?.Select(s => s.ServiceId))).ToList();
 
-            ValidationModel validation = await _checkoutService.ValidateCartAsync(Settings.SelectedMarket, Settings.SelectedLanguageCode, Settings.SelectedStoreId, _orderLines, cancellationToken).ConfigureAwait(false);
+            ValidationModel validation = await _checkoutService.ValidateCartAsync(Settings.SelectedMarket, Settings.SelectedLanguageCode, Delivery.SelectedStore.Id, _orderLines, cancellationToken).ConfigureAwait(false);
             ShoppingListPriceDto price = await _wishListService.GetPriceAsync(_orderLines, Settings.SelectedMarket, Settings.SelectedLanguageCode, cancellationToken).ConfigureAwait(false);
 
             Dispatcher.RunOnUiThread(() =>
@@ -247,10 +247,29 @@ namespace Brasavia.Mobile.App.Features.Checkout
             }
         }
 
-        private void OnStoreSelected(StoreSelectionRequestMessage message)
+        /// <summary>
+        /// The cart is validated again for the new store, whose stock decides the violations, and
+        /// its delivery options replace the old ones.
+        /// </summary>
+        private async void OnStoreSelected(StoreSelectionRequestMessage message)
         {
-            Delivery.SetSelectedStore(message.Id, message.Name);
-            Delivery.Refresh.Execute(new ParameterWithCancellationToken(Items, CancellationToken.None));
+            try
+            {
+                Delivery.SetSelectedStore(message.Id, message.Name);
+                ValidationModel validation = await _checkoutService.ValidateCartAsync(Settings.SelectedMarket, Settings.SelectedLanguageCode, message.Id, _orderLines, CancellationToken.None).ConfigureAwait(false);
+                await Delivery.InternalRefreshAsync(new ParameterWithCancellationToken(Items, CancellationToken.None)).ConfigureAwait(false);
+
+                Dispatcher.RunOnUiThread(() =>
+                {
+                    _validation = validation;
+                    SetViolations(Delivery.SelectedDeliveryOption?.Model);
+                    SetPrices(_price);
+                });
+            }
+            catch (Exception ex)
+            {
+                Logger.TrackError(ex);
+            }
         }
 
         /// <summary>

@@ -116,7 +116,7 @@ namespace Brasavia.Mobile.App.Features.Lists
         {
             try
             {
-                WishListModel list = _list ?? await _wishListService.GetListAsync(_listId, CancellationToken.None).ConfigureAwait(false);
+                WishListModel list = await _wishListService.GetListAsync(_listId, CancellationToken.None).ConfigureAwait(false);
                 byte[] pdf = await _wishListService.GetWishListPdfAsync(list, StoreId, Settings.SelectedLanguageCode, Settings.SelectedMarket, CancellationToken.None).ConfigureAwait(false);
                 await CartViewModel.ShareFileAsync(string.IsNullOrEmpty(list?.Name) ? AppResources.WishListView_SharedFileTitle : list.Name, pdf).ConfigureAwait(false);
             }

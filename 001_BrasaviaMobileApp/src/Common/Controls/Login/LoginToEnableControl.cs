@@ -1,4 +1,6 @@
+using System.Windows.Input;
 using Brasavia.Mobile.App.Common.Controls.Navigation;
+using Brasavia.Mobile.App.Common.Controls.Svg;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -55,6 +57,17 @@ namespace Brasavia.Mobile.App.Common.Controls.Login
             get { return (string)GetValue(LogInTextProperty); }
             set { SetValue(LogInTextProperty, value); }
         }
+
+        /// <summary>
+        /// Bound by SimpleLoginToEnableControlTemplate: its buttons open sign-in and create account.
+        /// </summary>
+        public ICommand LoginCommand { get; } = new Command(() => NavigationHelper.LogInAsync());
+
+        public ICommand CreateAccountCommand { get; } = new Command(() => NavigationHelper.CreateAccountAsync());
+
+        public string MyBrasaviaImage => AssetsHelper.GetMyBrasaviaBlueInlineImage(ViewModelLocator.Settings.SelectedLanguageCode);
+
+        public double MyBrasaviaImageWidth => AssetsHelper.GetMyBrasaviaBlueInlineImageWidth(ViewModelLocator.Settings.SelectedLanguageCode);
 
         #endregion
 

@@ -354,7 +354,7 @@ namespace Brasavia.Mobile.App.Common.Controls.Navigation
             // A null wishListId is cached as the JSON text null.
             var key = AddToNavigationCache(wishListId);
 
-            return DoNavigationAsync(WishListUrl + "?cachekey=" + key + "&title=" + title);
+            return DoNavigationAsync(WishListUrl + "?cachekey=" + key + "&title=" + Uri.EscapeDataString(title ?? string.Empty));
         }
 
         /// <summary>

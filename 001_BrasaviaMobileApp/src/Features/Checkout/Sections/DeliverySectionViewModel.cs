@@ -219,6 +219,11 @@ namespace Brasavia.Mobile.App.Features.Checkout.Sections
                 // Shows delivery options
                 if (deliveryOptions != null)
                 {
+                    // The chosen option and its modules belong to the groups being replaced
+                    // (another store's, after a store change), so they go with them.
+                    SelectedDeliveryOption = null;
+                    Modules = null;
+
                     // Groups that are disabled or have no options are dropped before display. The
                     // flag passed to each group is true when any basket item needs assembly by
                     // personnel or carries at least one service.
