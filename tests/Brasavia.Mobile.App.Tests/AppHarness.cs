@@ -209,6 +209,14 @@ namespace Brasavia.Mobile.App.Tests
             return dialog;
         }
 
+        /// <summary>The user holds a barcode in front of the phone's camera, allowing the camera when the phone asks.</summary>
+        public static void ShowCamera(Android.Gms.Vision.Barcodes.BarcodeFormat format, string code)
+        {
+            Android.Gms.Vision.CameraSource.Show(format, code);
+            Until(() => Android.Gms.Vision.CameraSource.CameraOn || Android.App.Dialog.Showing.OfType<AndroidX.Core.App.PermissionDialog>().Any());
+            Android.App.Dialog.Showing.OfType<AndroidX.Core.App.PermissionDialog>().FirstOrDefault()?.Allow();
+        }
+
         /// <summary>The store saved as the user's store, as store selection saves it; the market must be chosen.</summary>
         public static void EnsureStoreChosen(int storeId = 121)
         {

@@ -108,8 +108,8 @@ namespace Brasavia.Mobile.App.Tests
             var vm = OpenAddReceipt();
 
             AppHarness.Tap(vm.Scan);
-            var scan = AppHarness.WaitForPage<Brasavia.Mobile.App.Common.Scan.GenericScanView>().ViewModel;
-            scan.Refresh.Execute("R-2001"); // the camera reads the receipt's barcode
+            AppHarness.WaitForPage<Brasavia.Mobile.App.Common.Scan.GenericScanView>();
+            AppHarness.ShowCamera(Android.Gms.Vision.Barcodes.BarcodeFormat.Itf, "R-2001");
             AppHarness.Until(() => AppHarness.CurrentPage is AddReceiptView && vm.Barcode == "R-2001");
             vm.Sum = "237,00";
             Assert.True(vm.AllowAdd);

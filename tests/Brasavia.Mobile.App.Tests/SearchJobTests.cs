@@ -9,6 +9,8 @@ using Brasavia.Mobile.App.Features.Search;
 using Brasavia.Mobile.App.Features.Search.ListHeader.Popup;
 using Brasavia.Mobile.App.Features.Search.Scan;
 using Brasavia.Mobile.App.Common.Scan;
+using Android.Gms.Vision;
+using Android.Gms.Vision.Barcodes;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xunit;
@@ -100,27 +102,17 @@ namespace Brasavia.Mobile.App.Tests
             AppHarness.WaitForPage<CarPartsFindView>();
         }
 
-        /// <summary>As the camera renderer would: a code that passes the view model's validation is handed to Refresh.</summary>
-        private static void Deliver(ScanView page, string barcode)
-        {
-            var scanner = (IScanViewModel)page.FindByName<CameraPreview>("CameraLayout").BindingContext;
-            if (scanner.Validation.Execute(barcode))
-            {
-                scanner.Refresh.Execute(barcode);
-            }
-        }
-
         [Fact]
         public void A_scanned_barcode_opens_its_product_and_an_unknown_one_shows_the_failed_state()
         {
             AppHarness.Tap(ToHome().ViewModel.Scan);
             var scan = AppHarness.WaitForPage<ScanView>();
 
-            Deliver(scan, "99999999");
+            AppHarness.ShowCamera(BarcodeFormat.Code128, "99999999");
             AppHarness.Until(() => scan.ViewModel.CurrentState == BarcodeProcessStatus.AnalyseFailed);
-            AppHarness.Until(() => scan.ViewModel.CurrentState == BarcodeProcessStatus.Waiting);
+            AppHarness.Until(() => scan.ViewModel.CurrentState == BarcodeProcessStatus.Waiting && CameraSource.CameraOn);
 
-            Deliver(scan, "3456789");
+            AppHarness.ShowCamera(BarcodeFormat.Code128, "3456789");
             var product = AppHarness.WaitForPage<ProductView>();
             AppHarness.Until(() => product.ViewModel.ProductInfoHeader.Title == "Oil filter");
         }
