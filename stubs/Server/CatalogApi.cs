@@ -290,7 +290,7 @@ namespace Brasavia.Stub.Server
             var sold = Shop.Sold(p, market);
             var main = MainArticles(sold);
             json["PreviousBestPrice"] = main.Where(a => a.PreviousPrices.ContainsKey(market)).Select(a => (decimal?)a.PreviousPrices[market]).Max();
-            json["Discounts"] = sold.SelectMany(a => Discounts(a, lang, market)).ToList();
+            json["Discounts"] = main.SelectMany(a => Discounts(a, lang, market)).ToList();
             json["ArticleCount"] = main.Count;
             json["AccessoryCount"] = sold.Count(a => a.IsAccessory);
             return json;

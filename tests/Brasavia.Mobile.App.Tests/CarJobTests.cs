@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Brasavia.Mobile.App.Common.Controls.Navigation;
 using Brasavia.Mobile.App.Common.Service.Cache.User;
 using Brasavia.Mobile.App.Common.Service.Localization;
@@ -8,7 +10,10 @@ using Brasavia.Mobile.App.Features.Car;
 using Brasavia.Mobile.App.Features.Car.Find;
 using Brasavia.Mobile.App.Features.Car.Find.Models;
 using Brasavia.Mobile.App.Features.Car.Product;
+using Brasavia.Mobile.App.Features.Product.Item.Controls;
 using Brasavia.Mobile.App.Features.Profile.Pages.Cars;
+using Brasavia.Mobile.App.Features.Store.Popup;
+using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
@@ -153,15 +158,43 @@ namespace Brasavia.Mobile.App.Tests
             Assert.Equal("399:-", parts[0].Product.Prices.IntText);
             Assert.Contains("5+", parts[0].Product.StockAndStore.StockIndicator.AmountText);
 
-            AppHarness.Tap(list.SelectItem, parts[0]);
+            AppHarness.Tap(list.SelectItem, parts[1]);
             AppHarness.WaitForPage<CarPartsProductView>();
             var part = Vm<CarPartsProductViewModel>();
-            AppHarness.Until(() => part.CarPartInfo.ArticleAttributes.Any());
-            Assert.Equal("Front brake pads", part.ProductInfoHeader.Title);
-            Assert.Equal("399:-", part.ProductInfoHeader.Prices.IntText);
-            Assert.Contains("5+", part.StockAndStore.StockIndicator.AmountText);
+            AppHarness.Until(() => part.CarPartInfo.ArticleAttributes.Any() && part.StockAndStore.StockLoaded);
+            Assert.Equal("Front brake discs, 2-pack", part.ProductInfoHeader.Title);
+            Assert.Equal("899:-", part.ProductInfoHeader.Prices.IntText);
+            Assert.Contains("1+", part.StockAndStore.StockIndicator.AmountText);
             Assert.Contains("ABC123", part.CarPartInfo.ImportantForLicensePlateNumber);
             Assert.Contains(part.CarPartInfo.ArticleAttributes, a => a.Name == "Engine code" && a.Value == "B4204S3");
+
+            ViewModelLocator.CartService.ClearCartAsync(default).Wait();
+            AppHarness.Tap(ProductJobTests.All(AppHarness.CurrentPage).OfType<AddToCartControl>().Single().Command);
+            AppHarness.Until(() => part.AddToCart.IsAdded);
+            Assert.Equal("2345680", ViewModelLocator.CartService.GetCartAsync(default).Result.Items.Single().ArticleId);
+            // The page's store-change work runs unawaited: a fault in it surfaces when its task is collected.
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            var faults = new List<Exception>();
+            EventHandler<UnobservedTaskExceptionEventArgs> fault = (_, e) => faults.Add(e.Exception);
+            TaskScheduler.UnobservedTaskException += fault;
+            try
+            {
+                AppHarness.Tap(part.StockAndStore.StorePicker.Select);
+                var popup = (SelectStorePopupViewModel)PopupNavigation.Instance.PopupStack.Last().BindingContext;
+                AppHarness.Until(() => popup.Stores.Any(s => s.Model?.Id == 118));
+                AppHarness.Tap(popup.SelectStore, popup.Stores.First(s => s.Model?.Id == 118));
+                AppHarness.Until(() => part.StockAndStore.StorePicker.Value.Id == 118 && part.StockAndStore.StockIndicator.AmountText.Contains("5+"));
+                AppHarness.Pump(1);
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                Assert.Empty(faults);
+            }
+            finally
+            {
+                TaskScheduler.UnobservedTaskException -= fault;
+                AppHarness.EnsureStoreChosen(121);
+            }
         }
 
         [Fact]

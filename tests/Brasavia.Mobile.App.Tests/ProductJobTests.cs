@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
 using Brasavia.Mobile.App.Business.Common.Service.Cart;
 using Brasavia.Mobile.App.Common.Controls.Login;
+using Brasavia.Mobile.App.Common.Controls.Panels;
 using Brasavia.Mobile.App.Common.Controls.Popup;
 using Brasavia.Mobile.App.Common.Enums;
 using Brasavia.Mobile.App.Common.Service.Localization;
@@ -10,6 +12,7 @@ using Brasavia.Mobile.App.Features.AppShell;
 using Brasavia.Mobile.App.Features.Lists;
 using Brasavia.Mobile.App.Features.Product;
 using Brasavia.Mobile.App.Features.Product.Item.Controls;
+using Brasavia.Mobile.App.Features.Product.Sections;
 using Brasavia.Mobile.App.Features.Search;
 using Brasavia.Mobile.App.Features.Store.Popup;
 using Brasavia.Stub.Packages;
@@ -37,11 +40,36 @@ namespace Brasavia.Mobile.App.Tests
             return vm;
         }
 
+        private static IEnumerable<Element> Children(Element e) => ((IElementController)e).LogicalChildren
+            .Concat(e is ListView list ? new[] { (Element)list.Header, (Element)list.Footer } : new Element[0]);
+
+        /// <summary>The element and all under it, a list's header and footer included.</summary>
+        internal static IEnumerable<Element> All(Element e) => new[] { e }.Concat(Children(e).SelectMany(All));
+
+        /// <summary>The texts the user reads under the element: labels that are visible, as are all their parents.</summary>
+        private static IEnumerable<string> Shown(Element e) => e is VisualElement { IsVisible: false } ? new string[0]
+            : new[] { (e as Label)?.Text }.Concat(Children(e).SelectMany(Shown)).Where(t => t != null);
+
+        /// <summary>The text of the banner the page shows, if any.</summary>
+        private static string Banner() => All(AppHarness.CurrentPage).OfType<TopPanel>().SelectMany(Shown).SingleOrDefault();
+
+        /// <summary>The user taps the text shown on the page.</summary>
+        private static void TapText(string text)
+        {
+            Assert.Contains(text, Shown(AppHarness.CurrentPage));
+            var view = (View)All(AppHarness.CurrentPage).OfType<Label>().Single(l => l.Text == text);
+            while (!view.GestureRecognizers.Any())
+                view = (View)view.Parent;
+            ((TapGestureRecognizer)view.GestureRecognizers[0]).SendTapped(view);
+            AppHarness.Pump(1);
+        }
+
         [Fact]
         public void The_product_page_shows_price_discounts_stock_shelf_and_documents()
         {
             var vm = OpenProduct("3456789", "Oil filter");
             AppHarness.Until(() => vm.DocumentsSection.Documents.Count > 0);
+            Assert.Contains("Best in test 2024", Shown(AppHarness.CurrentPage));
 
             var prices = vm.ProductInfoHeader.Prices;
             Assert.Equal("129:-", prices.IntText);
@@ -50,6 +78,35 @@ namespace Brasavia.Mobile.App.Tests
             Assert.Equal(121, vm.StockAndStore.StorePicker.Value.Id);
             Assert.Contains("C01", vm.StockAndStore.Location.Text);
             Assert.Contains("Oil filter for petrol and diesel engines.", vm.DescriptionSection.Description);
+        }
+
+        [Fact]
+        public void A_single_article_with_a_chemical_classification_shows_its_warning()
+        {
+            OpenProduct("4567890", "Washer fluid 5 l");
+            var chemical = All(AppHarness.CurrentPage).OfType<ChemicalInformationView>().Single();
+
+            AppHarness.Until(() => Shown(chemical).Contains("Danger"));
+            Assert.Contains("Highly flammable liquid and vapour.", Shown(chemical));
+        }
+
+        [Fact]
+        public void A_product_with_several_articles_shows_only_its_own_discounts_and_each_hidden_accessory_once()
+        {
+            OpenProduct("8901234", "Socket set");
+            var list = All(AppHarness.CurrentPage).OfType<ListView>().Single();
+            string[] Rows() => ((IEnumerable<FakeGroupedListItem>)list.ItemsSource).Select(r => r.Article?.Title ?? r.Header).ToArray();
+            AppHarness.Until(() => Rows().Length == 8);
+            var header = All(AppHarness.CurrentPage).OfType<ProductInfoHeaderSection>().Single();
+            Assert.DoesNotContain(Shown(header), t => t.Contains("for 99", StringComparison.OrdinalIgnoreCase));
+
+            TapText(AppResources.ProductView_ShowMoreSpareparts);
+            AppHarness.Until(() => Rows().Length == 9);
+            Assert.Equal(Rows().Distinct(), Rows());
+            Assert.Equal("Spark plug socket", Rows().Last());
+            TapText(AppResources.ProductView_ShowLessSpareparts);
+            AppHarness.Until(() => Rows().Length == 8);
+            Assert.DoesNotContain("Spark plug socket", Rows());
         }
 
         [Fact]
@@ -130,7 +187,7 @@ namespace Brasavia.Mobile.App.Tests
             var popup = Popup<SelectWishListPopupViewModel>();
             AppHarness.Tap(popup.Select, popup.Lists.Single(l => l.Title == "Workshop"));
 
-            AppHarness.Until(() => vm.ConfirmationMessage == string.Format(AppResources.WishList_HasBeenAddedToShoppingList, "OIL FILTER", "WORKSHOP"));
+            AppHarness.Until(() => Banner() == string.Format(AppResources.WishList_HasBeenAddedToShoppingList, "OIL FILTER", "WORKSHOP"));
             Assert.Empty(PopupNavigation.Instance.PopupStack);
             var item = Assert.Single(Shop.WishLists[list.ListId.Value].Items);
             Assert.Equal(("3456789", 1), (item.ArticleId, item.Quantity));
@@ -193,7 +250,7 @@ namespace Brasavia.Mobile.App.Tests
             var before = Shop.RestockAlerts.Count;
             AppHarness.Tap(popup.Send);
 
-            AppHarness.Until(() => vm.ConfirmationMessage == string.Format(AppResources.NotifyEmptyStock_IsObservingArticle, "TENT FOR 3 PEOPLE"));
+            AppHarness.Until(() => Banner() == string.Format(AppResources.NotifyEmptyStock_IsObservingArticle, "TENT FOR 3 PEOPLE"));
             Assert.Empty(PopupNavigation.Instance.PopupStack);
             Assert.Equal(before + 1, Shop.RestockAlerts.Count);
             Assert.Contains("\"AlertEmail\":\"anna@mail.example\",\"ArticleId\":\"7890123\",\"LanguageId\":\"en\"", Alerts());

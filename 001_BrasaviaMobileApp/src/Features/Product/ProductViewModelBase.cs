@@ -291,9 +291,10 @@ namespace Brasavia.Mobile.App.Features.Product
 			if (article != null)
 				IsAssemblyRequiredByPersonnel = article.IsAssemblyRequiredByPersonnel;
 
-			// A model that is not a T becomes default, which UpdateModel stores and then returns
-			// on.
-			await UpdateModel(model is T productModel ? productModel : default).ConfigureAwait(false);
+			// A model that is not a T (a car part's page fetches a plain product) leaves the preset
+			// model in place.
+			if (model is T productModel)
+				await UpdateModel(productModel).ConfigureAwait(false);
 
 			// The Id is read after UpdateModel, so it reflects SetStore and not the earlier
 			// storeId of the fetch.
@@ -301,9 +302,11 @@ namespace Brasavia.Mobile.App.Features.Product
 			if (model is not null)
 			{
 				DescriptionSection.RefreshData(model.Description);
+				IsTested.Refresh(model.IsTested, model.TestInformation);
 				await DocumentsSection.RefreshDataAsync(model, cancellationToken).ConfigureAwait(false);
 				if (model.IsSingleArticle)
 				{
+					ChemicalInformation.Refresh(article?.ChemicalClassification);
 					await UpdateStockForProductSingleArticle(storeId, model.FirstArticleChild, cancellationToken).ConfigureAwait(false);
 					// The out-of-stock alert follows the fetched stock, which the UI thread shows first.
 					Dispatcher.RunOnUiThread(() => NotifyEmptyStock.Refresh(StockAndStore.StockIndicator.ShowError || StockAndStore.IsComingSoon));

@@ -140,8 +140,7 @@ namespace Brasavia.Mobile.App.Features.Product.Item.Controls
                 }
             }
 
-            // A null or empty discount list leaves the existing discounts as they are rather than
-            // clearing them.
+            // A null or empty discount list clears the discounts shown before.
             if (discountModels != null && discountModels.Any())
             {
                 // Discounts are ordered by quantity, smallest first; equal quantities keep their
@@ -168,6 +167,11 @@ namespace Brasavia.Mobile.App.Features.Product.Item.Controls
                     // replacement; the Clear branch does not raise it.
                     RaisePropertyChanged(() => HasDiscounts);
                 }
+            }
+            else
+            {
+                Discounts.Clear();
+                RaisePropertyChanged(() => HasDiscounts);
             }
 
             IsLoaded = true;
