@@ -271,7 +271,7 @@ namespace Brasavia.Stub.Server
                 ["DescriptionShort"] = p.Description.In(lang), ["BestPrice"] = prices.Min(), ["IsFromPrice"] = prices.Distinct().Count() > 1,
                 ["News"] = p.IsNew, ["IsLorderen"] = sold.Any(a => shop.CarsWithPart(a.ArticleId).Any(c => c.MarketId == market)), ["IsDMPLorderen"] = null,
                 ["HasTestedArticle"] = p.IsTested, ["BestWarranty"] = sold.Max(a => a.Warranty),
-                ["IsMultiPrice"] = sold.Any(a => Discounts(a, lang, market).Count > 0), ["IsPriceReduced"] = Reduced(p, market),
+                ["IsMultiPrice"] = main.Any(a => Discounts(a, lang, market).Count > 0), ["IsPriceReduced"] = Reduced(p, market),
                 ["WebHeadingOne"] = null, ["WebHeadingTitle"] = null, ["CarIds"] = null, ["IsSingleArticle"] = main.Count == 1, ["FirstChild"] = main[0].ArticleId,
                 ["Properties"] = Properties(p, lang), ["Badges"] = p.Badges.Select(b => new { b.BadgeId, b.Name, b.Priority }).ToList(),
                 ["Images"] = sold.Select(ImageFiles).ToList()
@@ -509,7 +509,7 @@ namespace Brasavia.Stub.Server
                 ["Id"] = p.ProductId, ["ParentId"] = path.Count > 1 ? path[^2].Id : 0, ["MasterCategoryId"] = path[0].Id, ["CategoryId"] = p.CategoryId,
                 ["IsLorderen"] = cars.Count > 0, ["IsLorderenUniversal"] = false, ["Name"] = p.Name.In(lang), ["AreaName"] = path[0].Name.In(lang),
                 ["CategoryName"] = path.Last().Name.In(lang), ["GroupingName"] = path.Last().Name.In(lang),
-                ["IsFromPrice"] = main.Select(a => a.Prices[market]).Distinct().Count() > 1, ["IsMultiPrice"] = sold.Any(a => Discounts(a, lang, market).Count > 0),
+                ["IsFromPrice"] = main.Select(a => a.Prices[market]).Distinct().Count() > 1, ["IsMultiPrice"] = main.Any(a => Discounts(a, lang, market).Count > 0),
                 ["Keywords"] = p.Keywords, ["Description"] = p.Description.In(lang), ["DescriptionShort"] = p.Description.In(lang),
                 ["IsReducedPrice"] = Reduced(p, market), ["IsTested"] = p.IsTested, ["IsSingleArticle"] = main.Count == 1,
                 ["StockIndicator"] = Shop.Indicator(sold.Sum(a => Shop.StockOf(a, storeId))), ["LocationInStore"] = Shop.IsVirtual(storeId) ? null : main[0].Shelf,
@@ -520,7 +520,7 @@ namespace Brasavia.Stub.Server
                 ["LorderenIds"] = cars.Count == 0 ? null : cars.Select(c => c.VariantId).ToArray(),
                 ["Badges"] = p.Badges.Select(b => new { b.BadgeId, b.Name, b.Priority }).ToList(), ["GrandparentId"] = path[0].Id,
                 ["GrandparentName"] = path[0].Name.In(lang), ["PreviousPriceRaw"] = previous, ["PreviousPrice"] = previous?.ToString("0.00", CultureInfo.InvariantCulture),
-                ["Discounts"] = sold.SelectMany(a => Discounts(a, lang, market)).ToList(),
+                ["Discounts"] = main.SelectMany(a => Discounts(a, lang, market)).ToList(),
                 ["Articles"] = sold.Select(a => new { a.ArticleId, Name = a.Name.In(lang), a.IsAccessory }).ToList(),
                 ["Images"] = sold.Select(ImageFiles).ToList(), ["FirstArticleChild"] = main[0].ArticleId
             };
