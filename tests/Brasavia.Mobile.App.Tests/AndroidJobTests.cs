@@ -4,7 +4,6 @@ using System.Linq;
 using Android.App;
 using Android.Content;
 using Android.Views;
-using Android.Views.InputMethods;
 using Android.Widget;
 using Brasavia.Mobile.App.Business.Common.Helpers;
 using Brasavia.Mobile.App.Common.Controls.Navigation;
@@ -16,7 +15,6 @@ using Brasavia.Mobile.App.Common.Service.Logging;
 using Brasavia.Mobile.App.Common.Service.Notifications;
 using Brasavia.Mobile.App.Droid.HttpPolicies;
 using Brasavia.Mobile.App.Features.Login;
-using Brasavia.Mobile.App.Features.Search;
 using Brasavia.Mobile.App.Styles;
 using Firebase.Analytics;
 using GalaSoft.MvvmLight.Ioc;
@@ -114,18 +112,6 @@ namespace Brasavia.Mobile.App.Tests
             var review = store.RequestReviewAsync(false);
             AppHarness.Until(() => review.IsCompleted, 5);
             Assert.True(review.IsCompletedSuccessfully);
-        }
-
-        [Fact]
-        public void Closing_the_keyboard_from_search_hides_it()
-        {
-            _ = AppHarness.Shared;
-            var keyboard = (InputMethodManager)ActivityManager.Top.GetSystemService(Context.InputMethodService);
-            keyboard.IsSoftInputShown = true;
-
-            SimpleIoc.Default.GetInstance<SearchProductsViewModel>().CloseKeyboard();
-
-            Assert.False(keyboard.IsSoftInputShown);
         }
 
         [Fact]

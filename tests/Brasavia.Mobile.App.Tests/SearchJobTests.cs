@@ -1,13 +1,23 @@
+using System.Collections;
 using System.Linq;
 using System.Threading;
+using Android.App;
+using Android.Content;
+using Android.Views.InputMethods;
+using Brasavia.Mobile.App.Common.Controls;
+using Brasavia.Mobile.App.Common.Controls.Search;
 using Brasavia.Mobile.App.Common.Service.Settings;
 using Brasavia.Mobile.App.Features.Car.Find;
+using Brasavia.Mobile.App.Features.Find;
 using Brasavia.Mobile.App.Features.Home;
 using Brasavia.Mobile.App.Features.Product;
 using Brasavia.Mobile.App.Features.Product.Item;
 using Brasavia.Mobile.App.Features.Search;
+using Brasavia.Mobile.App.Features.Search.Categories;
+using Brasavia.Mobile.App.Features.Search.ListHeader.Filter;
 using Brasavia.Mobile.App.Features.Search.ListHeader.Popup;
 using Brasavia.Mobile.App.Features.Search.Scan;
+using Brasavia.Mobile.App.Features.Store.Popup;
 using Brasavia.Mobile.App.Common.Scan;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
@@ -33,13 +43,29 @@ namespace Brasavia.Mobile.App.Tests
             return (HomeView)AppHarness.CurrentPage;
         }
 
-        internal static SearchProductsViewModel OpenSearch()
+        internal static SearchProductsViewModel OpenSearch() => OpenSearchPage().ViewModel;
+
+        private static SearchProductsView OpenSearchPage()
         {
             AppHarness.Tap(ToHome().ViewModel.Search);
-            return AppHarness.WaitForPage<SearchProductsView>().ViewModel;
+            return AppHarness.WaitForPage<SearchProductsView>();
         }
 
         private static string[] Titles(SearchProductsViewModel vm) => vm.Items.OfType<ProductItemViewModel>().Select(p => p.Title).ToArray();
+
+        private static CollectionView List(Page page, string name) => page.FindByName<CollectionView>(name);
+
+        /// <summary>The button of the page (or of the view) whose Command is bound to the command.</summary>
+        private static CustomButton ButtonOf(Element view, object command) =>
+            ProfileJobTests.All(view).OfType<CustomButton>().Single(b => b.Command == command);
+
+        /// <summary>As the list's renderer does while the user scrolls to its last row.</summary>
+        private static void ScrollToEnd(CollectionView list)
+        {
+            list.SendScrolled(new ItemsViewScrolledEventArgs { VerticalDelta = 61, LastVisibleItemIndex = ((IList)list.ItemsSource).Count - 1 });
+            if (list.RemainingItemsThreshold >= 0)
+                list.SendRemainingItemsThresholdReached();
+        }
 
         [Fact]
         public void Typing_gives_suggestions_then_the_full_list_and_a_recent_search()
@@ -59,6 +85,9 @@ namespace Brasavia.Mobile.App.Tests
             vm.SearchCommand.Execute("");
             AppHarness.Until(() => vm.RecentSearchesViewIsVisible && vm.RecentSearches.Items.Any(r => r.Text == "bra"));
             Assert.Empty(vm.Items);
+
+            AppHarness.Tap(ButtonOf(AppHarness.CurrentPage, vm.RecentSearches.Clear).Command);
+            AppHarness.Until(() => vm.RecentSearches.Items.Count == 0);
         }
 
         [Fact]
@@ -76,20 +105,74 @@ namespace Brasavia.Mobile.App.Tests
         }
 
         [Fact]
-        public void Filter_and_sort_narrow_and_order_the_list()
+        public void The_list_header_filters_in_stock_sorts_and_changes_the_store()
         {
-            var vm = OpenSearch();
-            AppHarness.Tap(vm.ForceSearch, "brake");
-            AppHarness.Until(() => vm.FullListIsVisible && Titles(vm).Length == 2);
+            var page = OpenSearchPage();
+            var vm = page.ViewModel;
+            AppHarness.Tap(vm.ForceSearch, "screw");
+            AppHarness.Until(() => vm.FullListIsVisible && vm.ResultInfoText == "28 Products");
+            var header = (View)List(page, "SearchCollectionViewInstance").Header;
 
-            AppHarness.Tap(vm.Header.FilterPicker.Select);
+            AppHarness.Tap(ButtonOf(ProfileJobTests.All(header).OfType<SearchFilterControl>().Single(), vm.Header.FilterPicker.Select).Command);
             var popup = (SearchPopupViewModel)PopupNavigation.Instance.PopupStack.Last().BindingContext;
-            AppHarness.Until(() => popup.Items.Any(g => g.Id == "Others"));
-            AppHarness.Tap(popup.Select, popup.Items.First(g => g.Id == "Others").First(v => v.Id == "IsReducedPrice"));
+            popup.SortBy.InStock = true;
             AppHarness.Tap(popup.SortBy.Select, popup.SortBy.Items.First(s => s.Id == "SORT_PRICE_DESC"));
             PopupNavigation.Instance.PopAsync();
-            AppHarness.Until(() => Titles(vm).Length == 1);
-            Assert.Equal("SORT_PRICE_DESC", vm.Header.FilterPicker.Value.SortKey);
+            // Every fourth screw has none in store 121.
+            AppHarness.Until(() => vm.ResultInfoText == "21 Products");
+            Assert.Equal(new[] { "Wood screw 4.0x70 mm", "Wood screw 4.0x60 mm", "Wood screw 4.0x50 mm", "Wood screw 4.0x35 mm" }, Titles(vm).Take(4));
+
+            try
+            {
+                AppHarness.Tap(ButtonOf(ProfileJobTests.All(header).OfType<SelectStorePicker>().Single(), vm.Header.StorePicker.Select).Command);
+                var stores = (SelectStorePopupViewModel)PopupNavigation.Instance.PopupStack.Last().BindingContext;
+                AppHarness.Until(() => stores.Stores.Any(s => s.Model?.Id == 146));
+                AppHarness.Tap(stores.SelectStore, stores.Stores.First(s => s.Model?.Id == 146));
+                AppHarness.Until(() => vm.Items.OfType<ProductItemViewModel>().All(p => p.StockAndStore.CurrentStoreId == 146 && !p.StockAndStore.StockIndicator.ShowInStock));
+            }
+            finally
+            {
+                AppHarness.EnsureStoreChosen(121);
+            }
+        }
+
+        [Fact]
+        public void A_category_hit_opens_the_category_s_product_list()
+        {
+            var page = OpenSearchPage();
+            AppHarness.Tap(page.ViewModel.ForceSearch, "brake");
+            AppHarness.Until(() => page.ViewModel.Items.OfType<CategorySearchResultViewModel>().Any());
+
+            // The row as the list builds it for the hit, tapped.
+            var list = List(page, "SearchCollectionViewInstance");
+            var hit = page.ViewModel.Items.OfType<CategorySearchResultViewModel>().Single();
+            var row = (View)((DataTemplateSelector)list.ItemTemplate).SelectTemplate(hit, list).CreateContent();
+            row.BindingContext = hit;
+            ((TapGestureRecognizer)row.GestureRecognizers.Single()).SendTapped(row);
+
+            var products = (ProductListViewModel)AppHarness.WaitForPage<ProductListView>().BindingContext;
+            AppHarness.Until(() => products.CategoryId == "20" && products.Title == "Brakes" && products.Items.Count == 2);
+        }
+
+        [Fact]
+        public void Scrolling_typed_results_hides_the_keyboard_and_the_full_list_scrolls_to_all_27_hits()
+        {
+            var page = OpenSearchPage();
+            var vm = page.ViewModel;
+            var bar = page.FindByName<CustomSearchBarControl>("SearchControl");
+            var keyboard = (InputMethodManager)ActivityManager.Top.GetSystemService(Context.InputMethodService);
+            // The user taps into the field: as on the device, its search bar takes the focus and the keyboard comes up.
+            ((IVisualElementController)bar.Content).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
+            keyboard.IsSoftInputShown = true;
+
+            bar.Text = "screw";
+            AppHarness.Until(() => vm.ShowListIsVisible);
+            List(page, "TypeaheadCollectionViewInstance").SendScrolled(new ItemsViewScrolledEventArgs { VerticalDelta = 61 });
+            AppHarness.Until(() => !keyboard.IsSoftInputShown);
+
+            AppHarness.Tap(vm.ShowFullList);
+            AppHarness.Until(() => { ScrollToEnd(List(page, "SearchCollectionViewInstance")); return Titles(vm).Length == 27; });
+            Assert.Equal("Wood screw 4.0x70 mm", Titles(vm).Last());
         }
 
         [Fact]

@@ -5,6 +5,7 @@ using Xamarin.Forms;
 using Brasavia.Mobile.App.Common;
 using Brasavia.Mobile.App.Common.Behaviors;
 using Brasavia.Mobile.App.Common.Controls;
+using Brasavia.Mobile.App.Common.Effects;
 using Brasavia.Mobile.App.Features.Search.Model;
 using Brasavia.Mobile.App.Features.AppShell;
 using Brasavia.Mobile.App.Features.Search.Categories;
@@ -34,6 +35,10 @@ namespace Brasavia.Mobile.App.Features.Search
                     new RowDefinition { Height = new GridLength(1) }
                 }
             };
+            // Tapped as the product rows are: the collection view's SelectItem gets the category.
+            grid.SetBinding(TapCommandEffect.TapProperty, new Binding("BindingContext.SelectItem", source: SearchCollectionViewInstance));
+            grid.SetBinding(TapCommandEffect.TapParameterProperty, new Binding("."));
+            grid.SetValue(ViewEffect.TouchFeedbackColorProperty, (Color)FindTemplateResource("PressedColor"));
 
             var textStack = new StackLayout
             {

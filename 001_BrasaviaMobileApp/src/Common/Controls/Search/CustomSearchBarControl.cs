@@ -23,6 +23,9 @@ namespace Brasavia.Mobile.App.Common.Controls.Search
         {
             _searchBar.TextChanged += (s, e) => Run(Search, e.NewTextValue);
             _searchBar.SearchButtonPressed += (s, e) => Run(ForceSearch, _searchBar.Text);
+            // The search bar takes the focus; the control passes it on to its own Focused/Unfocused.
+            _searchBar.Focused += (s, e) => SetValue(IsFocusedPropertyKey, true);
+            _searchBar.Unfocused += (s, e) => SetValue(IsFocusedPropertyKey, false);
             Content = _searchBar;
         }
 
