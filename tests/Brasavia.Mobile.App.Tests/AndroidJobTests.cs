@@ -117,21 +117,6 @@ namespace Brasavia.Mobile.App.Tests
         }
 
         [Fact]
-        public void Status_bar_takes_the_colour_and_icon_contrast_the_page_asks_for()
-        {
-            _ = AppHarness.Shared;
-            var window = ActivityManager.Top.Window;
-            bool LightBar() => ((int)window.DecorView.SystemUiVisibility & (int)SystemUiFlags.LightStatusBar) != 0;
-
-            ViewModelLocator.NativeUIService.ChangeStatusBar(true, true, StyleHelper.BrasaviaBlueCarmcColor);
-            ViewModelLocator.NativeUIService.ChangeStatusBar(true, true, StyleHelper.BrasaviaBlueCarmcColor);
-            Assert.Equal((StyleHelper.BrasaviaBlueCarmcColor.ToAndroid(), false), (window.StatusBarColor, LightBar()));
-
-            ViewModelLocator.NativeUIService.ChangeStatusBar(false, true, Xamarin.Forms.Color.Transparent);
-            Assert.Equal((StyleHelper.BrasaviaWhiteColor.ToAndroid(), true), (window.StatusBarColor, LightBar()));
-        }
-
-        [Fact]
         public void A_notification_channel_blocked_on_the_device_turns_the_switch_back_off()
         {
             _ = AppHarness.Shared;

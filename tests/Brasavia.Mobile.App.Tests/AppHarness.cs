@@ -217,6 +217,13 @@ namespace Brasavia.Mobile.App.Tests
             Android.App.Dialog.Showing.OfType<AndroidX.Core.App.PermissionDialog>().FirstOrDefault()?.Allow();
         }
 
+        /// <summary>The status bar's colour, and whether its icons are dark (the light status bar flag).</summary>
+        public static (Android.Graphics.Color, bool) StatusBar()
+        {
+            var window = ActivityManager.Top.Window;
+            return (window.StatusBarColor, ((int)window.DecorView.SystemUiVisibility & (int)Android.Views.SystemUiFlags.LightStatusBar) != 0);
+        }
+
         /// <summary>The store saved as the user's store, as store selection saves it; the market must be chosen.</summary>
         public static void EnsureStoreChosen(int storeId = 121)
         {

@@ -13,6 +13,7 @@ using Brasavia.Mobile.App.Features.Car.Product;
 using Brasavia.Mobile.App.Features.Product.Item.Controls;
 using Brasavia.Mobile.App.Features.Profile.Pages.Cars;
 using Brasavia.Mobile.App.Features.Store.Popup;
+using Brasavia.Mobile.App.Styles;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
@@ -89,6 +90,7 @@ namespace Brasavia.Mobile.App.Tests
             Assert.Equal("Car", vm.Items.OfType<CarPartsCategoryViewModel>().Single().Name);
             Assert.Equal("abc123", vm.CarInfo.LicensePlateNo);
             Assert.True(vm.CarInfo.CarCanBeSaved);
+            Assert.Equal((StyleHelper.BrasaviaBlueCarmcColor.ToAndroid(), false), AppHarness.StatusBar());
 
             AppHarness.Tap(vm.CarInfo.SaveCar);
 

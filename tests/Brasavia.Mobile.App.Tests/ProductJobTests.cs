@@ -15,11 +15,13 @@ using Brasavia.Mobile.App.Features.Product.Item.Controls;
 using Brasavia.Mobile.App.Features.Product.Sections;
 using Brasavia.Mobile.App.Features.Search;
 using Brasavia.Mobile.App.Features.Store.Popup;
+using Brasavia.Mobile.App.Styles;
 using Brasavia.Stub.Packages;
 using Brasavia.Stub.Server;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 namespace Brasavia.Mobile.App.Tests
@@ -78,6 +80,7 @@ namespace Brasavia.Mobile.App.Tests
             Assert.Equal(121, vm.StockAndStore.StorePicker.Value.Id);
             Assert.Contains("C01", vm.StockAndStore.Location.Text);
             Assert.Contains("Oil filter for petrol and diesel engines.", vm.DescriptionSection.Description);
+            Assert.Equal((StyleHelper.BrasaviaGreyLight2Color.ToAndroid(), true), AppHarness.StatusBar());
         }
 
         [Fact]
