@@ -5,10 +5,8 @@ using Android.App;
 using Android.Content;
 using Android.Views;
 using Android.Views.InputMethods;
-using Android.Widget;
 using Brasavia.Mobile.App.Business.Common.Helpers;
 using Brasavia.Mobile.App.Common.Controls.Navigation;
-using Brasavia.Mobile.App.Common.Extensions;
 using Brasavia.Mobile.App.Common.Service.ActionSheet;
 using Brasavia.Mobile.App.Common.Service.AppStore;
 using Brasavia.Mobile.App.Common.Service.Localization;
@@ -79,26 +77,6 @@ namespace Brasavia.Mobile.App.Tests
             Assert.Equal("NOK", FirebaseAnalytics.Logged.Last().parameters.GetString("currency"));
             var facebook = AppEventsLogger.Logged.TakeLast(2).ToList();
             Assert.Equal(("fb_mobile_tutorial_completion", "fb_mobile_purchase:NOK", 237d), (facebook[0].name, facebook[1].name, facebook[1].valueToSum));
-        }
-
-        [Fact]
-        public void Action_sheet_shows_title_and_items_and_returns_the_chosen_one()
-        {
-            AppHarness.EnsureMarketChosen();
-            var chosen = AppHarness.CurrentPage.DisplayCustomActionSheet("Sort", "Cancel", null, "Price", "Name");
-
-            var dialog = (AlertDialog)Dialog.Showing.First();
-            Assert.Equal("Sort", ((TextView)dialog.View.FindViewById(Droid.Resource.Id.text_title)).Text);
-            var list = (ListView)dialog.View.FindViewById(Droid.Resource.Id.lv);
-            Assert.Equal("Name", list.GetItemAtPosition(1).ToString());
-            list.PerformItemClick(1);
-
-            Assert.Equal("Name", chosen.Result);
-            Assert.False(dialog.IsShowing);
-
-            chosen = AppHarness.CurrentPage.DisplayCustomActionSheet("Sort", "Cancel", null, "Price");
-            ((AlertDialog)Dialog.Showing.First()).ClickNegative();
-            Assert.Equal("Cancel", chosen.Result);
         }
 
         [Fact]

@@ -123,7 +123,7 @@ namespace Brasavia.Mobile.App.Tests
         {
             _ = Shared;
             Pump(0.2);
-            foreach (var dialog in Android.App.Dialog.Showing.OfType<PageDialog>().ToList())
+            foreach (var dialog in Android.App.Dialog.Showing.ToList())
             {
                 dialog.Cancel();
             }
@@ -192,7 +192,7 @@ namespace Brasavia.Mobile.App.Tests
             Until(() => ViewModelLocator.Settings.GetIdentityAsync().Result == null);
         }
 
-        /// <summary>The alert, action sheet or prompt on screen (the device stand-in's PageDialog).</summary>
+        /// <summary>The alert or prompt on screen (the device stand-in's PageDialog).</summary>
         public static PageDialog Dialog()
         {
             Until(() => Android.App.Dialog.Showing.OfType<PageDialog>().Any());
@@ -207,6 +207,39 @@ namespace Brasavia.Mobile.App.Tests
             dialog.Choose(button);
             Pump();
             return dialog;
+        }
+
+        /// <summary>The action sheet on screen (the head's ActionSheetService dialog) and its list of rows.</summary>
+        static (AlertDialog dialog, Android.Widget.ListView list) ShownSheet()
+        {
+            Until(() => Android.App.Dialog.Showing.OfType<AlertDialog>().Any());
+            var dialog = Android.App.Dialog.Showing.OfType<AlertDialog>().First();
+            return (dialog, (Android.Widget.ListView)dialog.View.FindViewById(Droid.Resource.Id.lv));
+        }
+
+        /// <summary>The title and rows of the action sheet on screen, read from the head's layout.</summary>
+        public static (string Title, string[] Rows) Sheet()
+        {
+            var (dialog, list) = ShownSheet();
+            return (((Android.Widget.TextView)dialog.View.FindViewById(Droid.Resource.Id.text_title)).Text,
+                Enumerable.Range(0, list.Adapter.Count).Select(i => list.GetItemAtPosition(i).ToString()).ToArray());
+        }
+
+        /// <summary>The user taps the row of the action sheet on screen, or its cancel button.</summary>
+        public static void AnswerSheet(string row)
+        {
+            var (dialog, list) = ShownSheet();
+            if (row == dialog.NegativeText)
+            {
+                dialog.ClickNegative();
+            }
+            else
+            {
+                var position = Array.IndexOf(Sheet().Rows, row);
+                Assert.True(position >= 0, "no such row: " + row);
+                list.PerformItemClick(position);
+            }
+            Pump();
         }
 
         /// <summary>The store saved as the user's store, as store selection saves it; the market must be chosen.</summary>

@@ -105,10 +105,16 @@ namespace Brasavia.Mobile.App.Tests
             var row = vm.Items[0];
 
             AppHarness.Tap(row.AdditionalActions, row);
-            AppHarness.Answer(AppResources.Common_Remove);
-            AppHarness.Answer(confirm ? AppResources.Common_Remove : AppResources.Alert_Cancel);
+            var menu = AppHarness.Sheet();
+            AppHarness.AnswerSheet(AppResources.Common_Remove);
+            var question = AppHarness.Sheet();
+            AppHarness.AnswerSheet(confirm ? AppResources.Common_Remove : AppResources.Alert_Cancel);
             AppHarness.Pump();
 
+            Assert.Equal(row.Title, menu.Title);
+            Assert.Equal(new[] { AppResources.Common_Add, AppResources.Common_Remove }, menu.Rows);
+            Assert.Equal(AppResources.Common_RemoveArticleListItemQuestion, question.Title);
+            Assert.Equal(new[] { AppResources.Common_Remove }, question.Rows);
             Assert.Equal(confirm ? "3456789x2" : "1234567x1,3456789x2", Lines());
             Assert.Equal(confirm ? 1 : 2, vm.Items.Count);
             Assert.Equal(confirm ? "258:-" : "1,757:-", vm.SumText);
@@ -122,7 +128,7 @@ namespace Brasavia.Mobile.App.Tests
             var vm = OpenCart(121, ("1234567", 1), ("3456789", 2));
 
             AppHarness.Tap(vm.Clear);
-            AppHarness.Answer(ok ? AppResources.Alert_OK : AppResources.Alert_Cancel);
+            AppHarness.AnswerSheet(ok ? AppResources.Alert_OK : AppResources.Alert_Cancel);
 
             Assert.Equal(ok ? "" : "1234567x1,3456789x2", Lines());
             Assert.Equal(!ok, vm.HasItems);

@@ -241,12 +241,14 @@ namespace Brasavia.Mobile.App.Tests
             var vm = OpenReceipts();
             var card = vm.Items.OfType<PaymentCardControlViewModel>().Single(c => c.CardId == "card-x");
             AppHarness.Tap(vm.RemoveCard, card);
-            AppHarness.Answer(AppHarness.Dialog().CancelText);
+            var sheet = AppHarness.Sheet();
+            Assert.Equal(AppResources.PaymentCard_DeletionQuestion, sheet.Title);
+            Assert.Equal(new[] { AppResources.Common_Remove }, sheet.Rows);
+            AppHarness.AnswerSheet(AppResources.Alert_Cancel);
             Assert.Contains(card, vm.Items);
             System.Threading.Thread.Sleep(1000); // the button ignores a second tap within a second
             AppHarness.Tap(vm.RemoveCard, card);
-            var sheet = AppHarness.Dialog();
-            AppHarness.Answer(sheet.Buttons.First(b => b != sheet.CancelText));
+            AppHarness.AnswerSheet(AppResources.Common_Remove);
             AppHarness.Until(() => !vm.Items.Contains(card));
             Assert.DoesNotContain(account.Cards, c => c.CardId == "card-x");
         }

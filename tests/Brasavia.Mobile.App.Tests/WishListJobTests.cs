@@ -61,16 +61,21 @@ namespace Brasavia.Mobile.App.Tests
 
             var party = vm.Items.Single(x => x.Title == "Party");
             AppHarness.Tap(party.AdditionalActions, party);
-            AppHarness.Answer(AppResources.WishListView_Rename);
+            AppHarness.AnswerSheet(AppResources.WishListView_Rename);
             AppHarness.Answer(AppResources.Alert_OK, "Picnic");
             AppHarness.Until(() => vm.Items.Any(x => x.Title == "Picnic"));
             Assert.Equal("Garage,Picnic", Names());
 
             var picnic = vm.Items.Single(x => x.Title == "Picnic");
             AppHarness.Tap(picnic.AdditionalActions, picnic);
-            AppHarness.Answer(AppResources.Common_Remove);
-            AppHarness.Answer(AppResources.Common_Remove);
+            var menu = AppHarness.Sheet();
+            AppHarness.AnswerSheet(AppResources.Common_Remove);
+            var question = AppHarness.Sheet();
+            AppHarness.AnswerSheet(AppResources.Common_Remove);
             AppHarness.Until(() => Names() == "Garage");
+            Assert.Equal(("Picnic", AppResources.WishListsView_RemoveListQuestion), (menu.Title, question.Title));
+            Assert.Equal(new[] { AppResources.WishListView_Rename, AppResources.Common_Remove }, menu.Rows);
+            Assert.Equal(new[] { AppResources.Common_Remove }, question.Rows);
             Assert.Equal(new[] { "Garage" }, vm.Items.Select(x => x.Title));
 
             AppHarness.Tap(vm.SelectedItem, vm.Items[0]);
@@ -110,7 +115,7 @@ namespace Brasavia.Mobile.App.Tests
 
             var row = vm.Items[0];
             AppHarness.Tap(row.AdditionalActions, row);
-            AppHarness.Answer($"{AppResources.WishListView_ChangeAmount} {AppResources.WishListView_Amount.ToLowerInvariant()}");
+            AppHarness.AnswerSheet($"{AppResources.WishListView_ChangeAmount} {AppResources.WishListView_Amount.ToLowerInvariant()}");
             AppHarness.Answer(AppResources.Alert_OK, "3");
             AppHarness.Until(() => Lines() == "1234567x3,3456789x1");
             Assert.Equal(3, row.Quantity);
@@ -120,13 +125,13 @@ namespace Brasavia.Mobile.App.Tests
             vm = OpenList(null);
             Assert.Equal(new[] { true, false }, vm.Items.Select(x => x.Checked));
             AppHarness.Tap(vm.Items[0].AdditionalActions, vm.Items[0]);
-            AppHarness.Answer(AppResources.WishListView_Restore);
+            AppHarness.AnswerSheet(AppResources.WishListView_Restore);
             AppHarness.Until(() => !vm.Items[0].Checked);
 
             row = vm.Items[1];
             AppHarness.Tap(row.AdditionalActions, row);
-            AppHarness.Answer(AppResources.Common_Remove);
-            AppHarness.Answer(AppResources.Common_Remove);
+            AppHarness.AnswerSheet(AppResources.Common_Remove);
+            AppHarness.AnswerSheet(AppResources.Common_Remove);
             AppHarness.Until(() => Lines() == "1234567x3");
             Assert.Single(vm.Items);
 
@@ -152,11 +157,11 @@ namespace Brasavia.Mobile.App.Tests
             AppHarness.Answer(AppResources.Alert_OK, "");
             var row = vm.Items.Single();
             AppHarness.Tap(row.AdditionalActions, row);
-            AppHarness.Answer(AppResources.WishListView_Rename);
+            AppHarness.AnswerSheet(AppResources.WishListView_Rename);
             AppHarness.Answer(AppResources.Alert_OK, " ");
             AppHarness.Tap(row.AdditionalActions, row);
-            AppHarness.Answer(AppResources.Common_Remove);
-            AppHarness.Answer(AppResources.Alert_Cancel);
+            AppHarness.AnswerSheet(AppResources.Common_Remove);
+            AppHarness.AnswerSheet(AppResources.Alert_Cancel);
 
             Assert.Equal("Garage", Names());
             Assert.Equal(new[] { "Garage" }, vm.Items.Select(x => x.Title));
@@ -185,16 +190,16 @@ namespace Brasavia.Mobile.App.Tests
 
             var row = vm.Items[0];
             AppHarness.Tap(row.AdditionalActions, row);
-            AppHarness.Answer($"{AppResources.WishListView_ChangeAmount} {AppResources.WishListView_Amount.ToLowerInvariant()}");
+            AppHarness.AnswerSheet($"{AppResources.WishListView_ChangeAmount} {AppResources.WishListView_Amount.ToLowerInvariant()}");
             AppHarness.Answer(AppResources.Alert_OK, "0");
             AppHarness.Until(() => Lines() == "3456789x1");
             Assert.Single(vm.Items);
 
             AppHarness.Tap(vm.Clear);
-            AppHarness.Answer(AppResources.Alert_Cancel);
+            AppHarness.AnswerSheet(AppResources.Alert_Cancel);
             Assert.Equal("3456789x1", Lines());
             AppHarness.Tap(vm.Clear);
-            AppHarness.Answer(AppResources.Alert_OK);
+            AppHarness.AnswerSheet(AppResources.Alert_OK);
             AppHarness.Until(() => Lines() == "" && !vm.HasItems);
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
@@ -42,7 +43,7 @@ namespace Brasavia.Mobile.App.Droid.Services
                 // incomplete.
                 if (activity != null)
                 {
-                    CreateDialog(title, cancel, buttons);
+                    CreateDialog(title, cancel, destruction == null ? buttons : buttons.Append(destruction).ToArray());
 
                     if (dlg != null)
                         dlg.Show();
@@ -127,11 +128,12 @@ namespace Brasavia.Mobile.App.Droid.Services
 
                 var text = ls.GetItemAtPosition(e.Position).ToString();
 
-                // Empty item text is ignored, and the dialog stays open.
+                // Empty item text is ignored, and the dialog stays open. The dialog closes before
+                // the result is set: a caller resumed inline may show the next sheet into dlg.
                 if (!string.IsNullOrEmpty(text))
                 {
-                    tcs.TrySetResult(text);
                     dlg.Dismiss();
+                    tcs.TrySetResult(text);
                 }
             }
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using Brasavia.Mobile.App.Business.Common.Service.WishList;
+using Brasavia.Mobile.App.Common.Extensions;
 using Brasavia.Mobile.App.Common.Service.Localization;
 using Xamarin.Forms;
 
@@ -22,7 +23,7 @@ namespace Brasavia.Mobile.App.Features.Cart
 			var cancelActionString = AppResources.Alert_Cancel;
 			var okActionString = AppResources.Alert_OK;
 
-			var result = await Application.Current.MainPage.DisplayActionSheet(
+			var result = await Application.Current.MainPage.DisplayCustomActionSheet(
 				AppResources.Cart_ClearCartQuestion,
 				cancelActionString,
 				okActionString);

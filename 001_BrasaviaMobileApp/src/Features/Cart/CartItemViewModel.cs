@@ -189,7 +189,7 @@ namespace Brasavia.Mobile.App.Features.Cart
                 var addActionString = AppResources.Common_Add;
                 var deleteActionString = AppResources.Common_Remove;
 
-                var buttonResult = await Application.Current.MainPage.DisplayActionSheet(
+                var buttonResult = await Application.Current.MainPage.DisplayCustomActionSheet(
                     itemViewModel.Title,
                     AppResources.Alert_Cancel,
                     null,
@@ -204,7 +204,7 @@ namespace Brasavia.Mobile.App.Features.Cart
                 {
                     // Delete needs a second confirmation. Any other answer, including cancel or
                     // dismissing the sheet, leaves the line in place.
-                    var confirmResult = await Application.Current.MainPage.DisplayActionSheet(
+                    var confirmResult = await Application.Current.MainPage.DisplayCustomActionSheet(
                         DeleteActionQuestionText,
                         AppResources.Alert_Cancel,
                         deleteActionString);

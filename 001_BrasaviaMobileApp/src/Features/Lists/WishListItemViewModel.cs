@@ -4,6 +4,7 @@ using Brasavia.Mobile.App.Business.Common.Service.Stock;
 using Brasavia.Mobile.App.Business.Common.Service.WishList;
 using Brasavia.Mobile.App.Business.Startup.Market;
 using Brasavia.Mobile.App.Common.Commands;
+using Brasavia.Mobile.App.Common.Extensions;
 using Brasavia.Mobile.App.Common.Service.Localization;
 using Brasavia.Mobile.App.Features.Lists.Controls;
 using Brasavia.Mobile.App.Features.Product.Item;
@@ -97,7 +98,7 @@ namespace Brasavia.Mobile.App.Features.Lists
                 // Pick; both go to ChangeState.
                 var pickActionString = itemViewModel.Checked ? AppResources.WishListView_Restore :AppResources.WishListView_Pick;
 
-                var result = await Xamarin.Forms.Application.Current.MainPage.DisplayActionSheet(
+                var result = await Xamarin.Forms.Application.Current.MainPage.DisplayCustomActionSheet(
                     itemViewModel.Title,
                     AppResources.Alert_Cancel,
                     null,
@@ -113,13 +114,13 @@ namespace Brasavia.Mobile.App.Features.Lists
                 }
                 else if (result == deleteActionString)
                 {
-                    var deleteResult = await Xamarin.Forms.Application.Current.MainPage.DisplayActionSheet(
+                    var deleteResult = await Xamarin.Forms.Application.Current.MainPage.DisplayCustomActionSheet(
                         DeleteActionQuestionText,
                         AppResources.Alert_Cancel,
                         deleteActionString);
 
                     // Removal needs a second confirmation; cancelling or dismissing the sheet
-                    // returns null, which never equals the delete label, so nothing is removed.
+                    // returns the cancel label, which never equals the delete label, so nothing is removed.
                     if (deleteResult != deleteActionString)
                         return;
 

@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Brasavia.Mobile.App.Business.Common.Service.WishList;
 using Brasavia.Mobile.App.Common;
 using Brasavia.Mobile.App.Common.Commands;
+using Brasavia.Mobile.App.Common.Extensions;
 using Brasavia.Mobile.App.Common.Service.Localization;
 using Brasavia.Mobile.App.Features.Lists.Dialog;
 using GalaSoft.MvvmLight.Helpers;
@@ -74,7 +75,7 @@ namespace Brasavia.Mobile.App.Features.Lists
 
 				// Title is shown as the sheet heading; an empty cancel button leaves the sheet
 				// with only the two actions, and a cancelled sheet matches neither branch.
-				var result = await Application.Current.MainPage.DisplayActionSheet(itemViewModel.Title,
+				var result = await Application.Current.MainPage.DisplayCustomActionSheet(itemViewModel.Title,
 					AppResources.Alert_Cancel, null, editActionString, deleteActionString);
 
 				if (result == editActionString)

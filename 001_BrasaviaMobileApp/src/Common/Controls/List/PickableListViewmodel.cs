@@ -1,4 +1,5 @@
 using System.Threading.Tasks;
+using Brasavia.Mobile.App.Common.Extensions;
 using Brasavia.Mobile.App.Common.Service.Localization;
 using GalaSoft.MvvmLight.Command;
 
@@ -33,7 +34,7 @@ namespace Brasavia.Mobile.App.Common.Controls.List
                 return;
 
             var remove = AppResources.Common_Remove;
-            var answer = await Xamarin.Forms.Application.Current.MainPage.DisplayActionSheet(DeleteActionQuestionText, AppResources.Alert_Cancel, remove);
+            var answer = await Xamarin.Forms.Application.Current.MainPage.DisplayCustomActionSheet(DeleteActionQuestionText, AppResources.Alert_Cancel, remove);
             if (answer == remove)
                 await RemoveItemAsync(item);
         }));

@@ -1,6 +1,7 @@
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Brasavia.Mobile.App.Business.Common.Service.WishList;
+using Brasavia.Mobile.App.Common.Extensions;
 using Brasavia.Mobile.App.Common.Service.Localization;
 using Xamarin.Forms;
 using static Brasavia.Mobile.App.ViewModelLocator;
@@ -38,7 +39,7 @@ namespace Brasavia.Mobile.App.Features.Lists.Dialog
         {
             var cancelActionString = AppResources.Alert_Cancel;
             var removeActionString = AppResources.Common_Remove;
-            var result = await Application.Current.MainPage.DisplayActionSheet(AppResources.WishListsView_RemoveListQuestion,
+            var result = await Application.Current.MainPage.DisplayCustomActionSheet(AppResources.WishListsView_RemoveListQuestion,
                                                                     cancelActionString,
                                                                     removeActionString);
             return result == removeActionString;
@@ -52,7 +53,7 @@ namespace Brasavia.Mobile.App.Features.Lists.Dialog
         {
             var cancelActionString = AppResources.Alert_Cancel;
             var okActionString = AppResources.Alert_OK;
-            var result = await Application.Current.MainPage.DisplayActionSheet(AppResources.WishListsView_ClearListQuestion,
+            var result = await Application.Current.MainPage.DisplayCustomActionSheet(AppResources.WishListsView_ClearListQuestion,
                                                                                      cancelActionString,
                                                                                      okActionString);
             return result == okActionString;

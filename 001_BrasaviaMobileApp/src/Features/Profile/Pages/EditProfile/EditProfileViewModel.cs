@@ -7,6 +7,7 @@ using Brasavia.Mobile.App.Business.Common.Service.Customer;
 using Brasavia.Mobile.App.Business.Common.Service.Store;
 using Brasavia.Mobile.App.Common;
 using Brasavia.Mobile.App.Common.Commands;
+using Brasavia.Mobile.App.Common.Extensions;
 using Brasavia.Mobile.App.Common.Service.Localization;
 using Brasavia.Mobile.App.Common.Service.Logging;
 using Brasavia.Mobile.App.Common.Service.Thread;
@@ -126,7 +127,7 @@ namespace Brasavia.Mobile.App.Features.Profile.Pages.EditProfile
                             return;
                         }
 
-                        var result = await Xamarin.Forms.Application.Current.MainPage.DisplayActionSheet(AppResources.EditProfileView_DeleteQuestion, AppResources.Alert_Cancel, AppResources.Common_Remove);
+                        var result = await Xamarin.Forms.Application.Current.MainPage.DisplayCustomActionSheet(AppResources.EditProfileView_DeleteQuestion, AppResources.Alert_Cancel, AppResources.Common_Remove);
                         // Any answer other than Remove, including dismissing the sheet, cancels
                         // the deletion.
                         if (result != AppResources.Common_Remove)

@@ -8,6 +8,7 @@ using Brasavia.Mobile.App.Business.Common.Service.Customer;
 using Brasavia.Mobile.App.Common;
 using Brasavia.Mobile.App.Common.Commands;
 using Brasavia.Mobile.App.Common.Controls.Navigation;
+using Brasavia.Mobile.App.Common.Extensions;
 using Brasavia.Mobile.App.Common.Service.Localization;
 using Brasavia.Mobile.App.Features.Profile.Controls.PaymentsDetails;
 using Flurl.Http;
@@ -42,7 +43,7 @@ namespace Brasavia.Mobile.App.Features.Profile.Pages.Receipts
                     return;
                 }
 
-                var confirmation = await Application.Current.MainPage.DisplayActionSheet(
+                var confirmation = await Application.Current.MainPage.DisplayCustomActionSheet(
                     AppResources.PaymentCard_DeletionQuestion,
                     AppResources.Alert_Cancel,
                     AppResources.Common_Remove);
