@@ -105,10 +105,20 @@ namespace Android.Views
     [Flags] public enum SystemUiFlags { Visible = 0, LowProfile = 1, HideNavigation = 2, Fullscreen = 4, LightStatusBar = 0x2000 }
     public enum MotionEventActions { Down = 0, Up = 1, Move = 2, Cancel = 3 }
 
+    [Flags] public enum MetaKeyStates { None = 0 }
+
     public class MotionEvent : Java.Lang.Object
     {
+        float x, y;
         public MotionEvent(MotionEventActions action) { ActionMasked = action; }
+        // A touch at (x, y) px in the view's coordinates; the times are in ms, downTime when the finger went down.
+        public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float x, float y, MetaKeyStates metaState)
+            => new MotionEvent(action) { DownTime = downTime, EventTime = eventTime, x = x, y = y };
         public MotionEventActions ActionMasked { get; }
+        public long DownTime { get; private set; }
+        public long EventTime { get; private set; }
+        public float GetX() => x;
+        public float GetY() => y;
     }
 
     public class View : Java.Lang.Object
@@ -128,6 +138,9 @@ namespace Android.Views
         public Drawable Background { get; private set; }
         public int Height { get; set; }
         public int Width { get; set; }
+        public int Left { get; private set; }
+        public int Top { get; private set; }
+        public ViewGroup.LayoutParams LayoutParameters { get; set; }
         public int ScrollX { get; protected set; }
         public int ScrollY { get; protected set; }
 
@@ -141,6 +154,9 @@ namespace Android.Views
         public bool Post(Action action) { Android.OS.MainLooper.Post(action); return true; }
         public void RequestFocus() => HasFocus = true;
         public void ClearFocus() => HasFocus = false;
+        // The parent places the view (px, in the parent's coordinates); the view then places what it holds.
+        public void Layout(int l, int t, int r, int b) { Left = l; Top = t; Width = r - l; Height = b - t; OnLayout(true, l, t, r, b); }
+        protected virtual void OnLayout(bool changed, int l, int t, int r, int b) { }
         public void SetPadding(int left, int top, int right, int bottom) { PaddingLeft = left; PaddingTop = top; PaddingRight = right; PaddingBottom = bottom; }
         public void SetBackground(Drawable background) => Background = background;
         public virtual void SetBackgroundColor(Color color) => Background = new ColorDrawable(color);
@@ -170,6 +186,22 @@ namespace Android.Views
     {
         public ViewGroup(Context context) : base(context) { }
         public readonly List<View> Children = new List<View>();
+
+        // The size a child asks of its parent, in px (or MatchParent).
+        public class LayoutParams : Java.Lang.Object
+        {
+            public const int MatchParent = -1;
+            public LayoutParams(int width, int height) { Width = width; Height = height; }
+            public int Width { get; set; }
+            public int Height { get; set; }
+        }
+
+        public class MarginLayoutParams : LayoutParams
+        {
+            public MarginLayoutParams(int width, int height) : base(width, height) { }
+            public int BottomMargin { get; set; }
+        }
+
         public void AddView(View child) { Children.Add(child); child.Parent = this; }
         public void RemoveAllViews() { Children.ForEach(c => c.Parent = null); Children.Clear(); }
         public int ChildCount => Children.Count;

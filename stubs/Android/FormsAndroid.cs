@@ -239,7 +239,12 @@ namespace Xamarin.Forms.Platform.Android
             if (element is Page && element != page)
                 return;
             if (element is VisualElement view && !(element is Page) && GetRenderer(view) == null)
+            {
                 CreateRendererWithContext(view, context);
+                // On a device a view with no renderer of the head's gets a stock one: every view of a shown page is on
+                // the platform, so the page lays them out.
+                view.IsPlatformEnabled = true;
+            }
             foreach (var child in ((IElementController)element).LogicalChildren)
                 RenderViews(page, child, context);
         }
@@ -268,11 +273,25 @@ namespace Xamarin.Forms.Platform.Android
         {
             var old = Element;
             if (old != null)
+            {
                 old.PropertyChanged -= OnElementPropertyChanged;
+                old.BatchCommitted -= OnElementLaidOut;
+            }
             Element = (TElement)element;
             if (Element != null)
+            {
                 Element.PropertyChanged += OnElementPropertyChanged;
+                Element.BatchCommitted += OnElementLaidOut;
+            }
             OnElementChanged(new ElementChangedEventArgs<TElement>(old, Element));
+        }
+
+        // As the platform's tracker does: the native view takes the element's bounds, in px.
+        void OnElementLaidOut(object sender, EventArg<VisualElement> e)
+        {
+            var density = Context.Resources.DisplayMetrics.Density;
+            var bounds = Element.Bounds;
+            Layout((int)(bounds.X * density), (int)(bounds.Y * density), (int)(bounds.Right * density), (int)(bounds.Bottom * density));
         }
 
         protected virtual void OnElementChanged(ElementChangedEventArgs<TElement> e) { }
@@ -285,6 +304,8 @@ namespace Xamarin.Forms.Platform.Android
         public TNativeView Control { get; private set; }
         protected virtual TNativeView CreateNativeControl() => (TNativeView)Activator.CreateInstance(typeof(TNativeView), Context);
         protected void SetNativeControl(TNativeView control) { Control = control; AddView(control); }
+        // The control fills the renderer.
+        protected override void OnLayout(bool changed, int l, int t, int r, int b) => Control?.Layout(0, 0, r - l, b - t);
 
         protected override void OnElementChanged(ElementChangedEventArgs<TView> e)
         {

@@ -1,13 +1,17 @@
 using System;
 using System.Linq;
+using Android.Views;
 using Brasavia.Mobile.App.Business.Startup.AppAreas;
+using Brasavia.Mobile.App.Common.Controls;
 using Brasavia.Mobile.App.Common.Controls.Navigation;
+using Brasavia.Mobile.App.Droid.Renderers.Lists.DragAndDropList;
 using Brasavia.Mobile.App.Common.Service.Localization;
 using Brasavia.Mobile.App.Features.Home;
 using Brasavia.Mobile.App.Features.Profile.Pages;
 using Brasavia.Mobile.App.Features.Store;
 using Brasavia.Stub.Packages;
 using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 namespace Brasavia.Mobile.App.Tests
@@ -153,7 +157,9 @@ namespace Brasavia.Mobile.App.Tests
             var home = OnHome();
             ToTabRoot<Page>(NavigationHelper.ProfileTabUrl);
             NavigationHelper.NavigateToAsync(NavigationHelper.HomeSettingsUrl);
-            var settings = (HomeSettingsViewModel)AppHarness.WaitForPage<HomeSettingsView>().BindingContext;
+            var page = AppHarness.WaitForPage<HomeSettingsView>();
+            var settings = (HomeSettingsViewModel)page.BindingContext;
+            var rows = ((DragAndDropListViewRenderer)Platform.GetRenderer(ProfileJobTests.All(page).OfType<DragAndDropListView>().Single())).Control;
             AppHarness.Until(() => settings.AndroidItems.Count > 0);
             FakeGroupedListItem Row(StartPageTileTypeEnum type) => settings.AndroidItems.First(x => x.Tile?.TileType == type);
             var areas = GalaSoft.MvvmLight.Ioc.SimpleIoc.Default.GetInstance<IAppAreaService>();
@@ -162,10 +168,16 @@ namespace Brasavia.Mobile.App.Tests
             settings.ExcludeItem.Execute(Row(StartPageTileTypeEnum.Cars));
             settings.IncludeItem.Execute(Row(StartPageTileTypeEnum.Receipts));
             AppHarness.Pump();
-            settings.AndroidItems.Move(settings.AndroidItems.IndexOf(Row(StartPageTileTypeEnum.Receipts)), 1);
+            // The third tile (row 0 is the heading) is held down, then dragged up to the first tile's place.
+            var third = settings.AndroidItems[3].Tile.TileType;
+            Android.Views.View from = rows.GetChildAt(3), to = rows.GetChildAt(1);
+            float x = from.Left + from.Width / 2f, y = from.Top + from.Height / 2f, toY = to.Top + to.Height / 2f;
+            rows.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, x, y, MetaKeyStates.None));
+            rows.DispatchTouchEvent(MotionEvent.Obtain(0, 600, MotionEventActions.Move, x, toY, MetaKeyStates.None));
+            rows.DispatchTouchEvent(MotionEvent.Obtain(0, 700, MotionEventActions.Up, x, toY, MetaKeyStates.None));
             Shell.Current.GoToAsync("..");
 
-            AppHarness.Until(() => home.AppAreas.Count == 5 && home.AppAreas[0].TileType == StartPageTileTypeEnum.Receipts);
+            AppHarness.Until(() => home.AppAreas.Count == 5 && home.AppAreas[0].TileType == third);
             Assert.DoesNotContain(home.AppAreas, t => t.TileType == StartPageTileTypeEnum.Cars);
             areas.SetSelectedTileKeysAsync(before).Wait();
         }
