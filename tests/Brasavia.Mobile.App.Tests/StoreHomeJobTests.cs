@@ -55,7 +55,7 @@ namespace Brasavia.Mobile.App.Tests
         /// <summary>Whether the café heading and text and the café images show.</summary>
         private static bool[] CafeShown(Page page)
         {
-            var images = page.FindByName<View>("CafeImagesControl");
+            var images = page.FindByName<Xamarin.Forms.View>("CafeImagesControl");
             var layout = (StackLayout)images.Parent;
             return new[] { layout.Children[layout.Children.IndexOf(images) - 1].IsVisible, images.IsVisible };
         }
