@@ -65,9 +65,6 @@ namespace Brasavia.Mobile.App.Tests
         private static void TapLink(CustomWebView web, string url) =>
             ((IWebViewController)web).SendNavigating(new WebNavigatingEventArgs(WebNavigationEvent.NewPage, new UrlWebViewSource { Url = url }, url));
 
-        private static IEnumerable<Element> Descendants(Element e) =>
-            new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Descendants));
-
         /// <summary>The checkout list's footer (totals, redeem code, log-in card, delivery, next step).</summary>
         private static Element Footer()
         {
@@ -134,9 +131,9 @@ namespace Brasavia.Mobile.App.Tests
             AppHarness.SignOut();
             Checkout(CartJobTests.OpenCart(121, ("1234567", 1)));
 
-            var card = Descendants(Footer()).OfType<LoginToEnableControl>().Single();
+            var card = ProfileJobTests.All(Footer()).OfType<LoginToEnableControl>().Single();
             Assert.True(card.IsVisible);
-            AppHarness.Tap(Descendants(card).OfType<CustomButton>().Single(b => Grid.GetColumn(b) == 2).Command);
+            AppHarness.Tap(ProfileJobTests.All(card).OfType<CustomButton>().Single(b => Grid.GetColumn(b) == 2).Command);
             AppHarness.WaitForPage<SignInView>();
             Shell.Current.GoToAsync("..");
             AppHarness.WaitForPage<CheckoutView>();
@@ -147,7 +144,7 @@ namespace Brasavia.Mobile.App.Tests
         {
             var vm = OpenCheckout(("1234567", 1));
             string total = vm.TotalPriceText;
-            var button = Descendants(Footer()).OfType<CustomButton>().Single(b => b.Text == AppResources.Checkout_OrDoYouHaveARedeemCode);
+            var button = ProfileJobTests.All(Footer()).OfType<CustomButton>().Single(b => b.Text == AppResources.Checkout_OrDoYouHaveARedeemCode);
             Assert.Same(vm.AddRedeemCode, button.Command);
 
             AppHarness.Tap(button.Command);
