@@ -125,7 +125,7 @@ namespace Brasavia.Mobile.App.Tests
         }
 
         [Fact]
-        public void Signed_out_the_log_in_card_of_the_checkout_opens_sign_in()
+        public void Signed_out_the_log_in_card_of_the_checkout_names_its_buttons_and_opens_sign_in()
         {
             CartJobTests.Ready(121);
             AppHarness.SignOut();
@@ -133,7 +133,9 @@ namespace Brasavia.Mobile.App.Tests
 
             var card = ProfileJobTests.All(Footer()).OfType<LoginToEnableControl>().Single();
             Assert.True(card.IsVisible);
-            AppHarness.Tap(ProfileJobTests.All(card).OfType<CustomButton>().Single(b => Grid.GetColumn(b) == 2).Command);
+            var buttons = ProfileJobTests.All(card).OfType<CustomButton>().OrderBy(Grid.GetColumn).ToList();
+            Assert.Equal(new[] { AppResources.ProfileView_Header_CreateAccount, AppResources.ProfileView_Header_LogIn }, buttons.Select(b => b.Text));
+            AppHarness.Tap(buttons[1].Command);
             AppHarness.WaitForPage<SignInView>();
             Shell.Current.GoToAsync("..");
             AppHarness.WaitForPage<CheckoutView>();

@@ -1,6 +1,7 @@
 using System.Windows.Input;
 using Brasavia.Mobile.App.Common.Controls.Navigation;
 using Brasavia.Mobile.App.Common.Controls.Svg;
+using Brasavia.Mobile.App.Common.Service.Localization;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -22,10 +23,10 @@ namespace Brasavia.Mobile.App.Common.Controls.Login
             BindableProperty.Create(nameof(BrasaviaImage), typeof(string), typeof(LoginToEnableControl));
 
         public static BindableProperty CreateAccountTextProperty =
-            BindableProperty.Create(nameof(CreateAccountText), typeof(string), typeof(LoginToEnableControl));
+            BindableProperty.Create(nameof(CreateAccountText), typeof(string), typeof(LoginToEnableControl), defaultValueCreator: _ => AppResources.ProfileView_Header_CreateAccount);
 
         public static BindableProperty LogInTextProperty =
-            BindableProperty.Create(nameof(LogInText), typeof(string), typeof(LoginToEnableControl));
+            BindableProperty.Create(nameof(LogInText), typeof(string), typeof(LoginToEnableControl), defaultValueCreator: _ => AppResources.ProfileView_Header_LogIn);
 
         #endregion
 

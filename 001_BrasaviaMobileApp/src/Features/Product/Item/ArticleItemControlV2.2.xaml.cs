@@ -279,7 +279,7 @@ namespace Brasavia.Mobile.App.Features.Product.Item
             Grid.SetColumn(energyDeclaration, 0);
             Grid.SetColumnSpan(energyDeclaration, 4);
             energyDeclaration.SetBinding(BindingContextProperty, new Binding("Article.EnergyDeclaration"));
-            energyDeclaration.SetBinding(IsVisibleProperty, new Binding("Article.EnergyDeclaration.IsLoaded", BindingMode.OneWay));
+            energyDeclaration.SetBinding(IsVisibleProperty, new Binding("IsLoaded", BindingMode.OneWay));
             root.Children.Add(energyDeclaration);
 
             var badgesGrid = new Grid
@@ -343,7 +343,7 @@ namespace Brasavia.Mobile.App.Features.Product.Item
             };
             Grid.SetColumn(badges, 1);
             badges.SetBinding(BindingContextProperty, new Binding("Article.Badges", BindingMode.OneWay));
-            badges.SetBinding(IsVisibleProperty, new Binding("Article.Badges.IsLoaded", BindingMode.OneWay));
+            badges.SetBinding(IsVisibleProperty, new Binding("IsLoaded", BindingMode.OneWay));
             badges.SetValue(StackLayout.OrientationProperty, StackOrientation.Horizontal);
             badges.SetValue(StackLayout.SpacingProperty, 4d);
             badgesGrid.Children.Add(badges);
