@@ -172,7 +172,7 @@ namespace Brasavia.Mobile.App.Tests
             Assert.Contains(part.CarPartInfo.ArticleAttributes, a => a.Name == "Engine code" && a.Value == "B4204S3");
 
             ViewModelLocator.CartService.ClearCartAsync(default).Wait();
-            AppHarness.Tap(ProductJobTests.All(AppHarness.CurrentPage).OfType<AddToCartControl>().Single().Command);
+            AppHarness.Tap(ProfileJobTests.All(AppHarness.CurrentPage).OfType<AddToCartControl>().Single().Command);
             AppHarness.Until(() => part.AddToCart.IsAdded);
             Assert.Equal("2345680", ViewModelLocator.CartService.GetCartAsync(default).Result.Items.Single().ArticleId);
             // The page's store-change work runs unawaited: a fault in it surfaces when its task is collected.

@@ -42,24 +42,18 @@ namespace Brasavia.Mobile.App.Tests
             return vm;
         }
 
-        private static IEnumerable<Element> Children(Element e) => ((IElementController)e).LogicalChildren
-            .Concat(e is ListView list ? new[] { (Element)list.Header, (Element)list.Footer } : new Element[0]);
-
-        /// <summary>The element and all under it, a list's header and footer included.</summary>
-        internal static IEnumerable<Element> All(Element e) => new[] { e }.Concat(Children(e).SelectMany(All));
-
         /// <summary>The texts the user reads under the element: labels that are visible, as are all their parents.</summary>
         private static IEnumerable<string> Shown(Element e) => e is VisualElement { IsVisible: false } ? new string[0]
-            : new[] { (e as Label)?.Text }.Concat(Children(e).SelectMany(Shown)).Where(t => t != null);
+            : new[] { (e as Label)?.Text }.Concat(ProfileJobTests.Children(e).SelectMany(Shown)).Where(t => t != null);
 
         /// <summary>The text of the banner the page shows, if any.</summary>
-        private static string Banner() => All(AppHarness.CurrentPage).OfType<TopPanel>().SelectMany(Shown).SingleOrDefault();
+        private static string Banner() => ProfileJobTests.All(AppHarness.CurrentPage).OfType<TopPanel>().SelectMany(Shown).SingleOrDefault();
 
         /// <summary>The user taps the text shown on the page.</summary>
         private static void TapText(string text)
         {
             Assert.Contains(text, Shown(AppHarness.CurrentPage));
-            var view = (View)All(AppHarness.CurrentPage).OfType<Label>().Single(l => l.Text == text);
+            var view = (View)ProfileJobTests.All(AppHarness.CurrentPage).OfType<Label>().Single(l => l.Text == text);
             while (!view.GestureRecognizers.Any())
                 view = (View)view.Parent;
             ((TapGestureRecognizer)view.GestureRecognizers[0]).SendTapped(view);
@@ -87,7 +81,7 @@ namespace Brasavia.Mobile.App.Tests
         public void A_single_article_with_a_chemical_classification_shows_its_warning()
         {
             OpenProduct("4567890", "Washer fluid 5 l");
-            var chemical = All(AppHarness.CurrentPage).OfType<ChemicalInformationView>().Single();
+            var chemical = ProfileJobTests.All(AppHarness.CurrentPage).OfType<ChemicalInformationView>().Single();
 
             AppHarness.Until(() => Shown(chemical).Contains("Danger"));
             Assert.Contains("Highly flammable liquid and vapour.", Shown(chemical));
@@ -97,10 +91,10 @@ namespace Brasavia.Mobile.App.Tests
         public void A_product_with_several_articles_shows_only_its_own_discounts_and_each_hidden_accessory_once()
         {
             OpenProduct("8901234", "Socket set");
-            var list = All(AppHarness.CurrentPage).OfType<ListView>().Single();
+            var list = ProfileJobTests.All(AppHarness.CurrentPage).OfType<ListView>().Single();
             string[] Rows() => ((IEnumerable<FakeGroupedListItem>)list.ItemsSource).Select(r => r.Article?.Title ?? r.Header).ToArray();
             AppHarness.Until(() => Rows().Length == 8);
-            var header = All(AppHarness.CurrentPage).OfType<ProductInfoHeaderSection>().Single();
+            var header = ProfileJobTests.All(AppHarness.CurrentPage).OfType<ProductInfoHeaderSection>().Single();
             Assert.DoesNotContain(Shown(header), t => t.Contains("for 99", StringComparison.OrdinalIgnoreCase));
 
             TapText(AppResources.ProductView_ShowMoreSpareparts);

@@ -22,7 +22,12 @@ namespace Brasavia.Mobile.App.Tests
     /// <summary>Jobs 32-38: the profile's settings, newsletter, customer service, app info and discount code.</summary>
     public class ProfileJobTests
     {
-        internal static IEnumerable<Element> All(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(All));
+        /// <summary>What the element holds, a list's header and footer included.</summary>
+        internal static IEnumerable<Element> Children(Element e) => ((IElementController)e).LogicalChildren
+            .Concat(e is ListView list ? new[] { list.Header, list.Footer }.OfType<Element>() : Enumerable.Empty<Element>());
+
+        /// <summary>The element and all under it.</summary>
+        internal static IEnumerable<Element> All(Element e) => new[] { e }.Concat(Children(e).SelectMany(All));
 
         /// <summary>A native view and the views it holds.</summary>
         internal static IEnumerable<Android.Views.View> Views(Android.Views.View v) => new[] { v }.Concat((v as Android.Views.ViewGroup)?.Children.SelectMany(Views) ?? Enumerable.Empty<Android.Views.View>());
