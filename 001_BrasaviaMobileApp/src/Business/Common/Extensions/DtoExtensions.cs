@@ -111,7 +111,7 @@ namespace Brasavia.Mobile.App.Business.Common.Extensions
             // Without an explicit first child, the lowest non-accessory ArticleId is used.
             // ArticleId is a string, so the ordering is by string comparison, not numeric value;
             // for example "10" sorts before "9".
-            var articleId = product.FirstChild ?? product.Articles.OrderBy(a => a.ArticleId).FirstOrDefault(a => a.IsAccessory == false)?.ArticleId;
+            var articleId = product.FirstChild ?? product.Articles?.OrderBy(a => a.ArticleId).FirstOrDefault(a => a.IsAccessory == false)?.ArticleId;
 
             var model = new ProductModelWithArticles
             {
@@ -130,7 +130,7 @@ namespace Brasavia.Mobile.App.Business.Common.Extensions
                 IsPriceReduced = product.IsPriceReduced,
                 Properties = product.Properties,
                 Badges = BadgeHelper.CreateBadgeModels(product, languageCode, marketId: marketId,
-                    energyDeclarationImageUrl: product.IsSingleArticle ? productImageService.GetEnergyDeclarationImageUrl(product.Articles.FirstOrDefault()?.ArticleId, marketId, "large") : null),
+                    energyDeclarationImageUrl: product.IsSingleArticle ? productImageService.GetEnergyDeclarationImageUrl(product.Articles?.FirstOrDefault()?.ArticleId, marketId, "large") : null),
                 AllStoresStockInfo = new List<ProductStockModel>(),
                 WebsiteUrl = GetProductWebsiteUrl(product.ProductId, marketId, languageCode),
                 RecommendedArticles = recommendedArticles,
