@@ -14,7 +14,7 @@ namespace Brasavia.Mobile.App.Business.Common.Helpers
         /// Membership here decides the Energy type and whether the declaration URL is attached; an
         /// id with an icon in ResolveBadgeIcon but absent here becomes an Ordinary badge.
         /// </summary>
-        private static readonly IList<int> EnergyBadgeIds = new List<int> { 6, 7, 8, 9, 10, 11, 12, 43, 44, 45, 46, 48, 49, 50, 55, 56, 57, 58, 61, 63 };
+        private static readonly IList<int> EnergyBadgeIds = new List<int> { 6, 7, 8, 9, 10, 11, 12, 43, 44, 45, 46, 48, 49, 50, 55, 56, 57, 58, 61, 63, 70, 71, 72, 73, 74, 79, 80, 81, 83, 84 };
         private static readonly IList<int> RadOchRonBadgeIds = new List<int> { 62 };
 
         /// <summary>
