@@ -69,7 +69,7 @@ namespace Brasavia.Mobile.App.Business.Common.Helpers
             }
 
             // Local device time is used to decide whether a one-off special day has passed.
-            var today = DateTime.Now;
+            var today = DateTime.Today;
 
             // Sorts special days by month and day, ignoring year, with 1 January placed last so it
             // follows December.
@@ -86,9 +86,9 @@ namespace Brasavia.Mobile.App.Business.Common.Helpers
                 if (result.ContainsKey(openingHoursSpecialDay.Name))
                     continue;
 
-                // Non-recurring special days on or before now are dropped; recurring ones are
+                // Non-recurring special days before today are dropped; recurring ones are
                 // always kept.
-                if (!openingHoursSpecialDay.IsYearlyReoccuring && openingHoursSpecialDay.Date <= today)
+                if (!openingHoursSpecialDay.IsYearlyReoccuring && openingHoursSpecialDay.Date.Date < today)
                     continue;
 
                 result.Add(openingHoursSpecialDay.Name, GetOpeningHoursInFriendlyFormat(openingHoursSpecialDay));
