@@ -44,7 +44,7 @@ namespace Brasavia.Mobile.App.Business.Common.Policies
             // The token is refreshed if it expires within 5 minutes. The comparison uses local
             // time, so AccessTokenExpiration has to be in local time as well.
             if ((accessToken.AccessTokenExpiration - DateTime.Now).TotalMinutes < 5)
-                accessToken = await _refreshAccessTokenAsync().ConfigureAwait(false);
+                accessToken = await _refreshAccessTokenAsync().ConfigureAwait(false) ?? accessToken;
 
             // The token goes through the Polly context so that the 401 retry can replace it. The
             // header is set again on every attempt, using the context value.
@@ -176,7 +176,7 @@ namespace Brasavia.Mobile.App.Business.Common.Policies
         protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
         {
             // The same request message is sent again on every retry.
-            return Policies.PolicyStrategy.ExecuteAsync(context => base.SendAsync(request, cancellationToken), cancellationToken);
+            return Policies.PolicyStrategy.ExecuteAsync(ct => base.SendAsync(request, ct), cancellationToken);
         }
 
         public static Task<HttpResponseMessage> WrapSendAsync(HttpRequestMessage request, CancellationToken cancellationToken, Func<Task<HttpResponseMessage>> sendTask)
