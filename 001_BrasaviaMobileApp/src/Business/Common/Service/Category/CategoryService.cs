@@ -26,6 +26,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Category
         static string _categoryTreeCacheKey;
         static IEnumerable<CategoryStructureDto> _categoryTree;
         static IDictionary<int, CategoryStructureDto> _categoryLookup;
+        static readonly SemaphoreSlim _categoryTreeLock = new SemaphoreSlim(1, 1);
 
         public CategoryService(IErrorLoggerService logger, ILocalMachineCache cache)
         {
@@ -38,11 +39,21 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Category
         {
             try
             {
-                await LoadCategoryTreeAsync(languageCode, marketId, cancellationToken).ConfigureAwait(false);
+                await _categoryTreeLock.WaitAsync(cancellationToken).ConfigureAwait(false);
+                IEnumerable<CategoryStructureDto> tree;
+                try
+                {
+                    await LoadCategoryTreeAsync(languageCode, marketId, cancellationToken).ConfigureAwait(false);
+                    tree = _categoryTree;
+                }
+                finally
+                {
+                    _categoryTreeLock.Release();
+                }
 
                 // Select is deferred, so the models are built when the caller enumerates, from
-                // whatever tree is cached then.
-                return _categoryTree.Select(c => new CategoryModel
+                // the tree loaded by this call.
+                return tree.Select(c => new CategoryModel
                 {
                     Id = c.CategoryId.ToString(),
                     Name = c.Name
@@ -59,12 +70,22 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Category
         {
             // Called outside the try, so load failures are logged inside LoadCategoryTreeAsync,
             // not twice.
-            await LoadCategoryTreeAsync(languageCode, marketId, cancellationToken).ConfigureAwait(false);
+            await _categoryTreeLock.WaitAsync(cancellationToken).ConfigureAwait(false);
+            IDictionary<int, CategoryStructureDto> lookup;
+            try
+            {
+                await LoadCategoryTreeAsync(languageCode, marketId, cancellationToken).ConfigureAwait(false);
+                lookup = _categoryLookup;
+            }
+            finally
+            {
+                _categoryTreeLock.Release();
+            }
 
             try
             {
                 // Throws KeyNotFoundException for an unknown id, which is logged and rethrown.
-                var category = _categoryLookup[categoryId];
+                var category = lookup[categoryId];
 
                 var categoryModel = new CategoryModel
                 {
