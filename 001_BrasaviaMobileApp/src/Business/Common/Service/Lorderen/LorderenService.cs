@@ -211,7 +211,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Lorderen
                 var chil = currentItem
                                 .Children
                                 .OrderBy(x => x.Name)
-                                .Where(c => c.Children.Any() && c.Articles == null);
+                                .Where(c => c.Children != null && c.Children.Any() && c.Articles == null);
 
                 var model = chil
                             .Select(c =>
@@ -265,8 +265,8 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Lorderen
                 var modelAttributes = await GetLorderenModelAttributes(lorderenContext, marketId, languageCode, cancellationToken);
 
                 var lorderenProducts = new List<LorderenProductModel>();
-                // The product loop runs inside Task.Run and is awaited by Task.WaitAll, so this
-                // method blocks its calling thread until every product has been fetched. Products
+                // The product loop runs inside Task.Run and is awaited, so this method completes
+                // without blocking its calling thread once every product has been fetched. Products
                 // are fetched one after another, so their order in the result follows the category
                 // tree order.
                 var lorderenProductTask = Task.Run(async () =>
@@ -338,9 +338,9 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Lorderen
                     return;
                 });
 
-                // Task.WaitAll wraps any failure from the loop in an AggregateException, so the
-                // catch below logs and rethrows that wrapper, not the original HTTP or null error.
-                Task.WaitAll(lorderenProductTask);
+                // Awaiting the task rethrows the original failure from the loop, which the catch
+                // below logs and rethrows.
+                await lorderenProductTask.ConfigureAwait(false);
                 return lorderenProducts;
             }
             catch (Exception exc)
