@@ -235,8 +235,8 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Stock
         }
 
         /// <summary>
-        /// Unlike the v1 call, a 404 is not allowed here, so it throws and ends up in the caller's
-        /// catch, which returns an empty list.
+        /// Like the v1 call, a 404 is allowed here and may yield null, which leaves the stock
+        /// without shelf locations.
         /// </summary>
         private async Task<IEnumerable<ArticleShelfLocationDto>> GetArticleShelfLocationsWithAreaAsync(int storeId, string articleIds, CancellationToken cancellationToken)
         {
@@ -247,6 +247,7 @@ namespace Brasavia.Mobile.App.Business.Common.Service.Stock
 
             return await _shelfApiBaseUrl
                                         .AppendPathSegments("v2/ShelfLocation", storeId)
+                                        .AllowHttpStatus(HttpStatusCode.NotFound)
                                         .PostCachedJsonAsync<IEnumerable<ArticleShelfLocationDto>>(articleIds, _cache, CacheDuration.Default, cancellationToken);
         }
 
