@@ -72,11 +72,17 @@ namespace Brasavia.Mobile.App.Common
 			}
 			finally
             {
-                // Runs even when the refresh fails, so a failed refresh still counts as loaded.
+                // Runs even when the refresh fails, so a failed refresh still counts as loaded,
+                // unless the view model clears IsBusy and IsLoaded itself.
                 LastRefreshDate = DateTime.Now;
 
-				IsBusy = false;
-				IsLoaded = true;
+				if (UpdateIsBusyAndIsLoadedAfterRefresh)
+				{
+					if (UpdateIsBusyAndIsLoadedAfterRefreshDelay > 0)
+						await Task.Delay(UpdateIsBusyAndIsLoadedAfterRefreshDelay).ConfigureAwait(false);
+					IsBusy = false;
+					IsLoaded = true;
+				}
             }
 		}
     }
