@@ -39,6 +39,10 @@ namespace Brasavia.Mobile.App.Common.Behaviors
 			else
 			{
 				await view.FadeTo(0);
+				if (((FadeBehavior)bindable).FadeIn)
+				{
+					return;
+				}
 				// The view is hidden only after the fade-out completes, so the fade stays visible
 				// to the user.
 				view.IsVisible = false;
