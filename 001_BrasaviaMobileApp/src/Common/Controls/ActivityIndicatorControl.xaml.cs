@@ -22,10 +22,10 @@ namespace Brasavia.Mobile.App.Common.Controls
         private static readonly SemaphoreSlim _toggleVisibilityAnimationSemaphoreSlim = new(1);
 
         /// <summary>
-        /// Static and replaced on every IsLoading change, so only the most recent change still has
-        /// a live token.
+        /// Per instance and replaced on every IsLoading change, so only the most recent change of
+        /// this control still has a live token.
         /// </summary>
-        private static CancellationTokenSource _cancellationTokenSource;
+        private CancellationTokenSource _cancellationTokenSource;
 
         public static readonly BindableProperty ActivityIndicatorColorProperty = BindableProperty.Create(
             nameof(ActivityIndicatorColor),
@@ -177,9 +177,9 @@ namespace Brasavia.Mobile.App.Common.Controls
 
             // Cancelling drops a toggle that is still waiting out its delay, so quick on/off
             // switches do not flash the overlay.
-            _cancellationTokenSource?.Cancel();
-            _cancellationTokenSource = new CancellationTokenSource();
-            CancellationToken cancellationToken = _cancellationTokenSource.Token;
+            activityIndicatorControl._cancellationTokenSource?.Cancel();
+            activityIndicatorControl._cancellationTokenSource = new CancellationTokenSource();
+            CancellationToken cancellationToken = activityIndicatorControl._cancellationTokenSource.Token;
 
             // Hiding uses a zero delay. A cancelled token also cancels the continuation, so
             // ToggleVisibility never runs for a superseded change.
