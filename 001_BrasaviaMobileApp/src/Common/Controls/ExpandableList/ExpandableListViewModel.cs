@@ -92,7 +92,13 @@ namespace Brasavia.Mobile.App.Common.Controls.ExpandableList
                         }
                         else
                         {
-                            await DoExpandAsync(viewModel).ConfigureAwait(false);
+                            try
+                            {
+                                await DoExpandAsync(viewModel).ConfigureAwait(false);
+                            }
+                            catch
+                            {
+                            }
                         }
 
                         return;
