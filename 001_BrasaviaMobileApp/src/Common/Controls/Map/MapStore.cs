@@ -34,7 +34,11 @@ namespace Brasavia.Mobile.App.Common.Controls.Map
             this.MapType = MapType.Street;
         }
 
-        public CustomPosition MapPosition { get; set; }
+        public CustomPosition MapPosition
+        {
+            get { return (CustomPosition)this.GetValue(MapPositionProperty); }
+            set { this.SetValue(MapPositionProperty, value); }
+        }
 
         public static readonly BindableProperty MapPositionProperty =
             BindableProperty.Create("MapPosition", typeof(CustomPosition), typeof(CustomMap), default(CustomPosition), BindingMode.OneWay, null, (b, o, n) =>
