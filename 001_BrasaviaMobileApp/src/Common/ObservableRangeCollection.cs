@@ -214,16 +214,13 @@ namespace Brasavia.Mobile.App.Common
             CheckReentrancy();
 
             var changedItems = collection is List<T> ? (List<T>)collection : new List<T>(collection);
-            // Taken before removing, from the first requested item; it is -1 when that item is
-            // absent.
-            var startIndex = Items.IndexOf(changedItems.FirstOrDefault());
 
             for (var i = 0; i < changedItems.Count; i++)
             {
                 if (!Items.Remove(changedItems[i]))
                 {
-                    // Items not present are dropped from the event's list, and from the caller's
-                    // own list when a List was passed; i-- revisits the shifted index.
+                    // Items not present are dropped from changedItems, and from the caller's own
+                    // list when a List was passed; i-- revisits the shifted index.
                     changedItems.RemoveAt(i);
                     i--;
                 }
@@ -233,7 +230,7 @@ namespace Brasavia.Mobile.App.Common
 
             OnPropertyChanged(new PropertyChangedEventArgs("Count"));
             OnPropertyChanged(new PropertyChangedEventArgs("Item[]"));
-            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, changedItems, startIndex));
+            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
     }
 }
