@@ -35,16 +35,16 @@ namespace Brasavia.Mobile.App.Common.Service.Logging
             if (analyticsEvent.Items.Count == 1)
             {
                 var mapItem = analyticsEvent.Items[0];
-                // If the parameters also hold an ItemId, this Add throws because the "item_id" key
-                // is already present.
-                parameters.Add("item_id", mapItem.ItemId);
+                // If the parameters also hold an ItemId, the item's value replaces the existing
+                // "item_id" key.
+                parameters["item_id"] = mapItem.ItemId;
                 if (mapItem.ItemName != null)
                 {
-                    parameters.Add("item_name", mapItem.ItemName);
+                    parameters["item_name"] = mapItem.ItemName;
                 }
                 if (mapItem.ItemCategory != null)
                 {
-                    parameters.Add("item_category", mapItem.ItemCategory);
+                    parameters["item_category"] = mapItem.ItemCategory;
                 }
             }
             else if (analyticsEvent.Items.Count > 1)
