@@ -41,8 +41,11 @@ namespace Brasavia.Mobile.App.Common.Service.Settings
         public void ClearUserSettings()
         {
             // Only the in-memory caches for identity and customer are reset elsewhere; the cached
-            // store, language and market remain until the app restarts.
+            // store, language and market are reset here.
             Preferences.Clear(_userSettingsSharedName);
+            _selectedStore = null;
+            _selectedLanguageCode = string.Empty;
+            _selectedMarket = 0;
             Messenger.Default.Send(new LanguageCodeChangedMessage(string.Empty, this));
         }
 
