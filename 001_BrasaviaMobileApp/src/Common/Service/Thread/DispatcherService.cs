@@ -26,8 +26,8 @@ namespace Brasavia.Mobile.App.Common.Service.Thread
         }
 
         /// <summary>
-        /// The task completes only after the action has run on the main thread. If the action
-        /// throws, the task never completes.
+        /// The task completes only after the action has run on the main thread. If a queued
+        /// action throws, the task faults with that exception.
         /// </summary>
         public Task RunOnUiThreadAsync(Action action)
         {
@@ -37,8 +37,15 @@ namespace Brasavia.Mobile.App.Common.Service.Thread
             {
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    action?.Invoke();
-                    tcs.SetResult(true);
+                    try
+                    {
+                        action?.Invoke();
+                        tcs.SetResult(true);
+                    }
+                    catch (Exception ex)
+                    {
+                        tcs.SetException(ex);
+                    }
                 });
             }
             else
