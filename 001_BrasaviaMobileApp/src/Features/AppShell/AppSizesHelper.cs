@@ -1,4 +1,3 @@
-using System;
 using Xamarin.Forms;
 
 namespace Brasavia.Mobile.App.Features.AppShell
@@ -14,10 +13,10 @@ namespace Brasavia.Mobile.App.Features.AppShell
         {
             get
             {
-                // A width within 0.1 of zero counts as not yet cached. The first other value read
+                // A width below 0.1 counts as not yet cached. The first other value read
                 // is kept, so later page size changes are not seen. Application.Current.MainPage
                 // must already be set.
-                if (Math.Abs(_pageWidth) < 0.1)
+                if (_pageWidth < 0.1)
                 {
                     _pageWidth = ((Xamarin.Forms.VisualElement)Xamarin.Forms.Application.Current.MainPage).Width;
                 }
@@ -30,7 +29,7 @@ namespace Brasavia.Mobile.App.Features.AppShell
         { 
             get
             {
-                if (Math.Abs(_screenHeight) < 0.1)
+                if (_screenHeight < 0.1)
                 {
                     _screenHeight = ((Xamarin.Forms.VisualElement)Xamarin.Forms.Application.Current.MainPage).Height;
                 }
