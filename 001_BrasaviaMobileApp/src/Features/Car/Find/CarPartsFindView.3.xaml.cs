@@ -5,7 +5,7 @@ using Xamarin.Forms.Xaml;
 namespace Brasavia.Mobile.App.Features.Car.Find
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public class CarPartsFindView : LorderenBaseContentPage<CarPartsFindViewModel>
+    public partial class CarPartsFindView : LorderenBaseContentPage<CarPartsFindViewModel>
     {
         public CarPartsFindView()
         {
