@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Threading.Tasks;
 
 using Xamarin.Forms;
@@ -38,9 +39,9 @@ namespace Brasavia.Mobile.App.Features.Checkout
       {
         foreach (var itemVm in sectionVm.CheckoutArticleViewModels)
         {
-          // Any non-null Violations collection counts, even an empty one, so the alert depends on
-          // null, not on the collection's count.
-          if (itemVm.Violations != null)
+          // Only a non-null Violations collection that holds at least one entry counts; an empty one
+          // does not trigger the alert.
+          if (itemVm.Violations != null && itemVm.Violations.Any())
           {
             return true;
           }
