@@ -44,7 +44,7 @@ namespace Brasavia.Mobile.App.Features.Checkout.Item
                 StoreSelector = new DeliveryGroupStoreSelectorViewModel();
             HasEstimatedDeliveryTimePerOption = DeliveryGroupHelper.HasEstimatedDeliveryTimePerOption(model.Identifier);
 
-            DeliveryOptions = new ObservableRangeCollection<DeliveryOptionViewModel>(model.DeliveryOptions.Select(x => new DeliveryOptionViewModel(x, estimatedTimeNotAccurate)));
+            DeliveryOptions = new ObservableRangeCollection<DeliveryOptionViewModel>(model.DeliveryOptions?.Select(x => new DeliveryOptionViewModel(x, estimatedTimeNotAccurate)) ?? Enumerable.Empty<DeliveryOptionViewModel>());
             // Blocked only when every option carries a limitation marked blocked and all options
             // share the same cost; one unlimited or differently priced option leaves the group
             // usable. An empty option list counts as blocked, because All is true on no items.
