@@ -185,7 +185,7 @@ namespace Brasavia.Mobile.App.Features.Find
                 SelectedMainCategory = viewModel;
                 Dispatcher.RunOnUiThread(async () =>
                 {
-                    Items.ClearAndAdd(await GetChildrenAsync(viewModel).ConfigureAwait(false));
+                    Items.ClearAndAdd(await GetChildrenAsync(viewModel));
                 });
                 return;
             }
