@@ -80,7 +80,15 @@ namespace Brasavia.Mobile.App.Features.Lists
 
 				if (result == editActionString)
 				{
-					_edit?.Execute(itemViewModel);
+					try
+					{
+						await (_edit?.Execute(itemViewModel) ?? Task.CompletedTask);
+					}
+					catch (Exception)
+					{
+						// The service has logged the failure; the user is told, as when a list is created.
+						await App.ShowErrorAlertAsync(string.Empty, string.Empty);
+					}
 				}
 				else if (result == deleteActionString)
 				{
@@ -92,7 +100,14 @@ namespace Brasavia.Mobile.App.Features.Lists
 						return;
 					}
 
-					_delete?.Execute(itemViewModel);
+					try
+					{
+						await (_delete?.Execute(itemViewModel) ?? Task.CompletedTask);
+					}
+					catch (Exception)
+					{
+						await App.ShowErrorAlertAsync(string.Empty, string.Empty);
+					}
 				}
 			}, false));
 	}
