@@ -158,6 +158,13 @@ namespace Brasavia.Mobile.App.Features.Product.Header
                 // carousel are updated back on the UI thread.
                 Dispatcher.RunOnUiThread(async () =>
                 {
+                    if (imagesViewModels.Count > 1)
+                    {
+                        var height = AppSizesHelper.PageWidth + _thumbnailSectionHeight;
+                        TopSectionHeightGridLength = new GridLength(height);
+                        TopSectionHeight = height;
+                    }
+
                     ShowThumbNails = imagesViewModels.Count > 1;
                     await Carousel.AddSectionsAsync(imagesViewModels);
                 });
