@@ -22,6 +22,7 @@ namespace Brasavia.Mobile.App.Features.Product.Item
             var article = (BindingContext as FakeGroupedListItem)?.Article;
             if (article == null)
             {
+                base.OnBindingContextChanged();
                 return;
             }
 
