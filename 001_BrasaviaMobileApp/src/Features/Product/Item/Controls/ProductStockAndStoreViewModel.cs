@@ -171,7 +171,10 @@ namespace Brasavia.Mobile.App.Features.Product.Item.Controls
             else
             {
                 var storeInfo = GetActiveStoreInfo();
-                ShowLocalStore(storeInfo.QuantityIndicator, storeInfo.QuantityFormatted, storeInfo.LocationInStore);
+                if (storeInfo == null)
+                    Hide();
+                else
+                    ShowLocalStore(storeInfo.QuantityIndicator, storeInfo.QuantityFormatted, storeInfo.LocationInStore);
             }
 
             RefreshRestockEta(CurrentStoreId);
@@ -248,6 +251,10 @@ namespace Brasavia.Mobile.App.Features.Product.Item.Controls
                     if (IsNew && !IsPhasedOut)
                     {
                         RestockEtaText = AppResources.ProductPage_IsComingSoon;
+                    }
+                    else
+                    {
+                        RestockEtaText = string.Empty;
                     }
                     // A store restock date takes precedence over the central one. A date before
                     // today is ignored, and only the date part is compared, so a date later today
