@@ -214,6 +214,7 @@ namespace Brasavia.Mobile.App.Features.Profile.Pages
                     catch (FlurlHttpException)
                     {
                         ShowWebServiceExceptionMessage();
+                        Dispatcher.RunOnUiThread(() => IsBusyValidating = false);
                     }
                 }, false);
             }
