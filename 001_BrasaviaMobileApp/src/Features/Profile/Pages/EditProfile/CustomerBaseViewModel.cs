@@ -45,9 +45,10 @@ namespace Brasavia.Mobile.App.Features.Profile.Pages.EditProfile
             }
             catch (FlurlHttpException)
             {
-                // HTTP failures are shown to the user and not rethrown, so callers cannot tell
+                // HTTP failures are shown to the user and rethrown, so callers can tell
                 // success from failure. Other exception types still propagate.
                 ShowWebServiceExceptionMessage();
+                throw;
             }
         }
     }

@@ -6,6 +6,7 @@ using Brasavia.Mobile.App.Common.Controls.Navigation;
 using Brasavia.Mobile.App.Common.Enums;
 using Brasavia.Mobile.App.Common.Extensions;
 using Brasavia.Mobile.App.Common.Service.Localization;
+using Flurl.Http;
 using Xamarin.Forms;
 
 namespace Brasavia.Mobile.App.Features.Profile.Pages.EditProfile
@@ -105,6 +106,10 @@ namespace Brasavia.Mobile.App.Features.Profile.Pages.EditProfile
                                               .Navigation
                                               .PopAsync()
                                               .ConfigureAwait(false));
+                                      }
+                                      catch (FlurlHttpException)
+                                      {
+                                          // SaveProfileAsync has shown the message; the page stays open with the edit.
                                       }
                                       finally
                                       {
