@@ -158,7 +158,7 @@ namespace Brasavia.Mobile.App.Features.Profile.Pages.EditProfile
                         // cleared only after returning to the root page.
                         Dispatcher.RunOnUiThread(async () =>
                         {
-                            await App.AppShell.Navigation.PopToRootAsync(true).ConfigureAwait(false);
+                            await App.AppShell.Navigation.PopToRootAsync(true);
 
                             Messenger.Default.Send(new BrasaviaCustomerDeletedMessage(this));
 
@@ -167,6 +167,10 @@ namespace Brasavia.Mobile.App.Features.Profile.Pages.EditProfile
                     }
                     catch (FlurlHttpException)
                     {
+                        Dispatcher.RunOnUiThread(() =>
+                        {
+                            IsBusy = false;
+                        });
                         ShowWebServiceExceptionMessage();
                     }
                 }));
@@ -233,6 +237,7 @@ namespace Brasavia.Mobile.App.Features.Profile.Pages.EditProfile
             catch (Exception exception)
             {
                 Logger.TrackError(exception);
+                return;
             }
 
             // Customer fields, stores and cards are assigned on the UI thread because they are

@@ -103,7 +103,7 @@ namespace Brasavia.Mobile.App.Features.Profile.Pages.Receipts
                         _customerService.ReceiptsLastUpdated = DateTime.Now;
                         Dispatcher.RunOnUiThread(async () =>
                         {
-                            await NavigationHelper.NavigateBackAsync(true).ConfigureAwait(false);
+                            await NavigationHelper.NavigateBackAsync(true);
                             // Resetting here as well as in finally makes the busy flag drop only
                             // after the back navigation has finished.
                             IsBusyResolvingReceipt = false;
