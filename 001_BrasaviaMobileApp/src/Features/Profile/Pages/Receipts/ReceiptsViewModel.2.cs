@@ -115,7 +115,7 @@ namespace Brasavia.Mobile.App.Features.Profile.Pages.Receipts
 
             if (!isLogged)
             {
-                Items.Clear();
+                Dispatcher.RunOnUiThread(() => Items.Clear());
                 return;
             }
 
