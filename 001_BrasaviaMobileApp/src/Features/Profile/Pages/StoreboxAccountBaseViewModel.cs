@@ -130,8 +130,19 @@ namespace Brasavia.Mobile.App.Features.Profile.Pages
             if (phone.StartsWith("+"))
                 phone = phone.Remove(0, 1);
 
-            // The e-mail is sent as already validated while the phone is not; a null customer
-            // would fail here because only the id check above is null-guarded.
+            if (customerModel == null)
+            {
+                ErrorMessage = AppResources.ErrorMessage_Default;
+
+                Dispatcher.RunOnUiThread(() =>
+                {
+                    IsBusyResolvingNextStep = false;
+                });
+
+                return;
+            }
+
+            // The e-mail is sent as already validated while the phone is not.
             var storeboxUser = new StoreboxUserDto()
             {
                 Email = Email,

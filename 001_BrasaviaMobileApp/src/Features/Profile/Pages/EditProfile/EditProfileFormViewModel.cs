@@ -90,6 +90,11 @@ namespace Brasavia.Mobile.App.Features.Profile.Pages.EditProfile
                                           // group. The others still hold the values RefreshAsync
                                           // loaded.
                                           var customer = await GetCustomerAsync().ConfigureAwait(false);
+                                          if (customer == null)
+                                          {
+                                              ErrorMessage = AppResources.ErrorMessage_Default;
+                                              return;
+                                          }
 
                                           customer.FirstName = FirstName;
                                           customer.LastName = LastName;
