@@ -150,7 +150,7 @@ namespace Brasavia.Mobile.App.Features.Search
                 if (targetViewModelData != null)
                 {
                     HomeViewModel.RepackViewModel(targetViewModelData, out List<IHasDescription> targetParentList);
-                    targetParents = (List<CombinedModel>)targetParentList;
+                    targetParents = targetParentList.ConvertAll(p => (CombinedModel)p);
                 }
             }
             if (targetViewModelData != null)
