@@ -28,10 +28,15 @@ namespace Brasavia.Mobile.App.Features.Search
 
         private void OnSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            if (e.CurrentSelection == null || e.CurrentSelection.Count == 0)
+            {
+                return;
+            }
+
             Track.AnalyticsManager.TrackEvent(AnalyticsEvent.OpenSiteArticle(viewModel.SiteArticle.Id, entryPoint: "Search"));
 
             // Clearing the selection lets the same row raise SelectionChanged again when tapped
-            // twice; the handler then runs again with a null selection, so it fires twice per tap.
+            // twice; the handler then runs again with an empty selection and returns early.
             searchCollectionView.SelectedItem = null;
         }
 
