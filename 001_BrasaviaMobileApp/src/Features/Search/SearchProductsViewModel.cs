@@ -301,7 +301,10 @@ namespace Brasavia.Mobile.App.Features.Search
                         // "Drill" after "drill" also reuses them. A 2-character submit never
                         // matches here, because type-ahead did not load anything for it, so it
                         // always takes the search path below.
+                        // An article or product number always searches again, because the branch
+                        // above has cleared the items.
                         if (_latestSearchString != null &&
+                            !BrasaviaIdHelper.IsBrasaviaId(searchString) &&
                             _latestSearchString.Equals(searchString, StringComparison.InvariantCultureIgnoreCase) &&
                             _latestSearchString.Length >= 3)
                         {
