@@ -56,7 +56,7 @@ namespace Brasavia.Mobile.App.Features.Store
             {
                 MapControl.CustomPins = new List<CustomPin>
                 {
-                    { new CustomPin(ViewModel.CurrentPosition, null, null, CustomPinType.Place, CustomPinColor.Target, "Nuværende position") },
+                    { new CustomPin(ViewModel.CurrentPosition, "Nuværende position", null, CustomPinType.Place, CustomPinColor.Target, "Nuværende position") },
                     { new CustomPin(new CustomPosition(ViewModel.Store.Latitude, ViewModel.Store.Longitude), ViewModel.Store.Name, null, CustomPinType.Place, CustomPinColor.Brasavia, ViewModel.Store.Address) }
                 };
 
@@ -75,7 +75,7 @@ namespace Brasavia.Mobile.App.Features.Store
                             case "Nuværende position":
                                 NavigateToCurrentPosition();
                                 break;
-                            case "Brasavia Søborg":
+                            case string name when name == ViewModel.Store.Name:
                                 OnNavigateToStore();
                                 break;
                         }
