@@ -7,6 +7,8 @@ namespace Brasavia.Mobile.App.Features.Store
 {
     public partial class StoreListView
     {
+        private double? _baseBottomPadding;
+
         public StoreListView()
         {
             InitializeComponent();
@@ -63,7 +65,12 @@ namespace Brasavia.Mobile.App.Features.Store
             base.OnSizeAllocated(width, height);
             if (LockedControlInstance.BodyContent.Parent is Layout layout && layout.Padding.Top > 0)
             {
-                if (StoresListContainer.Padding.Bottom != layout.Padding.Top)
+                if (_baseBottomPadding == null)
+                {
+                    _baseBottomPadding = StoresListContainer.Padding.Bottom;
+                }
+                var targetBottom = _baseBottomPadding.Value + layout.Padding.Top + 78 + 30 - 9;
+                if (StoresListContainer.Padding.Bottom != targetBottom)
                 {
                     // The extra bottom padding is the layout's top padding plus 78, which matches
                     // ScrollBarTopMargin in the XAML, plus 30 minus 9. With a top padding of 100,
@@ -72,7 +79,7 @@ namespace Brasavia.Mobile.App.Features.Store
                         StoresListContainer.Padding.Left,
                         StoresListContainer.Padding.Top,
                         StoresListContainer.Padding.Right,
-                        StoresListContainer.Padding.Bottom + layout.Padding.Top + 78 + 30 - 9);
+                        targetBottom);
                     StoresListContainer.Padding = newPaddings;
                 }
             }
