@@ -157,11 +157,11 @@ namespace Brasavia.Mobile.App.Droid
                 Xamarin.Essentials.Platform.OnRequestPermissionsResult(requestCode, permissions, grantResults);
 
                 // 8001 is the camera permission request; it counts as granted only if every
-                // requested permission was granted, so an empty result array also counts as
-                // granted.
+                // requested permission was granted, and an empty result array counts as
+                // denied.
                 if (requestCode == 8001)
                 {
-                    Messenger.Default.Send(new CameraPermissionMessage(grantResults.All(r => r == Permission.Granted), this));
+                    Messenger.Default.Send(new CameraPermissionMessage(grantResults.Length > 0 && grantResults.All(r => r == Permission.Granted), this));
                 }
 
                 base.OnRequestPermissionsResult(requestCode, permissions, grantResults);
