@@ -22,11 +22,11 @@ namespace Brasavia.Mobile.App.Droid.Services
         public Task<string> DisplayActionSheet(Page p, string title, string cancel, string destruction, params string[] buttons)
         {
             // Only one pending sheet is tracked at a time; a new call replaces the previous
-            // completion source, and any earlier caller is never given a result.
+            // completion source, and any earlier caller is given its cancel text.
             if (tcs != null)
                 if (tcs.Task.Status == TaskStatus.WaitingToRun || tcs.Task.Status == TaskStatus.Running || tcs.Task.Status == TaskStatus.WaitingForActivation)
                 {
-                    tcs.Task.Dispose();
+                    tcs.TrySetResult(strCancel);
                 }
 
             if (dlg != null)
