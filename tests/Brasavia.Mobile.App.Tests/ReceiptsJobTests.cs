@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using Brasavia.Mobile.App.Business.Common.Service.Identity;
 using Brasavia.Mobile.App.Common.Controls;
 using Brasavia.Mobile.App.Common.Controls.Navigation;
 using Brasavia.Mobile.App.Common.Service.Localization;
@@ -99,6 +100,31 @@ namespace Brasavia.Mobile.App.Tests
             Assert.Equal("Share", request.Kind);
             Assert.EndsWith("Brasavia-Receipt-R-1001.pdf", request.Target);
             Assert.StartsWith("%PDF", File.ReadAllText(request.Target));
+        }
+
+        [Fact]
+        public void Receipts_list_with_the_old_token_when_it_is_near_expiry_and_the_refresh_is_refused()
+        {
+            var myBrasavia = SignedInAsAnna();
+            var identity = ViewModelLocator.Settings.GetIdentityAsync().Result;
+            ViewModelLocator.Settings.SetIdentityAsync(new BrasaviaIdentityModel
+            {
+                Claims = identity.Claims, IdentityToken = identity.IdentityToken, AccessToken = identity.AccessToken,
+                RefreshToken = "unknown", AccessTokenExpiration = DateTime.Now.AddMinutes(1)
+            }).Wait();
+            try
+            {
+                AppHarness.Tap(myBrasavia.NavigateToUrl, NavigationHelper.ReceiptsFullUrl);
+                var vm = AppHarness.WaitForPage<ReceiptsView>().ViewModel;
+                AppHarness.Until(() => vm.IsLoaded && vm.Items.OfType<ReceiptListItemViewModel>().Any());
+                Assert.Contains("400000XXXXXX1234", vm.Items.OfType<PaymentCardControlViewModel>().Select(c => c.Number));
+                Assert.Contains("R-1001", vm.Items.OfType<ReceiptListItemViewModel>().Select(r => r.ReceiptId));
+            }
+            finally
+            {
+                AppHarness.SignOut();
+                AppHarness.SignIn("anna");
+            }
         }
 
         [Fact]
@@ -237,9 +263,10 @@ namespace Brasavia.Mobile.App.Tests
         public void Payment_card_is_removed_only_after_the_user_confirms()
         {
             var account = AppHarness.Shared.Shop.Account("sb-1001");
-            account.Cards.Add(new Brasavia.Stub.Server.CardData { CardId = "card-x", Masked = "370000XXXXX0002" });
+            account.Cards.Add(new Brasavia.Stub.Server.CardData { CardId = "card-x", Masked = "374245XXXXX1001" });
             var vm = OpenReceipts();
             var card = vm.Items.OfType<PaymentCardControlViewModel>().Single(c => c.CardId == "card-x");
+            Assert.Equal("AMERICAN EXPRESS", card.Title);
             AppHarness.Tap(vm.RemoveCard, card);
             var sheet = AppHarness.Sheet();
             Assert.Equal(AppResources.PaymentCard_DeletionQuestion, sheet.Title);
