@@ -84,6 +84,25 @@ namespace Brasavia.Mobile.App.Tests
             Assert.Equal("Garage", list.Title);
         }
 
+        [Fact]
+        public void Removing_a_list_already_gone_from_the_server_shows_the_error_alert()
+        {
+            var vm = OpenLists(("Garage", new[] { ("1234567", 1) }), ("Party", new[] { ("3456789", 1) }));
+            var party = vm.Items.Single(x => x.Title == "Party");
+            lock (Shop.Gate)
+                Shop.WishLists.Remove(party.ListId.Value);
+
+            AppHarness.Tap(party.AdditionalActions, party);
+            AppHarness.AnswerSheet(AppResources.Common_Remove);
+            AppHarness.AnswerSheet(AppResources.Common_Remove);
+
+            var alert = AppHarness.Dialog();
+            Assert.Equal((AppResources.Alert_Title_UnexpectedError, AppResources.Alert_Message_UnexpectedError), (alert.Title, alert.Message));
+            AppHarness.Answer(AppResources.Alert_OK);
+            Assert.Same(vm, AppHarness.WaitForPage<WishListsView>().BindingContext);
+            Assert.Equal(new[] { "Garage" }, vm.Items.Select(x => x.Title));
+        }
+
         /// <summary>The first list opened from the wish lists tab.</summary>
         static WishListViewModel OpenList(params (string id, int qty)[] items)
         {
