@@ -131,6 +131,33 @@ namespace Brasavia.Mobile.App.Tests
         }
 
         [Fact]
+        public void My_store_page_shows_a_one_off_special_day_dated_today()
+        {
+            var home = OnHome();
+            var days = AppHarness.Shared.Shop.Market(1).SpecialDays;
+            var cache = GalaSoft.MvvmLight.Ioc.SimpleIoc.Default.GetInstance<Common.Service.Cache.ILocalMachineCache>();
+            var stocktaking = new Stub.Server.SpecialDayData { Date = DateTime.Today, Hours = "10:00-15:00", Name = { ["sv"] = "Inventering" } };
+            days.Add(stocktaking);
+            try
+            {
+                cache.ClearAsync().Wait();
+                AppHarness.Tap(Tile(home, StartPageTileTypeEnum.Store).Select);
+                var page = AppHarness.WaitForPage<MyStoreView>();
+                AppHarness.Until(() => ((MyStoreViewModel)page.BindingContext).Store != null);
+                AppHarness.Pump();
+
+                var rows = ((StackLayout)page.FindByName("OpeningHoursLayout")).Children
+                    .Select(r => string.Concat(((StackLayout)r).Children.OfType<Label>().Select(l => l.FormattedText?.ToString() ?? l.Text)));
+                Assert.Contains("Inventering: 10.00 - 15.00", rows);
+            }
+            finally
+            {
+                days.Remove(stocktaking);
+                cache.ClearAsync().Wait();
+            }
+        }
+
+        [Fact]
         public void Home_shows_greeting_and_tiles_and_a_tile_tap_opens_its_page()
         {
             var home = OnHome();
