@@ -178,6 +178,26 @@ namespace Brasavia.Mobile.App.Tests
         }
 
         [Fact]
+        public void Submitting_a_typed_article_number_opens_its_product_and_keeps_the_hits_in_the_list()
+        {
+            var page = OpenSearchPage();
+            var vm = page.ViewModel;
+            var bar = page.FindByName<CustomSearchBarControl>("SearchControl");
+
+            bar.Text = "3456789";
+            AppHarness.Until(() => vm.Items.Count > 0);
+            AppHarness.Tap(vm.ForceSearch, bar.Text);
+            AppHarness.WaitForPage<ProductView>();
+            Shell.Current.GoToAsync("..");
+            AppHarness.WaitForPage<SearchProductsView>();
+            AppHarness.Pump(1);
+
+            Assert.True(List(page, "SearchCollectionViewInstance").IsVisible);
+            Assert.Equal(new[] { "Oil filter" }, Titles(vm));
+            Assert.Equal($"{vm.Items.Count} Products", vm.ResultInfoText, ignoreCase: true);
+        }
+
+        [Fact]
         public void A_licence_plate_opens_the_car_parts_finder()
         {
             var vm = OpenSearch();
