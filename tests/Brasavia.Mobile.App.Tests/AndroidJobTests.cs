@@ -1,9 +1,11 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
 using Brasavia.Mobile.App.Business.Common.Helpers;
+using Brasavia.Mobile.App.Common.Extensions;
 using Brasavia.Mobile.App.Common.Controls.Navigation;
 using Brasavia.Mobile.App.Common.Service.ActionSheet;
 using Brasavia.Mobile.App.Common.Service.AppStore;
@@ -73,6 +75,31 @@ namespace Brasavia.Mobile.App.Tests
             Assert.Equal("NOK", FirebaseAnalytics.Logged.Last().parameters.GetString("currency"));
             var facebook = AppEventsLogger.Logged.TakeLast(2).ToList();
             Assert.Equal(("fb_mobile_tutorial_completion", "fb_mobile_purchase:NOK", 237d), (facebook[0].name, facebook[1].name, facebook[1].valueToSum));
+        }
+
+        [Fact]
+        public void A_second_action_sheet_gives_the_first_caller_its_cancel_text()
+        {
+            _ = AppHarness.Shared;
+            Task<string> first = null, second = null;
+            try
+            {
+                Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
+                {
+                    first = AppHarness.CurrentPage.DisplayCustomActionSheet("Sort", "Close", null, "Name", "Price");
+                    second = AppHarness.CurrentPage.DisplayCustomActionSheet("Share", "Cancel", null, "Mail", "Message");
+                });
+                AppHarness.Pump();
+                Assert.Equal(TaskStatus.RanToCompletion, first.Status);
+                Assert.Equal("Close", first.Result);
+
+                AppHarness.AnswerSheet("Message");
+                Assert.Equal("Message", second.Result);
+            }
+            finally
+            {
+                Dialog.Showing.OfType<AlertDialog>().ToList().ForEach(d => d.Cancel());
+            }
         }
 
         [Fact]
