@@ -11,7 +11,7 @@ namespace Brasavia.Mobile.App.Features.Cart
         {
             // Builds the compiled XAML layout; named elements stay null until it runs.
             InitializeComponent();
-            // The rows and limitations are built in code (CartView.3 and CartView.4).
+            // The rows and limitations are built in code (CartView.ItemTemplate and CartView.LimitationTemplate).
             ItemsList.ItemTemplate = CreateItemTemplate();
             BindableLayout.SetItemTemplate(LimitationsLayout, CreateCartLimitationTemplate());
         }

@@ -13,7 +13,7 @@ namespace Brasavia.Mobile.App.Features.Home
         public HomeView()
         {
             InitializeComponent();
-            // Each app area is shown as the tile of HomeView.2.
+            // Each app area is shown as the tile of HomeView.AppAreaTile.
             BindableLayout.SetItemTemplate(BricksInstance, new DataTemplate(CreateAppAreaTile));
         }
     }

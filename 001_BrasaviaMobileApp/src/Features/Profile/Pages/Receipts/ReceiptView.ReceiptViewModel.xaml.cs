@@ -31,7 +31,7 @@ namespace Brasavia.Mobile.App.Features.Profile.Pages.Receipts
         {
             this.InitializeComponent();
 
-            // The line cell (ReceiptView.4) finds its warranty and document templates here.
+            // The line cell (ReceiptView.LineCell) finds its warranty and document templates here.
             this.Resources.Add("WarrantyDataTemplate", this.CreateWarrantyTemplate());
             this.Resources.Add("DocumentDataTemplate", CreateDocumentTemplate());
             this.LinesList.ItemTemplate = new DataTemplate(new je { parentValues = new object[] { this } }.LoadDataTemplate);

@@ -189,7 +189,7 @@ namespace Brasavia.Mobile.App.Features.Car.Find
 		// The row of CarPartsFindView.xaml: image, name and service text of a service category.
 		private object CreateTopServiceCategoryCell() => CreateCategoryRow(true);
 
-		// The row of CarPartsFindView.2.xaml: image and name of a top category.
+		// The row of CarPartsFindView.Layout.xaml: image and name of a top category.
 		private object CreateTopCategoryCell() => CreateCategoryRow(false);
 
 		private object CreateCategoryRow(bool service)
