@@ -56,7 +56,7 @@ namespace Brasavia.Stub.Server
                 }
             });
 
-            // Restock alert (#31, bearer only when signed in) and interest types (#49, anonymous).
+            // Restock alert (bearer only when signed in) and interest types (anonymous).
             app.MapPost("/my/v1/restockalert/create", async (HttpContext ctx) =>
             {
                 if (Identity.SendsBearer(ctx) && identity.UserOf(ctx) == null)
@@ -75,7 +75,7 @@ namespace Brasavia.Stub.Server
                     CustomerId = Guid.Empty, InterestId = i.Id, CommonName = i.Name.In(lang), Ordinal = n + 1, Description = i.Name.In(lang), LanguageId = lang
                 })).ToList()));
 
-            // Customer (#32-#37).
+            // Customer.
             my.MapGet("/v1/customer/email/{**email}", (HttpContext ctx, string email) =>
                 shop.CustomerOf(U(ctx)) is { } c && Same(c.Email, email) ? Results.Json(c) : Results.NotFound());
             my.MapGet("/v1/customer/username", (HttpContext ctx) =>
@@ -134,7 +134,7 @@ namespace Brasavia.Stub.Server
                 return Results.Ok();
             });
 
-            // Newsletter (#46-#48) and interests (#50, #51), per signed-in user.
+            // Newsletter and interests, per signed-in user.
             my.MapGet("/v1/customer/newsletter/issubscriber/{market:int}", (HttpContext ctx, int market) =>
                 U(ctx).Newsletter.Contains(market) ? Results.Ok() : Results.NotFound());
             my.MapGet("/v1/customer/newsletter/subscribe/{market:int}", (HttpContext ctx, int market) =>
@@ -169,7 +169,7 @@ namespace Brasavia.Stub.Server
         static PriceResult Priced(Shop shop, ReceiptData r) =>
             shop.Price(r.Lines.Select(l => new LineIn { ArticleId = l.ArticleId, Quantity = l.Amount }), r.StoreId / 100, false);
 
-        /// <summary>Receipts (#38-#42): the user's receipts, receipt PDFs and linking a paper receipt to the user.</summary>
+        /// <summary>Receipts: the user's receipts, receipt PDFs and linking a paper receipt to the user.</summary>
         static void MapReceipts(WebApplication app, RouteGroupBuilder my, Shop shop)
         {
             my.MapGet("/v1/receipt/receipts", (HttpContext ctx) =>
@@ -255,7 +255,7 @@ namespace Brasavia.Stub.Server
             });
         }
 
-        /// <summary>Storebox users (#54-#58) and their payment cards (#43-#45, with the add-card frame page).</summary>
+        /// <summary>Storebox users and their payment cards (with the add-card frame page).</summary>
         static void MapStorebox(WebApplication app, RouteGroupBuilder my, Shop shop)
         {
             StoreboxAccount OwnAccount(HttpContext ctx, string id) => shop.CustomerOf(U(ctx))?.StoreboxUserId == id ? shop.Account(id) : null;
@@ -377,7 +377,7 @@ namespace Brasavia.Stub.Server
 
         static bool Owns(Order o, UserData user) => o.Username == user.Username || (o.Username == null && Same(o.Email, user.Email));
 
-        /// <summary>Orders (#52, #53), the track-order page, and wish lists (#59-#62).</summary>
+        /// <summary>Orders, the track-order page, and wish lists.</summary>
         static void MapOrdersAndLists(WebApplication app, RouteGroupBuilder my, Shop shop)
         {
             my.MapGet("/v1/order/orders", (HttpContext ctx) =>
@@ -499,7 +499,7 @@ namespace Brasavia.Stub.Server
             };
         }
 
-        /// <summary>Checkout (#67-#72) and the pages of the payment step (confirmation, terms).</summary>
+        /// <summary>Checkout and the pages of the payment step (confirmation, terms).</summary>
         static void MapCheckout(WebApplication app, Shop shop, Identity identity)
         {
             var checkout = app.MapGroup("/checkout");
@@ -633,7 +633,7 @@ namespace Brasavia.Stub.Server
             checkout.MapGet("/terms", () => Http.Page("Terms", "<p>Orders are picked up in the chosen store and paid in advance.</p>"));
         }
 
-        /// <summary>Pick-up options for a store (#68), from its flags, opening hours and the order's weight.</summary>
+        /// <summary>Pick-up options for a store, from its flags, opening hours and the order's weight.</summary>
         static object Delivery(Shop shop, StoreData store, CheckoutRequest body)
         {
             var lang = body.LanguageCode;

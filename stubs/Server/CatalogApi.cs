@@ -23,7 +23,7 @@ namespace Brasavia.Stub.Server
 
         public static void Map(WebApplication app, Shop shop, Identity identity)
         {
-            // Stores (#1, #2) and the app's store page (#3; a virtual store id answers as the market's web shop).
+            // Stores and the app's store page (a virtual store id answers as the market's web shop).
             app.MapGet("/stores/v1/stores/{market:int}/{lang}", (HttpContext ctx, int market, string lang) =>
                 Results.Json(shop.Stores.Where(s => s.MarketId == market).OrderBy(s => s.Name).Select(s => StoreJson(shop, s, lang, ctx, false)).ToList()));
             app.MapGet("/stores/v1/stores/store/{storeId:int}/{lang}", (HttpContext ctx, int storeId, string lang) =>
@@ -50,7 +50,7 @@ namespace Brasavia.Stub.Server
                 }).ToList()
             }));
 
-            // Products (#6, #7, #8) and campaigns (#10).
+            // Products and campaigns.
             content.MapGet("/v1/Product/product/{productId:int}/{lang}/{market:int}", (HttpContext ctx, int productId, string lang, int market) =>
             {
                 var p = shop.Product(productId);
@@ -71,11 +71,11 @@ namespace Brasavia.Stub.Server
                     CreatedDate = c.Created, ExpireDate = c.Expire, Image = Img(ctx, $"campaign_{c.EpiId}.png"), ReadMoreUrl = c.ReadMore ? $"{Http.Base(ctx)}/web/campaign/{c.EpiId}" : null
                 }).ToList()));
 
-            // Category tree (#13).
+            // Category tree.
             app.MapGet("/categories/v1/Category/tree/{lang}/{market:int}/{all}", (string lang, int market) =>
                 Results.Json(shop.Categories.Select(c => CategoryJson(shop, c, lang, market)).ToList()));
 
-            // Search (#14) and one product for the car-part list (#30).
+            // Search and one product for the car-part list.
             app.MapGet("/find/v3/app/typeahead/{storeId:int}/{lang}/{**query}", (HttpContext ctx, int storeId, string lang, string query) =>
                 Results.Json(Search(shop, ctx.Request.Query, storeId, lang, query ?? "")));
             app.MapGet("/find/v1/web/products/{storeId:int}/{lang}/{productId:int}", (int storeId, string lang, int productId) =>
@@ -85,14 +85,14 @@ namespace Brasavia.Stub.Server
                 return Results.Json(new { Documents = found ? new[] { SearchDocument(shop, p, lang, storeId, true) } : Array.Empty<object>() });
             });
 
-            // Articles (#11, #12).
+            // Articles.
             app.MapGet("/articles/v1/Article/{articleId}/{lang}/{market:int}", (string articleId, string lang, int market) =>
                 shop.Article(articleId) is { } a && a.Prices.ContainsKey(market) ? Results.Json(ArticleJson(shop, a, lang, market)) : Results.NotFound());
             app.MapPost("/articles/v2/Article/articles/{lang}/{market:int}", async (HttpRequest request, string lang, int market) =>
                 Results.Json((await Http.ReadIds(request)).Select(shop.Article).Where(a => a != null && a.Prices.ContainsKey(market))
                     .Select(a => ArticleJson(shop, a, lang, market)).ToList()));
 
-            // Documents (#15, #16).
+            // Documents.
             app.MapGet("/docs/v2/documents/list/app/article/{lang}/{market:int}/{articleId}", (string lang, int market, string articleId) =>
                 Results.Json((shop.Article(articleId)?.Product.Documents ?? new()).Select((d, i) => new
                 {
@@ -107,7 +107,7 @@ namespace Brasavia.Stub.Server
                 return Http.Pdf($"{doc.Description.In(lang)}: {p.Name.In(lang)}", new[] { doc.File, p.Description.In(lang) });
             });
 
-            // Stock and shelf locations (#17-#23): bodies are JSON strings of comma-joined ids.
+            // Stock and shelf locations: bodies are JSON strings of comma-joined ids.
             app.MapPost("/stock/v1/stock/products", async (HttpRequest r) => Results.Json(ProductStock(shop, await Http.ReadIds(r), null)));
             app.MapPost("/stock/v1/stock/products/{storeId:int}", async (HttpRequest r, int storeId) =>
                 shop.Store(storeId) is { } s ? Results.Json(ProductStock(shop, await Http.ReadIds(r), s)) : Results.NotFound());
@@ -126,7 +126,7 @@ namespace Brasavia.Stub.Server
             app.MapPost("/shelflocation/v1/ShelfLocation/{storeId:int}", async (HttpRequest r, int storeId) => ArticleShelves(shop, await Http.ReadIds(r), storeId, false));
             app.MapPost("/shelflocation/v2/ShelfLocation/{storeId:int}", async (HttpRequest r, int storeId) => ArticleShelves(shop, await Http.ReadIds(r), storeId, true));
 
-            // Prices of a list (#63-#65) and the list as PDF (#66).
+            // Prices of a list and the list as PDF.
             app.MapPost("/price/v1/price/shoppinglist/{lang}/{market:int}", async (HttpRequest r, string lang, int market) =>
             {
                 var body = await r.ReadFromJsonAsync<Dictionary<string, int>>();
@@ -158,7 +158,7 @@ namespace Brasavia.Stub.Server
                 return Http.Pdf(store == null ? m.WebShop.In(list.Language) : store.Name, lines);
             });
 
-            // Images (#9): file images, product/article/energy images, barcodes and QR codes.
+            // Images: file images, product/article/energy images, barcodes and QR codes.
             var images = app.MapGroup("/productimages/v1/Image");
             images.MapGet("/app/imagebyfilename/{**file}", (string file, int? width, int? height) => Http.Picture(file, width ?? 300, height ?? 300));
             images.MapGet("/app/{type}/{size}/{id}/{market:int}", (string type, string size, string id, int market) =>
@@ -491,7 +491,7 @@ namespace Brasavia.Stub.Server
         }
 
         /// <summary>
-        /// A search hit (#14); with web set, the "Document" of the web product route (#30), which has prices as text
+        /// A search hit; with web set, the "Document" of the web product route, which has prices as text
         /// and the articles as ids, names and ArticleData.
         /// </summary>
         static Dictionary<string, object> SearchDocument(Shop shop, ProductData p, string lang, int storeId, bool web = false)

@@ -21,7 +21,7 @@ using Xunit;
 
 namespace Brasavia.Mobile.App.Tests
 {
-    /// <summary>Jobs 15-20: car selector, car-parts categories, product list, car info, car-part page, saved cars.</summary>
+    /// <summary>Car selector, car-parts categories, product list, car info, car-part page, saved cars.</summary>
     public class CarJobTests
     {
         /// <summary>Market 1 (English) and store 121 chosen, the home tab shown.</summary>

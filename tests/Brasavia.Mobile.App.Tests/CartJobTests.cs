@@ -18,7 +18,7 @@ using Xunit;
 
 namespace Brasavia.Mobile.App.Tests
 {
-    /// <summary>Job 23: the cart tab.</summary>
+    /// <summary>The cart tab.</summary>
     public class CartJobTests
     {
         /// <summary>Market 1 (English) and the store chosen, the main tabs shown, no dialog open.</summary>

@@ -20,7 +20,7 @@ using Xunit;
 
 namespace Brasavia.Mobile.App.Tests
 {
-    /// <summary>Jobs 24-26: checkout from the cart, the payment page and the confirmation.</summary>
+    /// <summary>Checkout from the cart, the payment page and the confirmation.</summary>
     public class CheckoutJobTests
     {
         /// <summary>Signed in as anna, the cart at store 121 holding the articles, "Pay and collect" chosen in the cart.</summary>

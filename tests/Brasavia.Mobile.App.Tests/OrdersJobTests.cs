@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Brasavia.Mobile.App.Tests
 {
-    /// <summary>Orders (job 43), as anna.</summary>
+    /// <summary>Orders, as anna.</summary>
     public class OrdersJobTests
     {
         /// <summary>An order anna placed for pickup in Helsingborg (the checkout's jobs place them the same way).</summary>

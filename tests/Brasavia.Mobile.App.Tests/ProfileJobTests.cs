@@ -19,7 +19,7 @@ using Xunit;
 
 namespace Brasavia.Mobile.App.Tests
 {
-    /// <summary>Jobs 32-38: the profile's settings, newsletter, customer service, app info and discount code.</summary>
+    /// <summary>The profile's settings, newsletter, customer service, app info and discount code.</summary>
     public class ProfileJobTests
     {
         /// <summary>What the element holds, a list's header and footer included.</summary>

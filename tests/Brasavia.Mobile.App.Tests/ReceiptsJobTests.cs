@@ -18,7 +18,7 @@ using Xunit;
 
 namespace Brasavia.Mobile.App.Tests
 {
-    /// <summary>Receipts, adding a receipt, the Storebox account and payment cards (jobs 39-42), as anna.</summary>
+    /// <summary>Receipts, adding a receipt, the Storebox account and payment cards, as anna.</summary>
     public class ReceiptsJobTests
     {
         /// <summary>Market 1 (English) chosen through the settings the app reads, and the main tabs shown.</summary>

@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Brasavia.Mobile.App.Tests
 {
-    /// <summary>Jobs 21-22: the wish lists tab and one wish list.</summary>
+    /// <summary>The wish lists tab and one wish list.</summary>
     public class WishListJobTests
     {
         static Shop Shop => AppHarness.Shared.Shop;
