@@ -10,7 +10,7 @@ namespace Brasavia.Mobile.App.Features.Search
 {
     public partial class SearchProductsView : BaseContentPage<SearchProductsViewModel>
     {
-        private sealed partial class dm
+        private sealed partial class ProductCellTemplate
         {
             internal object[] parentValues;
 

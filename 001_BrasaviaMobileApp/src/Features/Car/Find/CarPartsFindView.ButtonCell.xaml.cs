@@ -5,7 +5,7 @@ namespace Brasavia.Mobile.App.Features.Car.Find {
 
     public partial class CarPartsFindView : Brasavia.Mobile.App.Common.LorderenBaseContentPage<CarPartsFindViewModel>
     {
-        private sealed partial class zu
+        private sealed partial class ButtonCellTemplate
         {
             internal object[] parentValues;
 

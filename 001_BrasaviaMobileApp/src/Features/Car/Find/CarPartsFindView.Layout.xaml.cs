@@ -184,7 +184,7 @@ namespace Brasavia.Mobile.App.Features.Car.Find
 
 		private object CreateCategoryCell() => LoadDataTemplate().CreateContent();
 
-		private object CreateButtonCell() => new zu { parentValues = new object[] { this } }.LoadDataTemplate();
+		private object CreateButtonCell() => new ButtonCellTemplate { parentValues = new object[] { this } }.LoadDataTemplate();
 
 		// The row of CarPartsFindView.xaml: image, name and service text of a service category.
 		private object CreateTopServiceCategoryCell() => CreateCategoryRow(true);

@@ -9,7 +9,7 @@ namespace Brasavia.Mobile.App.Features.Profile.Pages.Receipts
 
     public partial class ReceiptView : BaseContentPage<ReceiptViewModel>
     {
-        private sealed partial class je
+        private sealed partial class LineCellTemplate
         {
             internal object[] parentValues;
 

@@ -34,7 +34,7 @@ namespace Brasavia.Mobile.App.Features.Profile.Pages.Receipts
             // The line cell (ReceiptView.LineCell) finds its warranty and document templates here.
             this.Resources.Add("WarrantyDataTemplate", this.CreateWarrantyTemplate());
             this.Resources.Add("DocumentDataTemplate", CreateDocumentTemplate());
-            this.LinesList.ItemTemplate = new DataTemplate(new je { parentValues = new object[] { this } }.LoadDataTemplate);
+            this.LinesList.ItemTemplate = new DataTemplate(new LineCellTemplate { parentValues = new object[] { this } }.LoadDataTemplate);
         }
 
         /// <summary>
