@@ -104,11 +104,10 @@ namespace Brasavia.Mobile.App.Common.Scan
 
             // A code that failed before is rejected at once without processing it again. This
             // check comes before the busy check, so a bad code shows failure even while another
-            // scan is processing.
+            // scan is processing, and leaves that scan's busy flag set.
             if (_badBarCodes != null && _badBarCodes.Contains(barcode))
             {
                 await ShowFailure();
-                _isProcessing = false;
                 return;
             }
 
