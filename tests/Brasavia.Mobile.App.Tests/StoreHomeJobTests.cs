@@ -128,6 +128,16 @@ namespace Brasavia.Mobile.App.Tests
 
             AppHarness.Tap(vm.Call);
             Assert.Equal("PhoneDialer: 042-100 00 21", Recorded.DeviceRequests.Last().ToString());
+
+            // Back on the page, the store is fetched again and the bound store is replaced on the main thread.
+            GalaSoft.MvvmLight.Ioc.SimpleIoc.Default.GetInstance<Common.Service.Cache.ILocalMachineCache>().ClearAsync().Wait();
+            var onMainThread = new System.Collections.Generic.List<bool>();
+            vm.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(vm.Store)) onMainThread.Add(Android.OS.MainLooper.IsMainThread); };
+            AppHarness.Tap(vm.Select);
+            AppHarness.WaitForPage<SelectStoreView>();
+            Shell.Current.Navigation.PopAsync(false);
+            AppHarness.Until(() => onMainThread.Any());
+            Assert.All(onMainThread, Assert.True);
         }
 
         [Fact]

@@ -193,13 +193,13 @@ namespace Brasavia.Mobile.App.Features.Store
             if (Settings.SelectedLanguageCode.Equals("en"))
                 result.HasCafe = false;
 
-            Store = result;
-            StoreName = $"Brasavia {result.Name}";
-
             // Bound properties and collections are changed on the UI thread because the awaited
             // call above resumes off it (ConfigureAwait(false)).
             Dispatcher.RunOnUiThread(() =>
             {
+                Store = result;
+                StoreName = $"Brasavia {result.Name}";
+
                 CurrentPosition = new CustomPosition(
                     new Position(result.GpsLocation.Item1, result.GpsLocation.Item2), 5);
                 var pin = CustomMap.GetStorePin(result);
