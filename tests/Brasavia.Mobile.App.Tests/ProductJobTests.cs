@@ -154,6 +154,32 @@ namespace Brasavia.Mobile.App.Tests
             AppHarness.Until(() => Badge.GetText(cartTab) == "3");
         }
 
+        [Fact]
+        public void Add_to_cart_that_the_phone_cannot_save_shows_the_error_alert()
+        {
+            var vm = OpenProduct("3456789", "Oil filter");
+            Cart.ClearCartAsync(default).Wait();
+            // The phone's storage refuses to write the user's cache file.
+            var file = StubData.File("blobcache-useraccount.json");
+            var saved = System.IO.File.ReadAllText(file);
+            System.IO.File.Delete(file);
+            System.IO.Directory.CreateDirectory(file);
+            try
+            {
+                AppHarness.Tap(vm.AddToCart.Add);
+                AppHarness.Tap(((BuyMoreAndSavePopupViewModel)PopupNavigation.Instance.PopupStack.Last().BindingContext).Add);
+
+                var alert = AppHarness.Answer(AppResources.Alert_OK);
+                Assert.Equal((AppResources.Alert_Title_UnexpectedError, AppResources.Alert_Message_UnexpectedError), (alert.Title, alert.Message));
+                Assert.False(vm.AddToCart.IsAdded);
+            }
+            finally
+            {
+                System.IO.Directory.Delete(file);
+                System.IO.File.WriteAllText(file, saved);
+            }
+        }
+
         private static T Popup<T>() where T : PopUpPageBaseViewModel
         {
             AppHarness.Until(() => PopupNavigation.Instance.PopupStack.LastOrDefault()?.BindingContext is T p && p.IsLoaded);

@@ -91,17 +91,25 @@ namespace Brasavia.Mobile.App.Features.Product.Item.Controls
 		
 		/// <summary>
 		/// Fire-and-forget: IsAdded is set only after the cart call completes; if it throws,
-		/// IsAdded stays false and the error is not reported.
+		/// IsAdded stays false and the error alert is shown.
 		/// </summary>
 		private void AddQuantityToCart(int quantity)
 		{
 			Task.Run(async () =>
 			{
-				await _cartService.AddItemAsync(_articleId, quantity, CancellationToken.None).ConfigureAwait(false);
-				Dispatcher.RunOnUiThread(() =>
+				try
 				{
-					IsAdded = true;
-				});
+					await _cartService.AddItemAsync(_articleId, quantity, CancellationToken.None).ConfigureAwait(false);
+					Dispatcher.RunOnUiThread(() =>
+					{
+						IsAdded = true;
+					});
+				}
+				catch (Exception ex)
+				{
+					Logger.TrackError(ex);
+					await App.ShowErrorAlertAsync(string.Empty, string.Empty);
+				}
 			});
 		}
 	}
