@@ -179,11 +179,11 @@ namespace Brasavia.Mobile.App.Business.Common.Policies
             return Policies.PolicyStrategy.ExecuteAsync(ct => base.SendAsync(request, ct), cancellationToken);
         }
 
-        public static Task<HttpResponseMessage> WrapSendAsync(HttpRequestMessage request, CancellationToken cancellationToken, Func<Task<HttpResponseMessage>> sendTask)
+        public static Task<HttpResponseMessage> WrapSendAsync(HttpRequestMessage request, CancellationToken cancellationToken, Func<CancellationToken, Task<HttpResponseMessage>> sendTask)
         {
             // The caller's delegate is run again on every retry, so it must build a new request
-            // each time.
-            return Policies.PolicyStrategy.ExecuteAsync(context => sendTask(), cancellationToken); // Pass pollys policyStrategy in as a delegate so it can reexecute the entire method for every retry
+            // each time, and it is given the token that the timeout cancels.
+            return Policies.PolicyStrategy.ExecuteAsync(ct => sendTask(ct), cancellationToken); // Pass pollys policyStrategy in as a delegate so it can reexecute the entire method for every retry
         }
     }
 
