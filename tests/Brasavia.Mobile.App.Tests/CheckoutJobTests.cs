@@ -113,7 +113,15 @@ namespace Brasavia.Mobile.App.Tests
             AppHarness.Tap(group.DeliveryOptions.Single().Select);
             Assert.Equal(new[] { 0, 1 }, vm.Items.Select(x => x.Violations.Count));
 
+            // A tap beside the store picker closes it and answers the waiting selector with no store.
             AppHarness.Tap(group.StoreSelector.SelectStore);
+            var closed = (SelectStorePopupV2ViewModel)PopupNavigation.Instance.PopupStack.Last().BindingContext;
+            PopupNavigation.Instance.PopupStack.Last().SendBackgroundClick();
+            AppHarness.Until(() => closed.Completion.Task.IsCompleted, 5);
+            Assert.Equal(false, closed.Completion.Task.Result);
+            Assert.Empty(PopupNavigation.Instance.PopupStack);
+
+            AppHarness.TapUntil(group.StoreSelector.SelectStore, () => PopupNavigation.Instance.PopupStack.Any());
             var popup = (SelectStorePopupV2ViewModel)PopupNavigation.Instance.PopupStack.Last().BindingContext;
             AppHarness.Until(() => popup.Stores.Any(s => s.Id == 118));
             AppHarness.Tap(popup.SelectStore, popup.Stores.Single(s => s.Id == 118));

@@ -35,12 +35,16 @@ namespace Brasavia.Mobile.App.Common.Controls.Popup
 
         protected override bool OnBackgroundClicked()
         {
-            // Only completes DialogResult with false when the background tap actually closes the
-            // popup, so the awaiting caller sees a cancel rather than hanging.
+            // Only completes DialogResult and Completion with false, as Close does, when the
+            // background tap actually closes the popup, so the awaiting caller sees a cancel
+            // rather than hanging.
             if (CloseWhenBackgroundIsClicked)
             {
                 (ViewModel as PopUpPageBaseViewModel)
                    ?.DialogResult?
+                   .TrySetResult(false);
+                (ViewModel as PopUpPageBaseViewModel)
+                   ?.Completion?
                    .TrySetResult(false);
             }
 
